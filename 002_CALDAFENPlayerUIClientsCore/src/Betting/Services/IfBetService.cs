@@ -1,0 +1,467 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using CALDAFEN.PlayerUI.ClientsCore.Account.Contracts;
+using CALDAFEN.PlayerUI.ClientsCore.Account.Models;
+using CALDAFEN.PlayerUI.ClientsCore.Betting.Contracts;
+using CALDAFEN.PlayerUI.ClientsCore.Betting.Enums;
+using CALDAFEN.PlayerUI.ClientsCore.Betting.Models;
+using CALDAFEN.PlayerUI.ClientsCore.Betting.Services.ParlayCriteria;
+using CALDAFEN.PlayerUI.ClientsCore.Events.Contracts;
+using CALDAFEN.PlayerUI.ClientsCore.Events.Enums;
+using CALDAFEN.PlayerUI.ClientsCore.Events.Models;
+using CALDAFEN.PlayerUI.SDK.DTO.Types;
+
+#nullable enable
+namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
+{
+  /// <summary>
+  /// Keeps the odds eligible for an if bet and the bets built from them in step with the odd
+  /// movement service: pushed odds become bets, and pulled or cleared odds remove them.
+  /// </summary>
+  public class IfBetService : IIfBetService, IBetManagementService, IDisposable
+  {
+    private readonly IOddMovementService _oddMovementService;
+    private readonly IUserService _userService;
+    private readonly IGameTypesStore _gameTypesStore;
+    private readonly IWagerTypesStore _wagerTypesStore;
+
+    /// <summary>
+    /// Maps a market type to the type that may not be combined with it on the same fixture. Spread
+    /// and moneyline block each other, and the others block only themselves. A type missing from
+    /// this map makes the indexer in CanSideToSide throw.
+    /// </summary>
+    private readonly Dictionary<MarketType, MarketType> _oppositeMarkets = new Dictionary<MarketType, MarketType>()
+    {
+      { MarketType.Spread, MarketType.Moneyline },
+      { MarketType.Moneyline, MarketType.Spread },
+      { MarketType.OverUnder, MarketType.OverUnder },
+      { MarketType.MultiWayHeadToHead, MarketType.MultiWayHeadToHead },
+      { MarketType.AwayTeamTotal, MarketType.AwayTeamTotal },
+      { MarketType.Undefined, MarketType.Undefined }
+    };
+
+    /// <summary>
+    /// Every event starts with an empty handler, so raising it never finds a null delegate, even
+    /// with no subscribers.
+    /// </summary>
+    public event EventHandler<List<Odd>> IfBetOddsChanged = (EventHandler<List<Odd>>) ((s, a) => {});
+
+    public event EventHandler<IfBet> BetAdded = (EventHandler<IfBet>) ((s, a) => {});
+
+    public event EventHandler<IfBet> BetRemoved = (EventHandler<IfBet>) ((s, a) => {});
+
+    public event EventHandler BetsChanged = (EventHandler) ((s, a) => {});
+
+    public List<Odd> IfBetOdds { get; set; } = new List<Odd>();
+
+    public List<IfBet> Bets { get; set; } = new List<IfBet>();
+
+    public int? TypeIfBetSelected { get; set; }
+
+    List<Bet> IBetManagementService.Bets
+    {
+      get => this.Bets.ToList<Bet>();
+      set
+      {
+        this.Bets.Clear();
+        // If any item is not an IfBet, the list stays empty rather than partly filled. The list is
+        // cleared before this check.
+        if (!value.All<Bet>((Func<Bet, bool>) (bet => bet is IfBet)))
+          return;
+        this.Bets.AddRange(value.Cast<IfBet>());
+      }
+    }
+
+    public int? MaxNumberOfStraights
+    {
+      get
+      {
+        int? nullable = this._wagerTypesStore[(CWagerType) 3].FirstOrDefault<BetType>()?.MaxPickNumbers;
+        // A missing, zero or negative MaxPickNumbers for wager type 3 falls back to 3. Otherwise
+        // the store is read a second time for the value.
+        if ((nullable ?? 0) <= 0)
+          return new int?(3);
+        return this._wagerTypesStore[(CWagerType) 3].FirstOrDefault<BetType>()?.MaxPickNumbers;
+      }
+    }
+
+    public IfBetService(
+      IOddMovementService oddMovementService,
+      IUserService userService,
+      IGameTypesStore gameTypesStore,
+      IWagerTypesStore wagerTypesStore)
+    {
+      this._userService = userService;
+      this._gameTypesStore = gameTypesStore;
+      this._wagerTypesStore = wagerTypesStore;
+      this._oddMovementService = oddMovementService;
+      // Odds already pushed before this service existed are picked up here, before the handlers
+      // are attached.
+      this.InitializeIfBet();
+      this._oddMovementService.OddPushed += new EventHandler<Odd>(this.OddMovementService_OddPushed);
+      this._oddMovementService.OddPulled += new EventHandler<Odd>(this.OddMovementService_OddPulled);
+      this._oddMovementService.OddsCleared += new EventHandler(this.OddMovementService_OddsCleared);
+      this._oddMovementService.OddsChanged += new EventHandler<Odd[]>(this.OddMovementService_OddsChanged);
+      this._oddMovementService.PushedOddsUpdated += new EventHandler(this.OddMovementService_PushedOddsUpdated);
+    }
+
+    /// <summary>
+    /// Re-runs the initial pass. Odds that already have a bet are skipped by AddPushedOdd, so no
+    /// duplicate bets are created.
+    /// </summary>
+    private void OddMovementService_PushedOddsUpdated(object? sender, EventArgs e) => this.InitializeIfBet();
+
+    private void InitializeIfBet()
+    {
+      foreach (Odd e in this._oddMovementService.PushedOdds)
+        this.AddPushedOdd(e);
+    }
+
+    private void OddMovementService_OddsChanged(object? sender, Odd[] e)
+    {
+      EventHandler<List<Odd>> ifBetOddsChanged = this.IfBetOddsChanged;
+      if (ifBetOddsChanged == null)
+        return;
+      ifBetOddsChanged((object) this, this.IfBetOdds);
+    }
+
+    private void OddMovementService_OddsCleared(object? sender, EventArgs e)
+    {
+      this.IfBetOdds.Clear();
+      // Clearing the bets also asks the movement service to pull all odds.
+      this.ClearBets();
+      EventHandler<List<Odd>> ifBetOddsChanged = this.IfBetOddsChanged;
+      if (ifBetOddsChanged == null)
+        return;
+      ifBetOddsChanged((object) this, this.IfBetOdds);
+    }
+
+    private void OddMovementService_OddPulled(object? sender, Odd e)
+    {
+      // The odd leaves the eligible list first. Then the first bet holding an equal odd is
+      // removed, which pulls the odd from the movement service again.
+      this.RemoveIfBetFromOdd(e);
+      IfBet? fromOdd = this.Bets.FirstOrDefault<IfBet>((Func<IfBet, bool>) (bet =>
+      {
+        bool? nullable = bet.Odd?.Equals((object) e);
+        bool flag = true;
+        return nullable.GetValueOrDefault() == flag & nullable.HasValue;
+      }));
+      if (fromOdd == null)
+        return;
+      this.RemoveBet(fromOdd);
+    }
+
+    private void AddIfBetFromOdd(Odd e)
+    {
+      // Handicap, limited and same-fixture opposite picks are never offered, and neither are live
+      // fixtures. A null fixture or a null IsLive counts as not live.
+      if (NotHandicapLinesParlayCriteria.IsHandicap(e) || this.IsLimited(e) || this.IsSideToSide(e))
+        return;
+      bool? isLive = e.Market?.Fixture?.IsLive;
+      if (isLive.GetValueOrDefault())
+        return;
+      // Contains uses Equals, so an equal odd is only listed once.
+      if (this.IfBetOdds.Contains(e))
+        return;
+      this.IfBetOdds.Add(e);
+      EventHandler<List<Odd>> ifBetOddsChanged = this.IfBetOddsChanged;
+      if (ifBetOddsChanged == null)
+        return;
+      ifBetOddsChanged((object) this, this.IfBetOdds);
+    }
+
+    private void OddMovementService_OddPushed(object? sender, Odd e) => this.AddPushedOdd(e);
+
+    private void AddPushedOdd(Odd e)
+    {
+      // The same filters are checked here so that an ineligible pushed odd does not get a bet
+      // through CreateBet either.
+      if (NotHandicapLinesParlayCriteria.IsHandicap(e) || this.IsLimited(e) || this.IsSideToSide(e))
+        return;
+      this.AddIfBetFromOdd(e);
+      if (this.Bets.Any<IfBet>((Func<IfBet, bool>) (bet =>
+      {
+        bool? nullable = bet.Odd?.Equals((object) e);
+        bool flag = true;
+        return nullable.GetValueOrDefault() == flag & nullable.HasValue;
+      })))
+        return;
+      // CreateBet pushes the odd back to the movement service. Because a bet for this odd now
+      // exists, a re-raised OddPushed stops at the Any check instead of adding a second bet.
+      this.CreateBet(e);
+    }
+
+    private void RemoveIfBetFromOdd(Odd e)
+    {
+      if (!this.IfBetOdds.Contains(e))
+        return;
+      this.IfBetOdds.Remove(e);
+      EventHandler<List<Odd>> ifBetOddsChanged = this.IfBetOddsChanged;
+      if (ifBetOddsChanged == null)
+        return;
+      ifBetOddsChanged((object) this, this.IfBetOdds);
+    }
+
+    public bool AddIfBetItem(Odd odd)
+    {
+      this.AddIfBetFromOdd(odd);
+      return true;
+    }
+
+    public bool RemoveIfBetItem(Odd odd)
+    {
+      this.RemoveIfBetFromOdd(odd);
+      return true;
+    }
+
+    /// <summary>
+    /// Returns null for a null bet or one already held, so a bet is never added twice.
+    /// </summary>
+    public IfBet? AddBet(IfBet bet)
+    {
+      if (bet == null || this.Bets.Contains(bet))
+        return (IfBet?) null;
+      this.Bets.Add(bet);
+      EventHandler<IfBet> betAdded = this.BetAdded;
+      if (betAdded != null)
+        betAdded((object) this, bet);
+      this.BetsChanged?.Invoke((object) this, EventArgs.Empty);
+      return bet;
+    }
+
+    public IfBet? CreateBet(Odd odd)
+    {
+      if (odd == null || NotHandicapLinesParlayCriteria.IsHandicap(odd) || this.IsLimited(odd) || this.IsSideToSide(odd))
+        return (IfBet?) null;
+      IfBet bet = new IfBet()
+      {
+        Odd = odd,
+        Type = (IfBetType) this.TypeIfBetSelected.GetValueOrDefault(80)
+      };
+      int wagerTypeIdForBet = this._wagerTypesStore.GetWagerTypeIdForBet((Bet) bet);
+      bet.WagerTypeId = wagerTypeIdForBet;
+      this.Bets.Add(bet);
+      EventHandler<IfBet> betAdded = this.BetAdded;
+      if (betAdded != null)
+        betAdded((object) this, bet);
+      this.BetsChanged?.Invoke((object) this, EventArgs.Empty);
+      IOddMovementService oddMovementService = this._oddMovementService;
+      // The odd is pushed only after the bet is stored, so the OddPushed echo sees the bet and
+      // does not create another.
+      if (oddMovementService != null)
+        oddMovementService.PushOdd(odd, true);
+      return bet;
+    }
+
+    public bool RemoveBet(IfBet bet)
+    {
+      if (bet == null || !this.Bets.Contains(bet))
+        return false;
+      this.Bets.Remove(bet);
+      EventHandler<IfBet> betRemoved = this.BetRemoved;
+      if (betRemoved != null)
+        betRemoved((object) this, bet);
+      this.BetsChanged?.Invoke((object) this, EventArgs.Empty);
+      if (bet.Odd != null)
+      {
+        IOddMovementService oddMovementService = this._oddMovementService;
+        if (oddMovementService != null)
+          oddMovementService.PullOdd(bet.Odd, true);
+      }
+      return true;
+    }
+
+    /// <summary>
+    /// Unlike RemoveBet, this raises no BetRemoved per bet and only one BetsChanged at the end.
+    /// </summary>
+    public void RemoveBets(IEnumerable<IfBet> bets)
+    {
+      foreach (IfBet bet in bets)
+      {
+        this.Bets.Remove(bet);
+        if (this._oddMovementService != null && bet.Odd != null)
+          this._oddMovementService.PullOdd(bet.Odd, true);
+      }
+      this.BetsChanged?.Invoke((object) this, EventArgs.Empty);
+    }
+
+    public bool ClearBets()
+    {
+      if (this.Bets.Count == 0)
+        return false;
+      this.Bets.Clear();
+      this.BetsChanged?.Invoke((object) this, EventArgs.Empty);
+      IOddMovementService oddMovementService = this._oddMovementService;
+      if (oddMovementService != null)
+        oddMovementService.PullAllOdds(true);
+      return true;
+    }
+
+    public void NotifyBetsChanged()
+    {
+      // For reverse types, every bet takes the wager, risk and to-win amounts of the first bet, so
+      // all legs share one stake. An empty list skips this step.
+      if (this.Bets?.FirstOrDefault<IfBet>()?.Type == IfBetType.ReverseWin || this.Bets?.FirstOrDefault<IfBet>()?.Type == IfBetType.ReverseAction)
+      {
+        foreach (IfBet bet in this.Bets)
+        {
+          bet.WagerAmount = this.Bets.FirstOrDefault<IfBet>()!.WagerAmount;
+          bet.RiskAmount = this.Bets.FirstOrDefault<IfBet>()!.RiskAmount;
+          bet.ToWinAmount = this.Bets.FirstOrDefault<IfBet>()!.ToWinAmount;
+        }
+      }
+      this.BetsChanged?.Invoke((object) this, EventArgs.Empty);
+    }
+
+    public void SetIfBetType(int type)
+    {
+      int? ifBetSelected = this.TypeIfBetSelected;
+      int num = type;
+      // Choosing the same type again changes nothing. A new type is applied to every existing bet.
+      if (ifBetSelected.GetValueOrDefault() == num & ifBetSelected.HasValue)
+        return;
+      this.TypeIfBetSelected = new int?(type);
+      foreach (IfBet bet in this.Bets)
+      {
+        ifBetSelected = this.TypeIfBetSelected;
+        bet.Type = (IfBetType) ifBetSelected.Value;
+      }
+    }
+
+    public void Dispose()
+    {
+      if (this._oddMovementService == null)
+        return;
+      this._oddMovementService.OddPushed -= new EventHandler<Odd>(this.OddMovementService_OddPushed);
+      this._oddMovementService.OddPulled -= new EventHandler<Odd>(this.OddMovementService_OddPulled);
+      this._oddMovementService.OddsCleared -= new EventHandler(this.OddMovementService_OddsCleared);
+      this._oddMovementService.OddsChanged -= new EventHandler<Odd[]>(this.OddMovementService_OddsChanged);
+      this._oddMovementService.PushedOddsUpdated -= new EventHandler(this.OddMovementService_PushedOddsUpdated);
+      GC.SuppressFinalize((object) this);
+    }
+
+    /// <summary>
+    /// Removes every bet with an equal odd but pulls no odds and raises no BetRemoved. Stakes are
+    /// resynced through NotifyBetsChanged.
+    /// </summary>
+    public void RemoveBet(Odd odd)
+    {
+      List<IfBet> betsToRemove = new List<IfBet>();
+      foreach (IfBet bet in this.Bets)
+      {
+        bool? nullable = bet.Odd?.Equals((object) odd);
+        bool flag = true;
+        if (nullable.GetValueOrDefault() == flag & nullable.HasValue)
+          betsToRemove.Add(bet);
+      }
+      foreach (IfBet ifBet in betsToRemove)
+        this.Bets.Remove(ifBet);
+      this.NotifyBetsChanged();
+    }
+
+    public bool RemoveBet(Bet bet)
+    {
+      if (!(bet is IfBet ifBet))
+        return false;
+      // Reports success for any IfBet, even one that was not held.
+      this.Bets.Remove(ifBet);
+      if (bet.Odd != null)
+      {
+        IOddMovementService oddMovementService = this._oddMovementService;
+        if (oddMovementService != null)
+          oddMovementService.PullOdd(bet.Odd, true);
+      }
+      return true;
+    }
+
+    public void RemoveBets(IEnumerable<Bet> bets)
+    {
+      foreach (Bet bet in bets)
+        this.RemoveBet(bet);
+      this.NotifyBetsChanged();
+    }
+
+    public bool IsLimited(Odd odd)
+    {
+      if (this._userService == null || this._gameTypesStore == null || !this._userService.IsAuthenticated)
+        return false;
+      // Limits are looked up by sport and game type, with -1 standing in for a missing game type.
+      GameTypeLimits? gameTypeLimits = this._gameTypesStore[odd.DSpId, odd.DGtId ?? -1].FirstOrDefault<GameTypeLimits>();
+      bool flag1;
+      if (gameTypeLimits == null)
+      {
+        flag1 = false;
+      }
+      else
+      {
+        decimal ifBets = gameTypeLimits.IfBets;
+        flag1 = ifBets == 0M;
+      }
+      // An IfBets limit of zero blocks the pick. Having no limits entry at all also counts as
+      // limited. Unauthenticated users are never limited.
+      if (flag1)
+        return true;
+      IGameTypesStore gameTypesStore = this._gameTypesStore;
+      if (gameTypesStore == null)
+        return true;
+      GameTypeLimits? gameTypeLimits1 = gameTypesStore[odd.DSpId, odd.DGtId ?? -1].FirstOrDefault<GameTypeLimits>();
+      if (gameTypeLimits1 == null)
+        return true;
+      return false;
+    }
+
+    public bool CanSideToSide(Odd odd1, Odd odd2)
+    {
+      bool flag;
+      ulong? nullable = odd1.Market?.FixtureId;
+      ulong? fixtureId = odd2.Market?.FixtureId;
+      bool main = nullable.GetValueOrDefault() == fixtureId.GetValueOrDefault() & nullable.HasValue == fixtureId.HasValue;
+      // A missing market counts as Undefined. Returns false only when both odds share a fixture
+      // and the second has the blocked type. Two odds with no fixture id also count as the same
+      // fixture.
+      MarketType opposite = this._oppositeMarkets[odd1.Market?.Type ?? MarketType.Undefined];
+      MarketType? type = odd2.Market?.Type;
+      MarketType valueOrDefault = type.GetValueOrDefault();
+      flag = opposite == valueOrDefault & type.HasValue;
+      return !(main & flag);
+    }
+
+    public bool IsSideToSide(Odd odd)
+    {
+      // An odd already in the list is never judged against itself or the other odds.
+      if (this.IfBetOdds.Any<Odd>((Func<Odd, bool>) (_odd => _odd.Equals((object) odd))))
+        return false;
+      foreach (Odd ifBetOdd in this.IfBetOdds)
+      {
+        if (!this.CanSideToSide(ifBetOdd, odd))
+          return true;
+      }
+      return false;
+    }
+
+    public void SwapIndexBet(int sourceIndex, int targetIndex)
+    {
+      List<IfBet> bets1 = this.Bets;
+      int index1 = sourceIndex;
+      List<IfBet> bets2 = this.Bets;
+      int index2 = targetIndex;
+      // Both items are read before either slot is written, so the swap loses neither bet. An out
+      // of range index throws.
+      IfBet bet = this.Bets[targetIndex];
+      IfBet ifBet = this.Bets[sourceIndex];
+      bets1[index1] = bet;
+      bets2[index2] = ifBet;
+    }
+
+    public bool SelectBuyPoints()
+    {
+      EventHandler<List<Odd>> ifBetOddsChanged = this.IfBetOddsChanged;
+      if (ifBetOddsChanged == null)
+        return true;
+      ifBetOddsChanged((object) this, this.IfBetOdds);
+      return true;
+    }
+  }
+}

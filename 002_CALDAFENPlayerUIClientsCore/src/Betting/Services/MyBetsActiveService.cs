@@ -1,0 +1,75 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using CALDAFEN.PlayerUI.ClientsCore.Account.Contracts;
+using CALDAFEN.PlayerUI.ClientsCore.Betting.Contracts;
+using CALDAFEN.PlayerUI.ClientsCore.Betting.Models;
+
+#nullable enable
+namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
+{
+  /// <summary>
+  /// Caches the player's open bets and reloads them only after new bets are placed.
+  /// </summary>
+  public class MyBetsActiveService : IMyBetsActiveService
+  {
+    private readonly IPlayerHistoryService _playerHistoryService;
+    private readonly IBettingService _bettingService;
+    /// <summary>
+    /// Starts as true so that the first call fetches the bets.
+    /// </summary>
+    private bool _reloadOpenBets = true;
+
+    public event EventHandler OpenBetsChanged = (EventHandler) ((a, b) => {});
+
+    public List<OpenBet> OpenBets { get; set; } = new List<OpenBet>();
+
+    public MyBetsActiveService(
+      IPlayerHistoryService playerHistoryService,
+      IBettingService bettingService)
+    {
+      this._playerHistoryService = playerHistoryService;
+      this._bettingService = bettingService;
+      this._bettingService.BetsPlaced += new EventHandler<Guid[]>(this.BettingService_BetsPlaced);
+    }
+
+    private void BettingService_BetsPlaced(object? sender, Guid[] e)
+    {
+      // Placing bets makes the cached list stale. The next LoadOpenBets fetches it again.
+      this._reloadOpenBets = true;
+    }
+
+    public async Task<List<OpenBet>> LoadOpenBets(int userId)
+    {
+      if (!this._reloadOpenBets)
+        return this.OpenBets;
+      List<OpenBet> openBetList = await this._playerHistoryService.GetPlayerOpenBets(userId);
+      // A null result becomes an empty list, so callers never receive null.
+      this.OpenBets = openBetList ?? new List<OpenBet>();
+      // Sorted by newest ticket number first, with ties broken by the latest placed date.
+      List<OpenBet> list = this.OpenBets.OrderByDescending(bet => bet.TicketNumber).ThenByDescending(bet => bet.PlacedDate).ToList();
+      this.OpenBets = list;
+      // The flag is cleared only after a fetch succeeds. If the fetch throws, the flag stays set
+      // and the next call tries again.
+      this._reloadOpenBets = false;
+      return this.OpenBets;
+    }
+
+    public async Task<PlayerOpenBestLotto> LoadOpenLottos(
+      int userId,
+      int page = 0,
+      int itemsPerPage = 50)
+    {
+      // Lottery tickets are never cached and are fetched one page at a time on every call.
+      PlayerOpenBestLotto openBestLotto = await this._playerHistoryService.GetPlayerOpenLottos(userId, page, itemsPerPage);
+      List<OpenBet> list = (from bet in openBestLotto.OpenBetsLotto
+        orderby bet.PlacedDate descending
+        select bet).ToList<OpenBet>();
+      openBestLotto.OpenBetsLotto = list;
+      return openBestLotto;
+    }
+
+    public void NotifyChange() => this.OpenBetsChanged((object) this, EventArgs.Empty);
+  }
+}

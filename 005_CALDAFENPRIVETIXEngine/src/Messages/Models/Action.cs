@@ -1,0 +1,12 @@
+using System;
+
+namespace CALDAFEN.PRIVETIX.Engine.Messages.Models;
+/// <summary>
+/// Name is compared by value, so "Rebates" changes which markets ProfileExtentions.WherePredicate
+/// lets through.
+/// </summary>
+public class Action
+{
+    public string Name { get; set; } = "";
+    public string[] Args { get; set; } = Array.Empty<string>();
+}
