@@ -1,3 +1,5 @@
+using CALDAFEN.PlayerUI.SDK.DTO.Types;
+
 namespace CALDAFEN.PlayerUI.SDK.DTO.Models
 {
     /// <summary>

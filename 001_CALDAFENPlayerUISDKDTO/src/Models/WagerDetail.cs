@@ -15,7 +15,7 @@ namespace CALDAFEN.PlayerUI.SDK.DTO.Models
     public partial record WagerDetail
     {
         /// <summary>List of buy points DTOs.</summary>
-        public System.Collections.Generic.List<global::CALDAFEN.PlayerUI.SDK.DTO.BuyPointsDto>? BuyPoints { get; set; } = new System.Collections.Generic.List<global::CALDAFEN.PlayerUI.SDK.DTO.BuyPointsDto>();
+        public System.Collections.Generic.List<BuyPointsDto>? BuyPoints { get; set; } = new System.Collections.Generic.List<BuyPointsDto>();
     
         /// <summary>Original odds value.</summary>
         public int OriginalOdds { get; set; }

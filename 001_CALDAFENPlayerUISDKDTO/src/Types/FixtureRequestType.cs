@@ -7,5 +7,6 @@ public enum FixtureRequestType
 {
     All = 0,
     PregameOnly = 1,
-    LiveOnly = 2
+    LiveOnly = 2,
+    NonParlayFixture = 3
 }

@@ -7,5 +7,6 @@ public enum FixtureSet
 {
     Auto = 0,
     Game = 1,
-    Future = 2
+    Future = 2,
+    All = 3
 }

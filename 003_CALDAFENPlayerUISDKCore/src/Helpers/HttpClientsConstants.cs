@@ -4,7 +4,7 @@ namespace CALDAFEN.PlayerUI.SDK.Core.Helpers;
 /// Names must match the names used when the clients are registered, or CreateClient returns an
 /// unconfigured client.
 /// </summary>
-internal static class HttpClientsConstants
+public static class HttpClientsConstants
 {
     public static readonly string HTTP_CLIENT_WAGERING = "WageringHttpClient";
     public static readonly string HTTP_CLIENT_EVENTS = "EventsHttpClient";

@@ -113,7 +113,7 @@ public class PlayerMetadataService : IPlayerMetadataService<PlayerMetadata>
     }
 
     /// <inheritdoc />
-    public async Task<ValueResult<bool, (int code, string info)>> UpdatePasswordPlayer(UpdatePasswordRequest updatePasswordRequest)
+    public async Task<ValueResult<bool, (int StatusCode, string Message)>> UpdatePasswordPlayer(UpdatePasswordRequest updatePasswordRequest)
     {
         try
         {
@@ -138,8 +138,8 @@ public class PlayerMetadataService : IPlayerMetadataService<PlayerMetadata>
 
 
             return response.IsSuccessStatusCode
-                ? new ValueResult<bool, (int code, string info)> { Value = true }
-                : new ValueResult<bool, (int code, string info)> { Value = false, Errors = new List<(int code, string info)> { (passwordResponse.Code, passwordResponse.Info!) } };
+                ? new ValueResult<bool, (int StatusCode, string Message)> { Value = true }
+                : new ValueResult<bool, (int StatusCode, string Message)> { Value = false, Errors = new List<(int StatusCode, string Message)> { (passwordResponse.Code, passwordResponse.Info!) } };
         }
         catch (Exception exc)
         {
@@ -149,7 +149,7 @@ public class PlayerMetadataService : IPlayerMetadataService<PlayerMetadata>
     }
 
     /// <inheritdoc />
-    public async Task<ValueResult<bool, (int code, string info)>> UpdatePlayerSettingsAsync(UpdateSettingsRequest updateTimeZoneRequest)
+    public async Task<ValueResult<bool, (int StatusCode, string Message)>> UpdatePlayerSettingsAsync(UpdateSettingsRequest updateTimeZoneRequest)
     {
         try
         {
@@ -168,8 +168,8 @@ public class PlayerMetadataService : IPlayerMetadataService<PlayerMetadata>
 
             // On failure the single error entry pairs the service's code with its info text.
             return response.IsSuccessStatusCode
-                ? new ValueResult<bool, (int code, string info)> { Value = true }
-                : new ValueResult<bool, (int code, string info)> { Value = false, Errors = new List<(int code, string info)> { (metadataResponse.Code, metadataResponse.Info!) } };
+                ? new ValueResult<bool, (int StatusCode, string Message)> { Value = true }
+                : new ValueResult<bool, (int StatusCode, string Message)> { Value = false, Errors = new List<(int StatusCode, string Message)> { (metadataResponse.Code, metadataResponse.Info!) } };
         }
         catch (Exception exc)
         {

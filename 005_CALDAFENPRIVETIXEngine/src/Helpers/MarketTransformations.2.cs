@@ -4,7 +4,7 @@ using CALDAFEN.PRIVETIX.Engine.Messages.Models;
 
 namespace CALDAFEN.PRIVETIX.Engine.Helpers
 {
-    public static class MarketTransformations
+    public static partial class MarketTransformations
     {
         /// <summary>
         /// Sets fixed prices on the market's odds chosen by EspecialType: "ODDINDEX" or

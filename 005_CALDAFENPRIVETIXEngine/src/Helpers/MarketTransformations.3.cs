@@ -7,7 +7,7 @@ namespace CALDAFEN.PRIVETIX.Engine.Helpers;
 /// <summary>
 ///     Provides methods to transform Market Odd Values
 /// </summary>
-public static class MarketTransformations
+public static partial class MarketTransformations
 {
     /// <summary>
     ///     Set Odd Value of a Market

@@ -1,8 +1,6 @@
 using CALDAFEN.PRIVETIX.Engine.Messages.Models;
 using CALDAFEN.PRIVETIX.Engine.Messages.Components;
 using CALDAFEN.PRIVETIX.Engine.Messages.Enums;
-using CALDAFEN.PRIVETIX.Engine.Messages.Reports;
-using CALDAFEN.PRIVETIX.Engine.Messages.Runners;
 
 namespace CALDAFEN.PRIVETIX.Engine.Helpers;
 

@@ -49,7 +49,7 @@ namespace CALDAFEN.PRIVETIX.Engine.Helpers
                 var oddOver = model.Market.Odds.Where(o => o.Index == oddIndex).FirstOrDefault(o => o.Side == OddSide.Away || o.Side == OddSide.Over);
                 var oddUnder = model.Market.Odds.Where(o => o.Index == oddIndex).FirstOrDefault(o => o.Side == OddSide.Home || o.Side == OddSide.Under);
                 var oddDraw = model.Market.Odds.Where(o => o.Index == oddIndex).FirstOrDefault(o => o.Side == OddSide.Draw);
-                (var priceType, var selectedPriceIndex) = BaseMethods.GetPriceTypes(oddOver.Price.Value, oddUnder.Price.Value);
+                (var priceType, var selectedPriceIndex, _) = BaseMethods.GetPriceTypes(oddOver.Price.Value, oddUnder.Price.Value);
                 // The cents cap applies only when the selected price type is beyond toFavEdge and
                 // the line has no priced Draw; every other line falls through to SetMargin.
                 if (priceType[selectedPriceIndex] > toFavEdge && !model.Market.Odds.Any(o => o.Index == oddIndex && o.Side == OddSide.Draw && o.Price.HasValue))

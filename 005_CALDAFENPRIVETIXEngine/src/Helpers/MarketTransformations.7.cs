@@ -2,8 +2,6 @@ using System;
 using System.Linq;
 using CALDAFEN.PRIVETIX.Engine.Helpers.GroupRules;
 using CALDAFEN.PRIVETIX.Engine.Messages.Components;
-using CALDAFEN.PRIVETIX.Engine.Messages.Components.Group;
-using CALDAFEN.PRIVETIX.Engine.Messages.Contracts;
 using CALDAFEN.PRIVETIX.Engine.Messages.Models;
 using CALDAFEN.PRIVETIX.Engine.Messages.Enums;
 
@@ -121,9 +119,9 @@ namespace CALDAFEN.PRIVETIX.Engine.Helpers
             {
                 try
                 {
-                    // Multi-way head-to-head outcomes carry OddSide.Undefined; each priced outcome
+                    // Multi-way head-to-head outcomes carry OddSide.None; each priced outcome
                     // is transformed on its own, and unpriced ones are left as they are.
-                    model.Market.Odds.Where(o => o.Side == OddSide.Undefined && o.Price.HasValue).ToList().ForEach(o =>
+                    model.Market.Odds.Where(o => o.Side == OddSide.None && o.Price.HasValue).ToList().ForEach(o =>
                     {
                         o.Price = PriceTransformer.Transform(o.Price!.Value, rules);
                     });

@@ -4,7 +4,7 @@ using CALDAFEN.PRIVETIX.Engine.Messages.Models;
 
 namespace CALDAFEN.PRIVETIX.Engine.Helpers;
 
-public static class MarketTransformations
+public static partial class MarketTransformations
 {
     #region ApplyTwoWayScaledMargins
 

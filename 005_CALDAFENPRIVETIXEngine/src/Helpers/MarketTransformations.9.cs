@@ -19,5 +19,12 @@ namespace CALDAFEN.PRIVETIX.Engine.Helpers
         /// </summary>
         public static void MoveToLast1X2(List<Odd> odds) =>
             MoveToLastOdds(odds, x => x.Side == OddSide.Home || x.Side == OddSide.Under);
+
+        private static void MoveToLastOdds(List<Odd> odds, Func<Odd, bool> predicate)
+        {
+            var last = odds.Where(predicate).ToList();
+            odds.RemoveAll(o => predicate(o));
+            odds.AddRange(last);
+        }
     }
 }

@@ -123,12 +123,12 @@ namespace CALDAFEN.PRIVETIX.Engine.Service
                         flattenedMarkets.Add((CreateFlattenMarket(newEvent, market, periodType), new()));
                     }
                 }
-                if (flattenedMarkets.Any(r => r.Item2.StatusCode != StatusCode.Success))
+                if (flattenedMarkets.Any(r => r.Item2.StatusCode != StatusCode.OK))
                 {
                     return new PRIVETIXResults
                     {
                         Event = null,
-                        Response = flattenedMarkets.First(r => r.Item2.StatusCode != StatusCode.Success).Item2
+                        Response = flattenedMarkets.First(r => r.Item2.StatusCode != StatusCode.OK).Item2
                     };
                 }
                 var validMarkets = flattenedMarkets.Select(r => r.Item1).ToList();
@@ -166,7 +166,7 @@ namespace CALDAFEN.PRIVETIX.Engine.Service
                     {
                         profile.Return = 0; // tem varios tratamentos com Return 1, nesse momento necessário zerar ele
                         response = ApplyProfile(profile, validMarkets);
-                        if (response.StatusCode != StatusCode.Success)
+                        if (response.StatusCode != StatusCode.OK)
                         {
                             return new PRIVETIXResults { Event = null, Response = response };
                         }
@@ -176,7 +176,7 @@ namespace CALDAFEN.PRIVETIX.Engine.Service
                     foreach (var profile in _profiles.Profiles.Where(p => !doNotProcessAtThisTime.Contains(p.Action.Name)))
                     {
                         response = ApplyProfile(profile, validMarkets);
-                        if (response.StatusCode != StatusCode.Success)
+                        if (response.StatusCode != StatusCode.OK)
                         {
                             return new PRIVETIXResults { Event = null, Response = response };
                         }
@@ -203,7 +203,7 @@ namespace CALDAFEN.PRIVETIX.Engine.Service
                     {
                         profile.Return = 0; // tem varios tratamentos com Return 1, nesse momento necessário zerar ele
                         response = ApplyProfile(profile, validMarkets);
-                        if (response.StatusCode != StatusCode.Success)
+                        if (response.StatusCode != StatusCode.OK)
                         {
                             return new PRIVETIXResults { Event = null, Response = response };
                         }
@@ -246,7 +246,7 @@ namespace CALDAFEN.PRIVETIX.Engine.Service
                     {
                         profile.Return = 0;
                         response = ApplyProfile(profile, validMarkets);
-                        if (response.StatusCode != StatusCode.Success)
+                        if (response.StatusCode != StatusCode.OK)
                         {
                             return new PRIVETIXResults { Event = null, Response = response };
                         }
@@ -415,7 +415,7 @@ namespace CALDAFEN.PRIVETIX.Engine.Service
                             : ks.Where(i => i != 0).ToList();
                     });
                 }
-                if (response.StatusCode == StatusCode.Success)
+                if (response.StatusCode == StatusCode.OK)
                 {
                     markets.ToList().ForEach(m => m.Exclude = (!m.Exclude) ? profile.Return == 1 : m.Exclude);
                 }

@@ -2,6 +2,7 @@ using System;
 using System.Threading.Tasks;
 using CALDAFEN.PRIVETIX.Engine.Messages.Components;
 using CALDAFEN.PRIVETIX.Engine.Messages.Models;
+using CALDAFEN.PRIVETIX.Engine.Messages.Enums;
 
 namespace CALDAFEN.PRIVETIX.Engine.Service
 {
@@ -25,7 +26,7 @@ namespace CALDAFEN.PRIVETIX.Engine.Service
                 {
                     return eventsTransformer.SetConfig();
                 });
-                if (response.StatusCode == Enums.StatusCodes.SUCCESS)
+                if (response.StatusCode == StatusCode.OK)
                 {
                     return eventsTransformer;
                 }
