@@ -76,6 +76,7 @@ public static class BetCalc
             result.MaxRisking += roundRobin.AmountWagered;
             result.MaxTowin += ParlayToWin(parlay, legs);
         }
+        result.MaxTowin = Round(result.MaxTowin, roundRobin.UseDecimals, roundRobin.RoundType);
         return result;
     }
 
