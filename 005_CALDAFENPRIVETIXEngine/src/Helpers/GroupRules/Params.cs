@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
 using CALDAFEN.PRIVETIX.Engine.Helpers;
 
 namespace CALDAFEN.PRIVETIX.Engine.Helpers.GroupRules;
@@ -111,19 +112,19 @@ public class Params
         {
             Table = table["favorite"],
             LastPrice = table["favorite"].Last().price,
-            LegsBase = float.Parse(data[0][4]),
-            LegsSize = float.Parse(data[1][4]),
-            LegsBaseFactor = float.Parse(data[2][4]),
-            LegsFactor = float.Parse(data[3][4]),
-            FactorCorrection = float.Parse(data[4][4]),
+            LegsBase = float.Parse(data[0][4], CultureInfo.InvariantCulture),
+            LegsSize = float.Parse(data[1][4], CultureInfo.InvariantCulture),
+            LegsBaseFactor = float.Parse(data[2][4], CultureInfo.InvariantCulture),
+            LegsFactor = float.Parse(data[3][4], CultureInfo.InvariantCulture),
+            FactorCorrection = float.Parse(data[4][4], CultureInfo.InvariantCulture),
         };
 
         var underdog = new Underdog
         {
             Table = table["underdog"],
             LastPrice = table["underdog"].Last().price,
-            LegsBase = float.Parse(data[0][5]),
-            LegsSize = float.Parse(data[1][5])
+            LegsBase = float.Parse(data[0][5], CultureInfo.InvariantCulture),
+            LegsSize = float.Parse(data[1][5], CultureInfo.InvariantCulture)
         };
 
         var result = new FavoriteUnderdog
