@@ -10,7 +10,7 @@ using CALDAFEN.PlayerUI.SDK.Core.Services;
 using CALDAFEN.PlayerUI.SDK.DTO.Models;
 using CALDAFEN.PRIVETIX.Engine.Service.Extensions;
 using BackendStandIn;
-using Engine = CALDAFEN.PRIVETIX.Engine.Messages.Components;
+using EngineModel = CALDAFEN.PRIVETIX.Engine.Messages.Components;
 
 namespace CALDAFEN.PlayerUI.Tests.SdkCore;
 
@@ -120,17 +120,17 @@ public sealed class StandInHost : IAsyncDisposable
     {
         public EngineEventMapping()
         {
-            CreateMap<Event, Engine.Event>().ReverseMap();
-            CreateMap<Fixture, Engine.Fixture>().ReverseMap();
-            CreateMap<Contestant, Engine.Contestant>().ReverseMap();
-            CreateMap<Provider, Engine.Provider>().ReverseMap();
-            CreateMap<Period, Engine.Period>().ReverseMap();
-            CreateMap<Market, Engine.Market>().ReverseMap();
-            CreateMap<Odd, Engine.Odd>().ReverseMap();
-            CreateMap<League, Engine.League>().ReverseMap();
-            CreateMap<Sport, Engine.Sport>().ReverseMap();
-            CreateMap<Live, Engine.Live>().ReverseMap();
-            CreateMap<Statistic, Engine.Statistic>().ReverseMap();
+            CreateMap<Event, EngineModel.Event>().ReverseMap();
+            CreateMap<Fixture, EngineModel.Fixture>().ReverseMap();
+            CreateMap<Contestant, EngineModel.Contestant>().ReverseMap();
+            CreateMap<Provider, EngineModel.Provider>().ReverseMap();
+            CreateMap<Period, EngineModel.Period>().ReverseMap();
+            CreateMap<Market, EngineModel.Market>().ReverseMap();
+            CreateMap<Odd, EngineModel.Odd>().ReverseMap();
+            CreateMap<League, EngineModel.League>().ReverseMap();
+            CreateMap<Sport, EngineModel.Sport>().ReverseMap();
+            CreateMap<Live, EngineModel.Live>().ReverseMap();
+            CreateMap<Statistic, EngineModel.Statistic>().ReverseMap();
         }
     }
 }
