@@ -28,5 +28,13 @@ public enum CWagerType : int
     W_COMPACTIFLOSEORTIE = 20,
     W_COMPACTREVERSEWIN = 21,
     W_COMPACTREVERSEWINORTIE = 22,
-    W_UNDEFINED = 80
+    W_UNDEFINED = 80,
+    // Names the client uses for the same server codes.
+    Straight = W_STRAIGHT, OneTeamBet = W_STRAIGHT, OpenBetStraight = W_STRAIGHT,
+    Parlay = W_PARLAY, PARLAY = W_PARLAY,
+    Teaser = W_TEASER, Teasers = W_TEASER, Teaser_TieLoseLose = W_TEASER, PayoffTeaser = W_TEASER,
+    ParlayTease = W_TEASER, StraightTease = W_TEASER,
+    IfWinOnly = W_IFWIN, IfWinOrTie = W_IFACTION,
+    ReverseWin = W_REVERSEWIN, Reverse = W_REVERSEWIN, ReverseAction = W_REVERSEACTION,
+    RoundRobin = W_ROUNDROBIN, ROUNDROBIN = W_ROUNDROBIN
 }

@@ -130,7 +130,7 @@ public class WagerProfile : Profile
             own.RoundRobinBet => xt.CWagerType.RoundRobin,
             own.ParlayBet => xt.CWagerType.Parlay,
             own.TeaserBet => xt.CWagerType.Teaser,
-            own.IfBet ifBet => ifBet.Type,
+            own.IfBet ifBet => (xt.CWagerType)ifBet.Type,
             own.StraightBet => xt.CWagerType.Straight,
             own.FillOpenBet fillOpenBet => fillOpenBet.BetToFill?.WagerType ?? xt.CWagerType.OpenBetStraight,
             _ => xt.CWagerType.OpenBetStraight,
@@ -140,7 +140,7 @@ public class WagerProfile : Profile
     /// EventId prefers FromRelatedEventId over the market's event id; missing market data maps to 0
     /// or Undefined rather than failing.
     /// </summary>
-    private static xp.WagerPick GetPick(own.Odd odd, decimal wagerAmount, float teaserPoints = 0, int roundRobinCombinations = 0,
+    private static xp.WagerPick GetPick(Events.Models.Odd odd, decimal wagerAmount, float teaserPoints = 0, int roundRobinCombinations = 0,
                             float pointsPurchased = 0, byte riskOrWinType = (byte)1, bool freePlay = false)
     {
         var wagerPick = new xp.WagerPick
@@ -150,10 +150,10 @@ public class WagerProfile : Profile
             Line = odd.Line,
             TeaserPoints = teaserPoints,
             Price = odd.Price ?? 0,
-            Side = odd.Side,
+            Side = (xt.OddSide)odd.Side,
             ContestantId = odd.ContestantId,
             Index = odd.Index,
-            MarketType = odd.Market?.Type ?? Events.Enums.MarketType.Undefined,
+            MarketType = (xt.MarketType)(odd.Market?.Type ?? Events.Enums.MarketType.Undefined),
             PeriodNumber = (int)(odd.Market?.PeriodNumber ?? 0),
             PitcherAction = odd.Market?.Type is Events.Enums.MarketType.PitcherMoneyLine or Events.Enums.MarketType.PitcherRunLine or Events.Enums.MarketType.PitcherOutsTotal
                 ? xt.PitcherActionType.Action : odd.PitcherActionType,

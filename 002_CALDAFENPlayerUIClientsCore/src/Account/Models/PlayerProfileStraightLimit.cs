@@ -1,4 +1,3 @@
-using CALDAFEN.PlayerUI.SDK.DTO.Entities;
 
 namespace CALDAFEN.PlayerUI.ClientsCore.Account.Models;
 

@@ -1,7 +1,6 @@
 namespace CALDAFEN.PlayerUI.ClientsCore.Account.Models;
 
 using System.Text.Json.Serialization;
-using CALDAFEN.PlayerUI.SDK.DTO.Entities;
 
 /// <summary>
 /// Settings and Metadata have no initializer, so they are null until assigned.

@@ -1,4 +1,3 @@
-using CALDAFEN.PRIVETIX.Models;
 using CALDAFEN.PlayerUI.ClientsCore.Account.Contracts;
 using CALDAFEN.PlayerUI.ClientsCore.Account.Models;
 using CALDAFEN.PlayerUI.ClientsCore.Events.Contracts;

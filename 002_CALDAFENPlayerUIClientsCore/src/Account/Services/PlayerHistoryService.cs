@@ -25,7 +25,7 @@ public class PlayerHistoryService(
     {
         // One fixed key holds the open bets, so the cache is shared by every playerId; an entry
         // stored as null counts as a miss.
-        var hasCache = _openPlayBetsCache.TryGet(OPEN_PLAY_CACHE_KEY, out var data);
+        var hasCache = _openPlayBetsCache.TryGetValue(OPEN_PLAY_CACHE_KEY, out var data);
 
         if (hasCache && data != null)
             return data;
@@ -63,7 +63,7 @@ public class PlayerHistoryService(
     public async Task<PlayerOpenBestLotto> GetPlayerOpenLottos(
       int playerId, int page = 0, int itemsPerPage = 50, CancellationToken cancellationToken = default)
     {
-        var sdkOpenBets = await _playerHistory.GetPlayerOpenLotto(
+        var sdkOpenBets = await _playerHistory.GetPlayerOpenLottos(
             playerId, page, itemsPerPage, cancellationToken);
 
         var openBets = _mapper.Map<PlayerOpenBestLotto>(sdkOpenBets);

@@ -1,6 +1,5 @@
 using CALDAFEN.PlayerUI.ClientsCore.Betting.Models;
 using CALDAFEN.PlayerUI.SDK.DTO.Types;
-using CALDAFEN.Wagering.Data.Constants;
 
 namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Contracts;
 

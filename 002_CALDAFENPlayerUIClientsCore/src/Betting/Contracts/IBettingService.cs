@@ -19,6 +19,10 @@ public interface IBettingService
     void AllowDisplayPendingForConfirmation();
     BetRequest? PullBetRequest(Guid transactionId);
     void ClearBetRequests();
+    /// <summary>
+    /// The player's bet types by wager type id.
+    /// </summary>
+    Task<Dictionary<int, BetMap>> GetBetMapsAsync(CancellationToken cancellationToken = default);
     event EventHandler<Guid> BetRequestStateCreated;
     event EventHandler<Guid> BetRequestStateChanged;
     event EventHandler PendingForConfirmationChanged;

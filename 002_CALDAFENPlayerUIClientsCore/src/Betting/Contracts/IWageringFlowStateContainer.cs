@@ -1,5 +1,4 @@
 using CALDAFEN.PlayerUI.ClientsCore.Betting.Models;
-using CALDAFEN.PlayerUI.ClientsCore.Wagering.Models;
 
 namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Contracts;
 

@@ -10,5 +10,6 @@ public enum IfBetType
     ReverseWin = 4,
     IfAction = 7,
     ReverseAction = 8,
-    Undefined = 80
+    Undefined = 80,
+    ReverseWinWithBothLoseAction = ReverseWin
 }

@@ -1,5 +1,4 @@
 using System.Diagnostics.CodeAnalysis;
-using CALDAFEN.PRIVETIX.Engine.Types;
 using CALDAFEN.PlayerUI.ClientsCore.Betting.Enums;
 using CALDAFEN.PlayerUI.SDK.DTO.Types;
 using CALDAFEN.Wagering.BetCalculation.Models;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CALDAFEN.PlayerUI.ClientsCore.Events.Models;
-using CALDAFEN.PlayerUI.SDK.DTO.Account;
 using CALDAFEN.PlayerUI.SDK.DTO.Types;
 
 namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Models
@@ -31,6 +30,11 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Models
         public int PhoneLine { get; set; }
         public int IdWagerType { get; set; }
         public string GameDescription { get; set; }
+        /// <summary>
+        /// The bet type the bet was placed under (its wager type id) and that type's key.
+        /// </summary>
+        public int IdBetTypeMaster => IdWagerType;
+        public string? LineType { get; set; }
 
         /// <summary>
         /// Counts legs still to be filled: detail rows with IdGame 0, except those whose IdSport is

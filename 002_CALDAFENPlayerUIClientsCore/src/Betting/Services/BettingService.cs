@@ -29,6 +29,7 @@ public class BettingService : IBettingService, IStored
     private readonly IStorageSyncCoordinator _storageSync;
     private readonly ILogger<BettingService> _logger;
     private readonly ICache<Guid, List<Bet>> _cache;
+    private readonly IWagerTypesStore _wagerTypesStore;
     private readonly ConcurrentDictionary<Guid, BetRequest> _requests = [];
 
     private List<Bet> _pendingForConfirmation = [];
@@ -48,8 +49,10 @@ public class BettingService : IBettingService, IStored
         IUserService userService,
         IStorageSyncCoordinator storageSync,
         ILogger<BettingService> logger,
-        ICache<Guid, List<Bet>> cache)
+        ICache<Guid, List<Bet>> cache,
+        IWagerTypesStore wagerTypesStore)
     {
+        _wagerTypesStore = wagerTypesStore;
         _wageringService = wageringService;
         _mapper = mapper;
         _userService = userService;
@@ -61,6 +64,10 @@ public class BettingService : IBettingService, IStored
         // caller has touched the service.
         _storageSync.RequestRestore(this, true);
     }
+
+    public Task<Dictionary<int, BetMap>> GetBetMapsAsync(CancellationToken cancellationToken = default) =>
+        Task.FromResult((_wagerTypesStore.WagerTypes ?? []).DistinctBy(type => type.WagerTypeId)
+            .ToDictionary(type => type.WagerTypeId, type => new BetMap(type.WagerTypeId, type.Description)));
 
     public Task<IEnumerable<BetRequest>> GetActiveBetRequestsAsync() =>
         Task.FromResult(_requests.Values.AsEnumerable());

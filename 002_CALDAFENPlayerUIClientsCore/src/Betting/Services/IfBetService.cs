@@ -11,6 +11,7 @@ using CALDAFEN.PlayerUI.ClientsCore.Events.Contracts;
 using CALDAFEN.PlayerUI.ClientsCore.Events.Enums;
 using CALDAFEN.PlayerUI.ClientsCore.Events.Models;
 using CALDAFEN.PlayerUI.SDK.DTO.Types;
+using MarketType = CALDAFEN.PlayerUI.ClientsCore.Events.Enums.MarketType;
 
 #nullable enable
 namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services

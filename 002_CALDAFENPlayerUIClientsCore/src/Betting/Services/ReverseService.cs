@@ -13,6 +13,7 @@ using CALDAFEN.PlayerUI.ClientsCore.Events.Enums;
 using CALDAFEN.PlayerUI.ClientsCore.Events.Models;
 using CALDAFEN.PlayerUI.SDK.DTO.Types;
 using CWagerType = CALDAFEN.PlayerUI.SDK.DTO.Types.CWagerType;
+using MarketType = CALDAFEN.PlayerUI.ClientsCore.Events.Enums.MarketType;
 
 namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using CALDAFEN.PlayerUI.ClientsCore.Account.Contracts;
 using CALDAFEN.PlayerUI.ClientsCore.Betting.Contracts;
-using CALDAFEN.PlayerUI.ClientsCore.Betting.Helpers;
 using CALDAFEN.PlayerUI.ClientsCore.Betting.Models;
 using CALDAFEN.PlayerUI.ClientsCore.Events.Contracts;
 using CALDAFEN.PlayerUI.ClientsCore.Events.Extensions;
@@ -320,7 +319,7 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
 
                 foreach (var odd in odds)
                 {
-                    _oddMovementService.PullOdd(odd, triggerChangeEvent: true);
+                    _oddMovementService.PullOdd(odd, triggerEvent: true);
                 }
             }
             else

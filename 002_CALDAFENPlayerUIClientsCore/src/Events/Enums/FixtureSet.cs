@@ -7,5 +7,8 @@ public enum FixtureSet
 {
     Auto,
     Game,
-    Future
+    Future,
+    All,
+    Games = Game,
+    Futures = Future
 }

@@ -7,5 +7,7 @@ public enum FixtureType
     Regular,
     Spread,
     OverUnder,
-    MultiWayHeadToHead
+    MultiWayHeadToHead,
+    Game = Regular,
+    BettingSummary
 }

@@ -7,5 +7,10 @@ public enum FixtureTypeRequest
 {
     All,
     PregameOnly,
-    LiveOnly
+    LiveOnly,
+    // Names the web client uses; without live access it asks for pregame fixtures only.
+    Both = All,
+    Prematch = PregameOnly,
+    MainMarket = PregameOnly,
+    Today = PregameOnly
 }

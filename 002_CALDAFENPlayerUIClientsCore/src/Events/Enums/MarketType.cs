@@ -10,5 +10,10 @@ public enum MarketType
     OverUnder,
     HomeTeamTotal,
     AwayTeamTotal,
-    MultiWayHeadToHead
+    MultiWayHeadToHead,
+    PitcherMoneyLine,
+    PitcherRunLine,
+    PitcherOutsTotal,
+    Handicap = Spread,
+    Total = OverUnder
 }

@@ -3,6 +3,8 @@ using CALDAFEN.PlayerUI.ClientsCore.Events.Enums;
 using CALDAFEN.PlayerUI.ClientsCore.Extensions;
 using CALDAFEN.PlayerUI.ClientsCore.Account.Models;
 using CALDAFEN.PlayerUI.SDK.DTO.Types;
+using OddSide = CALDAFEN.PlayerUI.ClientsCore.Events.Enums.OddSide;
+using OddStatus = CALDAFEN.PlayerUI.ClientsCore.Events.Enums.OddStatus;
 
 namespace CALDAFEN.PlayerUI.ClientsCore.Events.Models;
 

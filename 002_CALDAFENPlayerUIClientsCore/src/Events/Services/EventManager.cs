@@ -27,7 +27,7 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Services
         /// Both conditions must hold: the event is Online and at least one period is On. Null
         /// Periods counts as false, not as enabled.
         /// </summary>
-        public bool Enabled => Event.Status == Enums.Status.Online && Event.Periods?.Any(p => p.Status == Enums.PeriodStatus.On) == true;
+        public bool Enabled => Event.Status == Enums.CompetitionStatus.On && Event.Periods?.Any(p => p.Status == Enums.PeriodStatus.On) == true;
 
         public bool IsLive => Event?.IsLive ?? false;
 

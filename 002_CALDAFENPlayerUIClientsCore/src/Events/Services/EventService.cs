@@ -2,7 +2,6 @@ using AutoMapper;
 using Microsoft.Extensions.Logging;
 using CALDAFEN.PRIVETIX.Engine.Messages.Models;
 using CALDAFEN.PlayerUI.ClientsCore.Account.Contracts;
-using CALDAFEN.PlayerUI.ClientsCore.API.Models;
 using CALDAFEN.PlayerUI.ClientsCore.Events.Contracts;
 using CALDAFEN.PlayerUI.ClientsCore.Events.Enums;
 using CALDAFEN.PlayerUI.ClientsCore.Events.Exceptions;
@@ -10,7 +9,9 @@ using CALDAFEN.PlayerUI.ClientsCore.Events.Models;
 using CALDAFEN.PlayerUI.ClientsCore.Global.Contracts;
 using CALDAFEN.PlayerUI.SDK.Core.Contracts;
 using CALDAFEN.PlayerUI.SDK.DTO.Models;
-using CALDAFEN.Wagering.BetCalculation.Constants;
+using DTO = CALDAFEN.PlayerUI.SDK.DTO;
+using League = CALDAFEN.PlayerUI.ClientsCore.Events.Models.League;
+using LeagueResponse = CALDAFEN.PlayerUI.ClientsCore.Events.Models.LeagueResponse;
 
 namespace CALDAFEN.PlayerUI.ClientsCore.Events.Services
 {
@@ -84,7 +85,7 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Services
             // when there is no User.
             var data = await _oddsService.GetAsync(
                 id,
-                userId: _userService.IsAuthenticated ? _userService.User?.Id ?? 0 : 0,
+                playerId: _userService.IsAuthenticated ? _userService.User?.Id ?? 0 : 0,
                 agentId: _userService.User?.AgentId ?? 0,
                 DTO.Types.FixtureRequestType.All,
                 cancellationToken: cancellationToken);
@@ -103,7 +104,7 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Services
             // Caching happens after the merge, so the cached event includes the related markets.
             UpdateCache([mapped]);
 
-            return new Models.EventManager()
+            return new EventManager()
             {
                 Event = mapped
             };
@@ -125,7 +126,7 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Services
             {
                 var relatedEvent = await _oddsService.GetAsync(
                     relatedEventId,
-                    userId: _userService.IsAuthenticated ? _userService.User?.Id ?? 0 : 0,
+                    playerId: _userService.IsAuthenticated ? _userService.User?.Id ?? 0 : 0,
                     agentId: _userService.User?.AgentId ?? 0);
 
                 if (relatedEvent is not null)
@@ -157,7 +158,7 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Services
                                 // the event's own.
                                 fixtures = mappedRelatedEvent.Fixtures?.Where(fixtures => !fixtures.IsMain &&
                                                                                           fixtures.Type !=
-                                                                                          Wagering.BetCalculation.Enums.MarketType
+                                                                                          FixtureType
                                                                                               .BettingSummary).ToList();
                             }
                             
@@ -219,9 +220,9 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Services
             var data = await _oddsService.GetAsync(
                 id,
                 fixtureId,
-                userId: _userService.IsAuthenticated ? _userService.User?.Id ?? 0 : 0,
+                playerId: _userService.IsAuthenticated ? _userService.User?.Id ?? 0 : 0,
                 agentId: _userService.User?.AgentId ?? 0,
-                fixtureTypeRequest,
+                (DTO.Types.FixtureRequestType)fixtureTypeRequest,
                 cancellationToken: cancellationToken);
 
             if (data is null)
@@ -231,7 +232,7 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Services
 
             UpdateCache([mapped]);
 
-            return new Models.EventManager()
+            return new EventManager()
             {
                 Event = mapped
             };
@@ -247,9 +248,9 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Services
             var data = await _oddsService.GetAsync(
                 id,
                 periodNumber,
-                userId: _userService.IsAuthenticated ? _userService.User?.Id ?? 0 : 0,
+                playerId: _userService.IsAuthenticated ? _userService.User?.Id ?? 0 : 0,
                 agentId: _userService.User?.AgentId ?? 0,
-                fixtureTypeRequest,
+                (DTO.Types.FixtureRequestType)fixtureTypeRequest,
                 cancellationToken: cancellationToken);
 
             if (data is null)
@@ -259,7 +260,7 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Services
 
             UpdateCache([mapped]);
 
-            return new Models.EventManager()
+            return new EventManager()
             {
                 Event = mapped
             };
@@ -276,10 +277,10 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Services
             var data = await _oddsService.GetAsync(
                 id,
                 fixtureId,
-                marketType,
-                userId: _userService.IsAuthenticated ? _userService.User?.Id ?? 0 : 0,
+                (DTO.Types.MarketType)marketType,
+                playerId: _userService.IsAuthenticated ? _userService.User?.Id ?? 0 : 0,
                 agentId: _userService.User?.AgentId ?? 0,
-                fixtureTypeRequest,
+                (DTO.Types.FixtureRequestType)fixtureTypeRequest,
                 cancellationToken: cancellationToken);
 
             if (data is null)
@@ -289,7 +290,7 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Services
 
             UpdateCache([mapped]);
 
-            return new Models.EventManager()
+            return new EventManager()
             {
                 Event = mapped
             };
@@ -307,11 +308,11 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Services
             var data = await _oddsService.GetAsync(
                 id,
                 fixtureId,
-                marketType,
+                (DTO.Types.MarketType)marketType,
                 periodNumber,
-                userId: _userService.IsAuthenticated ? _userService.User?.Id ?? 0 : 0,
+                playerId: _userService.IsAuthenticated ? _userService.User?.Id ?? 0 : 0,
                 agentId: _userService.User?.AgentId ?? 0,
-                fixtureTypeRequest,
+                (DTO.Types.FixtureRequestType)fixtureTypeRequest,
                 cancellationToken: cancellationToken);
 
             if (data is null)
@@ -321,7 +322,7 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Services
 
             UpdateCache([mapped]);
 
-            return new Models.EventManager()
+            return new EventManager()
             {
                 Event = mapped
             };
@@ -334,9 +335,9 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Services
         {
             var data = await _oddsService.GetAsync(
                 slug,
-                userId: _userService.IsAuthenticated ? _userService.User?.Id ?? 0 : 0,
+                playerId: _userService.IsAuthenticated ? _userService.User?.Id ?? 0 : 0,
                 agentId: _userService.User?.AgentId ?? 0,
-                fixtureTypeRequest, cancellationToken: cancellationToken);
+                requestType: (DTO.Types.FixtureRequestType)fixtureTypeRequest, cancellationToken: cancellationToken);
 
             // Events fetched by slug are wrapped but not written to the cache, unlike the
             // single-event and league-response calls.
@@ -345,7 +346,7 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Services
                 Event = evt
             });
 
-            return new EventManagerSet(mapped.ToArray());
+            return new EventManagerSet { Events = [.. mapped] };
         }
 
         /// <inheritdoc />
@@ -353,10 +354,10 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Services
             FixtureTypeRequest fixtureTypeRequest = FixtureTypeRequest.All,
             CancellationToken cancellationToken = default)
         {
-            var data = await _oddsService.GetHomeAsync(
-                userId: _userService.IsAuthenticated ? _userService.User?.Id ?? 0 : 0,
+            var data = await _oddsService.GetHomeEventsAsync(
+                playerId: _userService.IsAuthenticated ? _userService.User?.Id ?? 0 : 0,
                 agentId: _userService.User?.AgentId ?? 0,
-                fixtureTypeRequest,
+                requestType: (DTO.Types.FixtureRequestType)fixtureTypeRequest,
                 cancellationToken: cancellationToken);
 
             var mapped = _mapper.Map<List<Models.Event>>(data).Select(evt => new EventManager()
@@ -364,7 +365,7 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Services
                 Event = evt
             });
 
-            return new EventManagerSet(mapped.ToArray());
+            return new EventManagerSet { Events = [.. mapped] };
         }
 
         /// <inheritdoc />
@@ -376,9 +377,9 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Services
         {
             var data = await _oddsService.GetLeagueEventsAsync(
                 leagueId,
-                userId: _userService.IsAuthenticated ? _userService.User?.Id ?? 0 : 0,
+                playerId: _userService.IsAuthenticated ? _userService.User?.Id ?? 0 : 0,
                 agentId: _userService.User?.AgentId ?? 0,
-                fixtureTypeRequest,
+                (DTO.Types.FixtureRequestType)fixtureTypeRequest,
                 cancellationToken: cancellationToken);
 
             var mapped = _mapper.Map<List<Models.Event>>(data).Select(evt => new EventManager()
@@ -386,7 +387,7 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Services
                 Event = evt
             });
 
-            return new EventManagerSet(mapped.ToArray());
+            return new EventManagerSet { Events = [.. mapped] };
         }
 
         /// <inheritdoc />
@@ -398,9 +399,9 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Services
         {
             var data = await _oddsService.GetLeagueEventsAsync(
                 leaguesIds,
-                userId: _userService.IsAuthenticated ? _userService.User?.Id ?? 0 : 0,
+                playerId: _userService.IsAuthenticated ? _userService.User?.Id ?? 0 : 0,
                 agentId: _userService.User?.AgentId ?? 0,
-                fixtureTypeRequest,
+                (DTO.Types.FixtureRequestType)fixtureTypeRequest,
                 cancellationToken: cancellationToken);
 
             var mapped = _mapper.Map<List<Models.Event>>(data).Select(evt => new EventManager()
@@ -408,7 +409,7 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Services
                 Event = evt
             });
 
-            return new EventManagerSet(mapped.ToArray());
+            return new EventManagerSet { Events = [.. mapped] };
         }
 
         /// <inheritdoc />
@@ -420,10 +421,10 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Services
         {
             var data = await _oddsService.GetLeagueEventsAsync(
                 leaguesIds,
-                userId: _userService.IsAuthenticated ? _userService.User?.Id ?? 0 : 0,
+                playerId: _userService.IsAuthenticated ? _userService.User?.Id ?? 0 : 0,
                 agentId: _userService.User?.AgentId ?? 0,
-                fixtureTypeRequest,
-                fixtureSet,
+                (DTO.Types.FixtureRequestType)fixtureTypeRequest,
+                (DTO.Types.FixtureSet)fixtureSet,
                 cancellationToken: cancellationToken);
 
             var mapped = _mapper.Map<LeagueResponse>(data);
@@ -442,7 +443,7 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Services
             string slug,
             CancellationToken cancellationToken = default)
         {
-            var data = await _oddsService.GetActiveLeaguesAsync(slug, cancellationToken);
+            var data = await _oddsService.GetActiveLeaguesAsync(slug, cancellationToken: cancellationToken);
 
             return _mapper.Map<List<League>>(data);
         }
@@ -496,7 +497,7 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Services
         {
             // Navigation is requested without user or agent ids, unlike the event calls.
             var response = await _oddsService.GetNavigationAsync(
-                fixtureTypeRequest,
+                (DTO.Types.FixtureRequestType)fixtureTypeRequest,
                 onlyLive,
                 cancellationToken);
 
@@ -511,9 +512,9 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Services
         {
             var data = await _oddsService.GetPopularSlugAsync(
                 slug,
-                userId: _userService.IsAuthenticated ? _userService.User?.Id ?? 0 : 0,
+                playerId: _userService.IsAuthenticated ? _userService.User?.Id ?? 0 : 0,
                 agentId: _userService.User?.AgentId ?? 0,
-                fixtureTypeRequest,
+                (DTO.Types.FixtureRequestType)fixtureTypeRequest,
                 cancellationToken: cancellationToken);
 
             var mapped = _mapper.Map<List<Models.Event>>(data).Select(evt => new EventManager()
@@ -521,7 +522,7 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Services
                 Event = evt
             });
 
-            return new EventManagerSet(mapped.ToArray());
+            return new EventManagerSet { Events = [.. mapped] };
         }
         
         /// <inheritdoc />
@@ -536,10 +537,10 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Services
             
             var data = await _oddsService.GetPopularSlugAsync(
                 slug,
-                userId: _userService.IsAuthenticated ? _userService.User?.Id ?? 0 : 0,
+                playerId: _userService.IsAuthenticated ? _userService.User?.Id ?? 0 : 0,
                 agentId: _userService.User?.AgentId ?? 0,
-                fixtureTypeRequest,
-                fixtureSet,
+                (DTO.Types.FixtureRequestType)fixtureTypeRequest,
+                (DTO.Types.FixtureSet)fixtureSet,
                 cancellationToken: cancellationToken);
 
             var mapped = _mapper.Map<LeagueResponse>(data);

@@ -8,5 +8,6 @@ public enum NotificationGroupScope
     Event,
     League,
     Sport,
-    User
+    User,
+    Leagues = League
 }

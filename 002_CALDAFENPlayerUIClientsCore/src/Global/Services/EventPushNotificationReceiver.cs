@@ -3,6 +3,7 @@ using AutoMapper;
 using Microsoft.Extensions.Logging;
 
 using CALDAFEN.PlayerUI.ClientsCore.Events.Contracts;
+using CALDAFEN.PlayerUI.ClientsCore.Events.Extensions;
 using CALDAFEN.PlayerUI.ClientsCore.Events.Models;
 using CALDAFEN.PlayerUI.ClientsCore.Global.Contracts;
 using CALDAFEN.PlayerUI.SDK.Core.Contracts;

@@ -7,6 +7,7 @@ using CALDAFEN.PlayerUI.ClientsCore.Account.Contracts;
 using CALDAFEN.PlayerUI.ClientsCore.Account.Models;
 using CALDAFEN.PlayerUI.SDK.Core.Contracts;
 using CALDAFEN.PlayerUI.SDK.DTO.Models;
+using PlayerBalance = CALDAFEN.PlayerUI.ClientsCore.Account.Models.PlayerBalance;
 
 namespace CALDAFEN.PlayerUI.ClientsCore.Global.Services;
 
@@ -39,7 +40,7 @@ public class PlayerBalancePushNotificationReceiver : PushNotificationReceiverBas
         {
             // Each notification gets its own source, so the next cancel stops only this fetch.
             _tokenSource = new CancellationTokenSource();
-            var playerBalance = await _balanceService.GetBalanceAsync(notificationModel.PlayerId, baseResult: true, _tokenSource.Token);
+            var playerBalance = await _balanceService.GetBalanceAsync(notificationModel.PlayerId, bypassCache: true, _tokenSource.Token);
 
             // A null balance is not stored, so the cached balance stays as it was, but null is
             // still returned.

@@ -87,7 +87,7 @@ public abstract class PushNotificationReceiverBase<TNotificationModel, TBaseNoti
         // A new hub is built on every reconnect, because the old one was disposed above; the
         // notification handler must be attached again to each new instance.
         _hub = _hubFactory.GetHub();
-        _hub.On<TBaseNotificationModel>(ProcessNotification);
+        _hub.On(ProcessNotification);
         try
         {
             // Up to 5 retries after the first attempt, with decorrelated jittered delays starting

@@ -2,7 +2,6 @@ using AutoMapper;
 using Microsoft.Extensions.Logging;
 using CALDAFEN.PlayerUI.SDK.Core.Contracts;
 using CALDAFEN.PlayerUI.SDK.DTO.Models;
-using CALDAFEN.PlayerUI.ClientsCore.Events.Notifications;
 
 namespace CALDAFEN.PlayerUI.ClientsCore.Global.Services;
 

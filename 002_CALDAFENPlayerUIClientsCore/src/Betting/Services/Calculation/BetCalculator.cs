@@ -5,7 +5,6 @@ using Microsoft.Extensions.Logging;
 using CALDAFEN.PlayerUI.ClientsCore.Account.Contracts;
 using CALDAFEN.PlayerUI.ClientsCore.Account.Models;
 using CALDAFEN.PlayerUI.ClientsCore.Betting.Contracts;
-using CALDAFEN.PlayerUI.ClientsCore.Betting.Extensions;
 using CALDAFEN.PlayerUI.ClientsCore.Betting.Models;
 using CALDAFEN.PlayerUI.SDK.DTO.Types;
 using CALDAFEN.Wagering.BetCalculation.Models;

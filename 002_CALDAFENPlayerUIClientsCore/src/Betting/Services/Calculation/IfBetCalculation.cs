@@ -65,7 +65,7 @@ public class IfBetCalculation : IBetCalculation<IfBet>
         }
         // The whole slip takes its wager type from the first bet only, so every bet in the list is
         // assumed to share it.
-        var type = bets?.FirstOrDefault()?.Type ?? default(CWagerType);
+        var type = (CWagerType?)bets?.FirstOrDefault()?.Type ?? default(CWagerType);
         var picks = new List<Pick>();
         foreach (var bet in bets)
         {
@@ -117,7 +117,7 @@ public class IfBetCalculation : IBetCalculation<IfBet>
         }
         // The whole slip takes its wager type from the first bet only, so every bet in the list is
         // assumed to share it.
-        var type = bets?.FirstOrDefault()?.Type ?? default(CWagerType);
+        var type = (CWagerType?)bets?.FirstOrDefault()?.Type ?? default(CWagerType);
         var picks = new List<Pick>();
         foreach (var bet in bets)
         {

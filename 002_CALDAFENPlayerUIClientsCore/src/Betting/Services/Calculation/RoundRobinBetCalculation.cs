@@ -5,7 +5,6 @@ using CALDAFEN.PlayerUI.ClientsCore.Account.Contracts;
 using CALDAFEN.PlayerUI.ClientsCore.Account.Models;
 using CALDAFEN.PlayerUI.ClientsCore.Betting.Contracts;
 using CALDAFEN.PlayerUI.ClientsCore.Betting.Models;
-using CALDAFEN.PlayerUI.SDK.DTO.Betting.Betslips;
 using CALDAFEN.PlayerUI.SDK.DTO.Types;
 using CALDAFEN.Wagering.BetCalculation;
 using CALDAFEN.Wagering.BetCalculation.Models;

@@ -4,8 +4,6 @@ using System.Linq;
 using CALDAFEN.PlayerUI.ClientsCore.Account.Contracts;
 using CALDAFEN.PlayerUI.ClientsCore.Betting.Contracts;
 using CALDAFEN.PlayerUI.ClientsCore.Betting.Models;
-using CALDAFEN.PlayerUI.SDK.DTO.Betting.Betslips;
-using CALDAFEN.PlayerUI.SDK.DTO.Sports.Events;
 using CALDAFEN.Wagering.BetCalculation;
 using CALDAFEN.Wagering.BetCalculation.Models;
 using Pick = CALDAFEN.Wagering.BetCalculation.Models.Pick;
