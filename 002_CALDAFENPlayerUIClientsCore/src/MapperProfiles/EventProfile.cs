@@ -23,6 +23,7 @@ public class EventProfile:Profile
 
         CreateMap<SDK.DTO.Models.Fixture, Events.Models.Fixture>().ReverseMap();
         CreateMap<SDK.DTO.Models.Fixture, PRIVETIX.Engine.Messages.Components.Fixture>().ReverseMap();
+        CreateMap<SDK.DTO.Models.Provider, PRIVETIX.Engine.Messages.Components.Provider>().ReverseMap();
         
         CreateMap<SDK.DTO.Models.League, Events.Models.League>().ReverseMap();
         // Declared as two separate one-way maps rather than ReverseMap, which matches

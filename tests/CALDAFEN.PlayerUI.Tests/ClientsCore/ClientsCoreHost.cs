@@ -7,6 +7,8 @@ using CALDAFEN.PlayerUI.ClientsCore.Betting.Contracts;
 using CALDAFEN.PlayerUI.ClientsCore.Betting.Services;
 using CALDAFEN.PlayerUI.ClientsCore.Betting.Services.ParlayCriteria;
 using CALDAFEN.PlayerUI.ClientsCore.Events.Contracts;
+using CALDAFEN.PlayerUI.ClientsCore.Events.Enums;
+using CALDAFEN.PlayerUI.ClientsCore.Events.Models;
 using CALDAFEN.PlayerUI.ClientsCore.Events.Services;
 using CALDAFEN.PlayerUI.ClientsCore.Extensions;
 using CALDAFEN.PlayerUI.ClientsCore.Global.Contracts;
@@ -18,6 +20,8 @@ using CALDAFEN.PlayerUI.ClientsCore.Storage.Services;
 using CALDAFEN.PlayerUI.ClientsCore.ThirdParty.Contracts;
 using CALDAFEN.PRIVETIX.Engine.Service.Extensions;
 using CALDAFEN.PlayerUI.SDK.Core.Helpers;
+using BackendStandIn;
+using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
@@ -30,17 +34,26 @@ namespace CALDAFEN.PlayerUI.Tests.ClientsCore;
 /// </summary>
 public sealed class ClientsCoreHost : IAsyncDisposable
 {
-    public const string Root = "http://127.0.0.1:5080/";
-
+    private readonly WebApplication _backend;
     private readonly ServiceProvider _provider;
     private readonly AsyncServiceScope _scope;
 
     public TestTokenService Tokens { get; } = new();
     public TestUserService Users { get; } = new();
     public IServiceProvider Services => _scope.ServiceProvider;
+    public string Root { get; }
 
-    public ClientsCoreHost(Action<IServiceCollection>? configure = null)
+    public static async Task<ClientsCoreHost> StartAsync()
     {
+        WebApplication backend = StandIn.Build(["--urls=http://127.0.0.1:0", "--Logging:LogLevel:Default=Warning"]);
+        await backend.StartAsync();
+        return new ClientsCoreHost(backend);
+    }
+
+    private ClientsCoreHost(WebApplication backend)
+    {
+        _backend = backend;
+        Root = backend.Urls.First() + "/";
         var services = new ServiceCollection();
         services.AddSingleton<IConfiguration>(new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string?>
         {
@@ -99,7 +112,6 @@ public sealed class ClientsCoreHost : IAsyncDisposable
         services.AddScoped<IReverseService, ReverseService>();
         services.AddScoped<IPasswordValidator, PasswordValidator>();
         services.Configure<TeaserOptions>(options => options.AllowedSports = ["NFL", "CFB", "NBA", "CBB"]);
-        configure?.Invoke(services);
 
         _provider = services.BuildServiceProvider();
         _scope = _provider.CreateAsyncScope();
@@ -139,9 +151,20 @@ public sealed class ClientsCoreHost : IAsyncDisposable
         return metadata;
     }
 
+    /// <summary>
+    /// An odd of an event as the event pages show it (markets linked to fixtures and odds).
+    /// </summary>
+    public async Task<Odd> OddAsync(uint eventId, ulong marketId, OddSide side)
+    {
+        var manager = await Get<IEventService>().GetEventAsync(eventId);
+        return manager.GetMarkets().Single(market => market.Id == marketId).Odds!.Single(odd => odd.Side == side);
+    }
+
     public async ValueTask DisposeAsync()
     {
         await _scope.DisposeAsync();
         await _provider.DisposeAsync();
+        await _backend.StopAsync();
+        await _backend.DisposeAsync();
     }
 }

@@ -7,7 +7,7 @@ public class PasswordValidatorTests
     [Fact]
     public async Task Password_without_digit_or_special_character_is_refused()
     {
-        await using var host = new ClientsCoreHost();
+        await using var host = await ClientsCoreHost.StartAsync();
 
         var result = host.Get<IPasswordValidator>().ValidatePassword("abcdefgh");
 
