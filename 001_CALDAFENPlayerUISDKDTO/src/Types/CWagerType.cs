@@ -35,6 +35,6 @@ public enum CWagerType : int
     Teaser = W_TEASER, Teasers = W_TEASER, Teaser_TieLoseLose = W_TEASER, PayoffTeaser = W_TEASER,
     ParlayTease = W_TEASER, StraightTease = W_TEASER,
     IfWinOnly = W_IFWIN, IfWinOrTie = W_IFACTION,
-    ReverseWin = W_REVERSEWIN, Reverse = W_REVERSEWIN, ReverseAction = W_REVERSEACTION,
-    RoundRobin = W_ROUNDROBIN, ROUNDROBIN = W_ROUNDROBIN
+    ReverseWin = W_REVERSEWIN, ReverseAction = W_REVERSEACTION,
+    RoundRobin = W_ROUNDROBIN, ROUNDROBIN = W_ROUNDROBIN, Reverse = W_ROUNDROBIN
 }

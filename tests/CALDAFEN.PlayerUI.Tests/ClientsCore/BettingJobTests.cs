@@ -1,4 +1,5 @@
 using CALDAFEN.PlayerUI.ClientsCore.Betting.Contracts;
+using CALDAFEN.PlayerUI.ClientsCore.Betting.Enums;
 using CALDAFEN.PlayerUI.ClientsCore.Betting.Models;
 using CALDAFEN.PlayerUI.ClientsCore.Events.Contracts;
 using CALDAFEN.PlayerUI.ClientsCore.Events.Enums;
@@ -66,5 +67,89 @@ public class BettingJobTests
         Assert.Equal(2, slip.StraightBets.Count);
         Assert.Empty(slip.MainParlay!.ParlayOdds);
         Assert.True(slip.MainParlay.InvalidCombinationsError);
+    }
+
+    [Fact]
+    public async Task Three_picks_make_a_round_robin_by_twos()
+    {
+        await using var host = await ClientsCoreHost.StartAsync();
+        await host.SignInAsync("player1", "pass1");
+        var roundRobin = host.Get<IRoundRobinService>();
+        var odds = host.Get<IOddMovementService>();
+
+        odds.PushOdd(await host.OddAsync(1001, 100102, OddSide.Away));
+        odds.PushOdd(await host.OddAsync(1002, 100202, OddSide.Away));
+        odds.PushOdd(await host.OddAsync(2001, 200102, OddSide.Away));
+        var byTwos = Assert.Single(roundRobin.RoundRobinBets);
+
+        Assert.Equal((2, 3), (byTwos.RoundRobinCombinations, byTwos.RoundRobinCombinationsPossible));
+        Assert.Equal(152, byTwos.WagerTypeId);
+        var result = host.Get<IBetCalculator>().CalculateToWin(byTwos, 10m);
+        Assert.True(result.Success);
+        Assert.Equal(30m, byTwos.RiskAmount);
+        Assert.Equal(3 * Math.Round(10m * (210m / 110m) * (210m / 110m) - 10m, 2), byTwos.ToWinAmount);
+    }
+
+    [Fact]
+    public async Task Two_football_sides_make_a_six_point_teaser()
+    {
+        await using var host = await ClientsCoreHost.StartAsync();
+        await host.SignInAsync("player1", "pass1");
+        var teasers = host.Get<ITeaserService>();
+        var odds = host.Get<IOddMovementService>();
+
+        odds.PushOdd(await host.OddAsync(1001, 100102, OddSide.Away));
+        odds.PushOdd(await host.OddAsync(1002, 100202, OddSide.Away));
+        teasers.CurrentTeaserOption = teasers.GetTeaserOptions().Single(option => option.NumTeams == 2);
+        teasers.NotifyTeaserOptionChanged(teasers.CurrentTeaserOption);
+        var teaser = teasers.Teaser!;
+
+        Assert.Equal((2, 122), (teaser.TeaserLegs, teaser.WagerTypeId));
+        Assert.Equal([6f, 6f], teaser.Points.Values);
+        var result = host.Get<IBetCalculator>().CalculateToWin(teaser, 110m);
+        Assert.True(result.Success);
+        Assert.Equal((110m, 100m), (teaser.RiskAmount, teaser.ToWinAmount));
+    }
+
+    [Fact]
+    public async Task If_win_chain_risks_the_first_stake_and_wins_both()
+    {
+        await using var host = await ClientsCoreHost.StartAsync();
+        await host.SignInAsync("player1", "pass1");
+        var ifBets = host.Get<IIfBetService>();
+        var odds = host.Get<IOddMovementService>();
+        ifBets.SetIfBetType((int)IfBetType.IfWin);
+
+        odds.PushOdd(await host.OddAsync(1001, 100102, OddSide.Away));
+        odds.PushOdd(await host.OddAsync(1002, 100202, OddSide.Away));
+        var calculator = host.Get<IBetCalculator>();
+        var chain = ifBets.Bets.Cast<IfBet>().ToList();
+        foreach (var bet in chain)
+            Assert.True(calculator.CalculateToWin(bet, 110m).Success);
+
+        Assert.Equal(2, chain.Count);
+        Assert.All(chain, bet => Assert.Equal(131, bet.WagerTypeId));
+        Assert.Equal(110m, calculator.GetTotalRisk(chain));
+        Assert.Equal(200m, calculator.GetTotalToWin(chain));
+    }
+
+    [Fact]
+    public async Task Reverse_win_risks_both_orders()
+    {
+        await using var host = await ClientsCoreHost.StartAsync();
+        await host.SignInAsync("player1", "pass1");
+        var reverse = host.Get<IReverseService>();
+        var odds = host.Get<IOddMovementService>();
+
+        odds.PushOdd(await host.OddAsync(1001, 100102, OddSide.Away));
+        odds.PushOdd(await host.OddAsync(1002, 100202, OddSide.Away));
+        var calculator = host.Get<IBetCalculator>();
+        foreach (var bet in reverse.ReverseBets)
+            Assert.True(calculator.CalculateToWin(bet, 110m).Success);
+
+        Assert.Equal(2, reverse.ReverseBets.Count);
+        Assert.All(reverse.ReverseBets, bet => Assert.Equal((IfBetType.ReverseWin, 133), (bet.Type, bet.WagerTypeId)));
+        Assert.Equal(220m, calculator.GetTotalRisk(reverse.ReverseBets));
+        Assert.Equal(400m, calculator.GetTotalToWin(reverse.ReverseBets));
     }
 }

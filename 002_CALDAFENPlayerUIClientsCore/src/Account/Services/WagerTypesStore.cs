@@ -99,8 +99,8 @@ public class WagerTypesStore:IWagerTypesStore
         return bet switch
         {
             not null when bet.Odd == null => 0,
-            IfBet ifBet => this[bet.Odd.DSpId, bet.WagerType]
-                .Where(wt => wt.WagerTypes == (CWagerType)ifBet.Type).FirstOrDefault()?.WagerTypeId ?? -1,
+            IfBet ifBet => this[bet.Odd.DSpId, (CWagerType)ifBet.Type]
+                .FirstOrDefault()?.WagerTypeId ?? -1,
             StraightBet => this[bet.Odd.DSpId, bet.WagerType].FirstOrDefault()?.WagerTypeId ?? -1,
             RoundRobinBet roundRobinBet => this[bet.Odd.DSpId, bet.WagerType]
                 .Where(wt => wt.NumTeams == roundRobinBet.RoundRobinCombinations).FirstOrDefault()?.WagerTypeId ?? -1,
