@@ -3,6 +3,7 @@ using CALDAFEN.PlayerUI.ClientsCore.Betting.Enums;
 using CALDAFEN.PlayerUI.ClientsCore.Betting.Models;
 using CALDAFEN.PlayerUI.ClientsCore.Events.Contracts;
 using CALDAFEN.PlayerUI.ClientsCore.Events.Enums;
+using CWagerType = CALDAFEN.PlayerUI.SDK.DTO.Types.CWagerType;
 
 namespace CALDAFEN.PlayerUI.Tests.ClientsCore;
 
@@ -151,5 +152,35 @@ public class BettingJobTests
         Assert.All(reverse.ReverseBets, bet => Assert.Equal((IfBetType.ReverseWin, 133), (bet.Type, bet.WagerTypeId)));
         Assert.Equal(220m, calculator.GetTotalRisk(reverse.ReverseBets));
         Assert.Equal(400m, calculator.GetTotalToWin(reverse.ReverseBets));
+    }
+
+    [Fact]
+    public async Task Placed_straight_and_parlay_are_found_in_open_bets_and_history()
+    {
+        await using var host = await ClientsCoreHost.StartAsync();
+        await host.SignInAsync("player1", "pass1");
+        var slip = host.Get<IBetslipStraightService>();
+        var myBets = host.Get<IMyBetsActiveService>();
+        var odds = host.Get<IOddMovementService>();
+        var calculator = host.Get<IBetCalculator>();
+        var openBefore = (await myBets.LoadOpenBets(1001)).Count;
+        var history = host.Get<IBettingHistoryService>();
+        var historyBefore = await history.LoadPlayerHistoryAsync(1001);
+
+        odds.PushOdd(await host.OddAsync(1001, 100102, OddSide.Away));
+        odds.PushOdd(await host.OddAsync(1002, 100201, OddSide.Away));
+        var straight = slip.StraightBets[0];
+        calculator.CalculateToWin(straight, 110m);
+        calculator.CalculateToWin(slip.MainParlay!, 10m);
+
+        Assert.True(await host.Get<IBettingService>().PlaceBetsAsync([straight, slip.MainParlay!]));
+
+        var open = await myBets.LoadOpenBets(1001);
+        Assert.Equal(openBefore + 2, open.Count);
+        Assert.Equal([(CWagerType.Parlay, 112, 10f), (CWagerType.Straight, 101, 110f)],
+            open.Take(2).Select(bet => (bet.WagerType, bet.IdWagerType, bet.RiskAmount)));
+        var historyAfter = await history.LoadPlayerHistoryAsync(1001);
+        Assert.Equal(historyBefore.TotalRecords + 2, historyAfter.TotalRecords);
+        Assert.Equal(historyBefore.TotalRisk + 120m, historyAfter.TotalRisk);
     }
 }

@@ -157,7 +157,8 @@ public sealed class ClientsCoreHost : IAsyncDisposable
     public async Task<Odd> OddAsync(uint eventId, ulong marketId, OddSide side)
     {
         var manager = await Get<IEventService>().GetEventAsync(eventId);
-        return manager.GetMarkets().Single(market => market.Id == marketId).Odds!.Single(odd => odd.Side == side);
+        var fixture = manager.GetFixture(manager.GetMarkets().Single(market => market.Id == marketId).FixtureId);
+        return fixture.Markets!.Single(market => market.Id == marketId).Odds!.Single(odd => odd.Side == side);
     }
 
     public async ValueTask DisposeAsync()
