@@ -139,9 +139,9 @@ public class BetCalculator(IBetCalculation<StraightBet> straightBetCalculation, 
             // RiskAmount and any enum value below it take the risk-entered path; every other value
             // treats the bet as win-entered.
             case <= RiskOrWinType.RiskAmount:
-                return CalculateToWin(bet, bet.ToWinAmount);
+                return CalculateToWin(bet, bet.RiskAmount);
             default:
-                return CalculateRisk(bet, bet.RiskAmount);
+                return CalculateRisk(bet, bet.ToWinAmount);
         }
     }
 
