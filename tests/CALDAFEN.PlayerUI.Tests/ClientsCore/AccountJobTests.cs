@@ -1,5 +1,6 @@
 using CALDAFEN.PlayerUI.ClientsCore.Account.Contracts;
 using CALDAFEN.PlayerUI.ClientsCore.Account.Models;
+using CALDAFEN.PlayerUI.ClientsCore.Betting.Contracts;
 using CALDAFEN.PlayerUI.ClientsCore.ThirdParty.Contracts;
 using CALDAFEN.PlayerUI.SDK.DTO.Types;
 
@@ -73,5 +74,17 @@ public class AccountJobTests
 
         Assert.Equal(("Default line profile", 1m, 1000m), (options.Profile.Description, options.MinWager, options.MaxWager));
         Assert.True(options.Profile.PlayerLiveProfile!.EnableLive);
+    }
+
+    [Fact]
+    public async Task Signed_in_player_sees_the_open_lottery_tickets()
+    {
+        await using var host = await ClientsCoreHost.StartAsync();
+        await host.SignInAsync("player1", "pass1");
+
+        var lottos = await host.Get<IMyBetsActiveService>().LoadOpenLottos(1001);
+
+        Assert.Equal(1, lottos.Total);
+        Assert.Equal("Lotto - Pick 3", Assert.Single(lottos.OpenBetsLotto).HeaderDescription);
     }
 }
