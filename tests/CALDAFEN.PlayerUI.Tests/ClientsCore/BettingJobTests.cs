@@ -1,3 +1,4 @@
+using CALDAFEN.PlayerUI.ClientsCore.Account.Contracts;
 using CALDAFEN.PlayerUI.ClientsCore.Betting.Contracts;
 using CALDAFEN.PlayerUI.ClientsCore.Betting.Enums;
 using CALDAFEN.PlayerUI.ClientsCore.Betting.Models;
@@ -166,6 +167,8 @@ public class BettingJobTests
         var openBefore = (await myBets.LoadOpenBets(1001)).Count;
         var history = host.Get<IBettingHistoryService>();
         var historyBefore = await history.LoadPlayerHistoryAsync(1001);
+        var balance = host.Get<IPlayerBalanceService>();
+        var available = (await balance.GetBalanceAsync(1001))!.AvailableBalance;
 
         odds.PushOdd(await host.OddAsync(1001, 100102, OddSide.Away));
         odds.PushOdd(await host.OddAsync(1002, 100201, OddSide.Away));
@@ -182,5 +185,7 @@ public class BettingJobTests
         var historyAfter = await history.LoadPlayerHistoryAsync(1001);
         Assert.Equal(historyBefore.TotalRecords + 2, historyAfter.TotalRecords);
         Assert.Equal(historyBefore.TotalRisk + 120m, historyAfter.TotalRisk);
+        Assert.Equal(available, (await balance.GetBalanceAsync(1001))!.AvailableBalance);
+        Assert.Equal(available - 120, (await balance.GetBalanceAsync(1001, bypassCache: true))!.AvailableBalance);
     }
 }
