@@ -5,7 +5,6 @@ using Microsoft.Extensions.Logging;
 using CALDAFEN.PlayerUI.ClientsCore.Account.Contracts;
 using CALDAFEN.PlayerUI.ClientsCore.Account.Models;
 using CALDAFEN.PlayerUI.ClientsCore.Betting.Contracts;
-using CALDAFEN.PlayerUI.ClientsCore.Betting.Extensions;
 using CALDAFEN.PlayerUI.ClientsCore.Betting.Models;
 using CALDAFEN.PlayerUI.SDK.DTO.Types;
 using CALDAFEN.Wagering.BetCalculation.Models;
@@ -140,9 +139,9 @@ public class BetCalculator(IBetCalculation<StraightBet> straightBetCalculation, 
             // RiskAmount and any enum value below it take the risk-entered path; every other value
             // treats the bet as win-entered.
             case <= RiskOrWinType.RiskAmount:
-                return CalculateToWin(bet, bet.ToWinAmount);
+                return CalculateToWin(bet, bet.RiskAmount);
             default:
-                return CalculateRisk(bet, bet.RiskAmount);
+                return CalculateRisk(bet, bet.ToWinAmount);
         }
     }
 
