@@ -1,0 +1,6 @@
+namespace CALDAFEN.PlayerUI.ClientsCore.DialogComponents.Contracts;
+
+public interface IDialogManager
+{
+    Task ShowErrorToast(string title, string message);
+}

@@ -1,0 +1,7 @@
+namespace CALDAFEN.PlayerUI.ClientsCore.FixturesComponents.Components.Base;
+
+public enum FixtureDisplayOptions
+{
+    GridView,
+    Table
+}

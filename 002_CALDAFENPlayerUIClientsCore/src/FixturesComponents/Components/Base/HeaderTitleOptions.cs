@@ -1,0 +1,6 @@
+namespace CALDAFEN.PlayerUI.ClientsCore.FixturesComponents.Components.Base;
+
+public enum HeaderTitleOptions
+{
+    Default
+}

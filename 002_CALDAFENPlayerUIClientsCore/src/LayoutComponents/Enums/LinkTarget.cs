@@ -1,0 +1,7 @@
+namespace CALDAFEN.PlayerUI.ClientsCore.LayoutComponents.Enums;
+
+public enum LinkTarget
+{
+    SameTab,
+    NewTab
+}
