@@ -77,7 +77,7 @@ public partial class BaseLayout
 
 			_theme = new MudTheme()
 			{
-				Palette = new PaletteLight
+				PaletteLight = new PaletteLight
 				{
 					Primary = colors.LightPalette.Primary,
 					PrimaryLighten = colors.LightPalette.PrimaryLighten,
@@ -102,7 +102,7 @@ public partial class BaseLayout
 					Success = colors.LightPalette.Success,
 					TableHover = new MudColor("#939393"),
 					TableLines = colors.LightPalette.Divider,
-					BackgroundGrey = colors.LightPalette.BackgroundGrey,
+					BackgroundGray = colors.LightPalette.BackgroundGrey,
 					DrawerBackground = colors.LightPalette.DrawerBackground,
 					DrawerText = colors.LightPalette.DrawerText
 				},
@@ -120,7 +120,7 @@ public partial class BaseLayout
 			// toggling dark mode still switches colours.
 			if (AppSettings.AppColorSettings.AllowDarkMode && colors.DarkPalette != null)
 			{
-				_theme.PaletteDark = new Palette
+				_theme.PaletteDark = new PaletteDark
 				{
 					Primary = colors.DarkPalette.Primary,
 					PrimaryLighten = colors.DarkPalette.PrimaryLighten,
@@ -144,7 +144,7 @@ public partial class BaseLayout
 					Success = colors.DarkPalette.Success,
 					TableHover = new MudColor("#939393"),
 					TableLines = colors.DarkPalette.Divider,
-					BackgroundGrey = colors.DarkPalette.BackgroundGrey,
+					BackgroundGray = colors.DarkPalette.BackgroundGrey,
 					DrawerBackground = colors.DarkPalette.DrawerBackground,
 					DrawerText = colors.DarkPalette.DrawerText
 				};

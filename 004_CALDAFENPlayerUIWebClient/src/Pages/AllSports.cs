@@ -367,7 +367,7 @@ public class AllSports : ComponentBase
     {
         if (firstRender && ScrollManager is not null)
         {
-            await ScrollManager.ScrollToTopAsync();
+            await ScrollManager.ScrollToTopAsync(null);
         }
     }
 

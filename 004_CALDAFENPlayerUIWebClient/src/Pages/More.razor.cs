@@ -31,7 +31,7 @@ public partial class More : ComponentBase
         // Scrolls only on the first render. Later re-renders keep the user's scroll position.
         if (firstRender && ScrollManager != null)
         {
-            await ScrollManager.ScrollToTopAsync();
+            await ScrollManager.ScrollToTopAsync(null);
         }
     }
 }

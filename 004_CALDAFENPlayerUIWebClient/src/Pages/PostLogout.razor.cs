@@ -31,7 +31,7 @@ public partial class PostLogout : ComponentBase
     {
         if (firstRender)
         {
-            await ScrollManager.ScrollToTopAsync();
+            await ScrollManager.ScrollToTopAsync(null);
         }
 
         try
