@@ -57,10 +57,10 @@ public partial class Program
         services.TryAddSingleton(configuration);
 
         services.AddMudServices();
-        services.AddBasicSecureLocalStorage();
         // The token and user services are shared with the HTTP handlers' own scope, so they and
-        // the storage under them are singletons.
+        // the storage under them are singletons (registered first: Blazored only tries to add).
         services.AddBlazoredLocalStorageAsSingleton();
+        services.AddBasicSecureLocalStorage();
         services.AddLocalization();
         services.AddAuthorizationCore();
         services.AddCascadingAuthenticationState();
