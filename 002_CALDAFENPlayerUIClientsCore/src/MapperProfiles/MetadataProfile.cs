@@ -24,5 +24,6 @@ public class MetadataProfile : Profile
         CreateMap<xp.PlayerProfileGameType, own.PlayerProfileGameType>();
         CreateMap<xp.PlayerProfileStraightLimit, own.PlayerProfileStraightLimit>();
         CreateMap<xp.SportBasics, own.SportBasics>();
+        CreateMap<xp.PlayerProfileParlayBasicSport, own.PlayerProfileParlayBasicSport>();
     }
 }
