@@ -16,5 +16,5 @@ public class ThirdPartyService
     /// <summary>
     /// Signs the player in to the service: its URL, null, or the literal "Permission error".
     /// </summary>
-    public required Func<IThirdPartyService, IUserService, IAppSettingsService, Task<string?>> ServiceAccessorInvoker { get; init; }
+    public required Func<IThirdPartyService, IUserService, IAppSettingsService, Task<string>> ServiceAccessorInvoker { get; init; }
 }

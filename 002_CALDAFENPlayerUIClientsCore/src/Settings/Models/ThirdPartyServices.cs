@@ -32,7 +32,7 @@ public static class ThirdPartyServices
     public static readonly ThirdPartyService VirtualCasino = new()
     {
         Identifier = "virtual-casino", Label = "Virtual Casino",
-        ServiceAccessorInvoker = async (service, user, _) => (await service.GetLoginVirtualCasinoAsync(user.User.Id))?.UrlDesktop
+        ServiceAccessorInvoker = async (service, user, _) => (await service.GetLoginVirtualCasinoAsync(user.User.Id))?.UrlDesktop!
     };
 
     public static readonly ThirdPartyService LiveCasino = new()
