@@ -1,6 +1,8 @@
 // Stand-in for the backend's player routes (see README): history, open bets, balance, metadata,
-// messages, password/settings updates, sign-up, third-party logins and captcha. Player routes read
-// the player from the bearer token; default metadata, sign-up and captcha are anonymous.
+// messages, password/settings updates, sign-up, third-party logins and captcha, and a plain page at
+// the launch URLs the logins build. Player routes read the player from the bearer token; default
+// metadata, sign-up, captcha and the launch page are anonymous.
+using System.Net;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.ModelBinding;
 using CALDAFEN.PlayerUI.SDK.DTO.Models;
@@ -161,6 +163,14 @@ public static class PlayerRoutes
                     : StandIn.Send(url);
             }));
         }
+
+        // The services themselves can't be had: a launch URL opens a page naming its service and
+        // the player and values it was built with.
+        app.MapGet("launch/{service}", (string service, HttpContext c) => Logins.Any(l => l.Service == service)
+            ? Results.Content($"<!DOCTYPE html><html><body><h1>{WebUtility.HtmlEncode(service)}</h1><ul>" +
+                string.Concat(c.Request.Query.Select(q => $"<li>{WebUtility.HtmlEncode(q.Key)}: {WebUtility.HtmlEncode(q.Value.ToString())}</li>")) +
+                "</ul></body></html>", "text/html")
+            : Results.NotFound());
 
         player.MapGet("logout", (HttpContext c, Store s) => c.ForPlayer(s, _ => StandIn.Send(true)));
 
