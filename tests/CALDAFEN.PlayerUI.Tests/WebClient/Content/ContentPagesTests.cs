@@ -1,46 +1,58 @@
 using System.Globalization;
 using Bunit;
+using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.DependencyInjection.Extensions;
 using Microsoft.JSInterop;
-using CALDAFEN.PlayerUI.ClientsCore.Localization.Services;
 using CALDAFEN.PlayerUI.ClientsCore.Settings.Contracts;
 using CALDAFEN.PlayerUI.ClientsCore.Settings.Models;
 using CALDAFEN.PlayerUI.ClientsCore.Storage.Contracts;
 using CALDAFEN.PlayerUI.Tests.SdkCore;
+using CALDAFEN.PlayerUI.WebClient;
 using CALDAFEN.PlayerUI.WebClient.Layouts;
 using CALDAFEN.PlayerUI.WebClient.Pages;
 
 namespace CALDAFEN.PlayerUI.Tests.WebClient.Content;
 
 /// <summary>
-/// The program's culture is process-wide, so these tests run alone.
-/// </summary>
-[CollectionDefinition(nameof(ContentPagesTests), DisableParallelization = true)]
-public sealed class ContentPagesCollection;
-
-/// <summary>
 /// The content pages with the program's own registrations, its appsettings.json and the files it
 /// ships under wwwroot; the third-party page against the backend stand-in. The browser's fetch of
 /// those files and its local storage are played by the test.
 /// </summary>
-[Collection(nameof(ContentPagesTests))]
-public sealed class ContentPagesTests : BunitContext
+public sealed class ContentPagesTests : IClassFixture<StandInFixture>, IAsyncLifetime
 {
     private static readonly TimeSpan Wait = TimeSpan.FromSeconds(20);
+    private readonly BunitContext _context = new();
+    private readonly StandInHost _standIn;
 
-    public ContentPagesTests()
+    public ContentPagesTests(StandInFixture fixture)
     {
+        _standIn = fixture.StandIn;
         JSInterop.Mode = JSRuntimeMode.Loose;
-        LocalizationManager.SetCulture("en-US");
+        // bUnit stands placeholders in for authorization; the program's own are put back.
+        Services.RemoveAll<IAuthorizationService>();
+        Services.RemoveAll<IAuthorizationPolicyProvider>();
+        UseCulture("en-US");
     }
 
-    protected override void Dispose(bool disposing)
-    {
-        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = null;
-        base.Dispose(disposing);
-    }
+    public Task InitializeAsync() => Task.CompletedTask;
+
+    public async Task DisposeAsync() => await _context.DisposeAsync();
+
+    private BunitServiceProvider Services => _context.Services;
+
+    private BunitJSInterop JSInterop => _context.JSInterop;
+
+    private IRenderedComponent<T> Render<T>(Action<ComponentParameterCollectionBuilder<T>>? parameters = null) where T : IComponent =>
+        _context.Render(parameters);
+
+    /// <summary>
+    /// The culture the app starts in: the browser's language.
+    /// </summary>
+    private static void UseCulture(string name) =>
+        CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = CultureInfo.GetCultureInfo(name);
 
     private void UseWebClient(params (string Key, string? Value)[] settings)
     {
@@ -48,7 +60,7 @@ public sealed class ContentPagesTests : BunitContext
             .AddJsonFile(Path.Combine(AppContext.BaseDirectory, "WebClient", "appsettings.json"))
             .AddInMemoryCollection(settings.ToDictionary(s => s.Key, s => s.Value))
             .Build();
-        Program.AddWebClientServices(Services, configuration);
+        Services.AddWebClientServices(configuration);
         Services.AddSingleton<ISecureStorageService, MemoryStorage>();
     }
 
@@ -64,6 +76,7 @@ public sealed class ContentPagesTests : BunitContext
     private async Task<IRenderedComponent<Disclaimer>> OpenDisclaimerAsync()
     {
         var page = Render<Disclaimer>();
+        Assert.NotEmpty(page.FindAll(".loading"));
         var call = JSInterop.VerifyInvoke("getLocalizedDisclaimer");
         var disclaimer = ((DotNetObjectReference<Disclaimer>)call.Arguments[0]!).Value;
         await page.InvokeAsync(() => disclaimer.ContentLoaded(Fetch($"{call.Arguments[1]}.{call.Arguments[2]}.md")));
@@ -86,7 +99,7 @@ public sealed class ContentPagesTests : BunitContext
     public async Task Disclaimer_shows_the_shipped_rules_in_the_current_language(string culture, string title, string heading)
     {
         UseWebClient();
-        LocalizationManager.SetCulture(culture);
+        UseCulture(culture);
 
         var page = await OpenDisclaimerAsync();
 
@@ -174,15 +187,15 @@ public sealed class ContentPagesTests : BunitContext
     /// The app opened on a service page, signed in as the sign-in form's redirect signs in (or not
     /// signed in), inside the program's frame.
     /// </summary>
-    private async Task<IRenderedComponent<BaseLayout>> OpenServiceAsync(StandInHost standIn, string serviceId, string? username, string? password,
+    private async Task<IRenderedComponent<BaseLayout>> OpenServiceAsync(string serviceId, string? username, string? password,
         params (string Key, string? Value)[] settings)
     {
-        UseWebClient([("ApiSettings:BaseAddress", standIn.BaseUrl), .. settings]);
+        UseWebClient([("ApiSettings:BaseAddress", _standIn.BaseUrl), .. settings]);
         var url = "/services/" + serviceId;
         if (username is not null)
         {
-            await standIn.SignInAsync(username, password!);
-            url = $"/#access_token={standIn.Token}&token_type=Bearer&state={Uri.EscapeDataString(url)}";
+            await _standIn.SignInAsync(username, password!);
+            url = $"/#access_token={_standIn.Token}&token_type=Bearer&state={Uri.EscapeDataString(url)}";
         }
         Services.GetRequiredService<NavigationManager>().NavigateTo(url);
 
@@ -197,9 +210,7 @@ public sealed class ContentPagesTests : BunitContext
     [Fact]
     public async Task Signed_in_player_sees_the_service_the_stand_in_launched_for_them_in_a_minimized_frame()
     {
-        await using var standIn = await StandInHost.StartAsync();
-
-        var frame = await OpenServiceAsync(standIn, "live-casino", "player1", "pass1");
+        var frame = await OpenServiceAsync("live-casino", "player1", "pass1");
 
         frame.WaitForAssertion(() => Assert.Contains("/launch/LiveCasino?playerId=1001&login=player1&", frame.Find("iframe").GetAttribute("src")), Wait);
         Assert.Contains("full-width", frame.Find(".base-container").ClassName);
@@ -209,9 +220,7 @@ public sealed class ContentPagesTests : BunitContext
     [Fact]
     public async Task Player_without_the_service_sees_the_permission_error()
     {
-        await using var standIn = await StandInHost.StartAsync();
-
-        var frame = await OpenServiceAsync(standIn, "live-casino", "player2", "pass2");
+        var frame = await OpenServiceAsync("live-casino", "player2", "pass2");
 
         frame.WaitForAssertion(() => Assert.Contains("Permission error", frame.Find(".permission-error").TextContent), Wait);
         Assert.Empty(frame.FindAll("iframe"));
@@ -220,9 +229,7 @@ public sealed class ContentPagesTests : BunitContext
     [Fact]
     public async Task Signed_out_visitor_sees_the_not_logged_in_view()
     {
-        await using var standIn = await StandInHost.StartAsync();
-
-        var frame = await OpenServiceAsync(standIn, "live-casino", null, null);
+        var frame = await OpenServiceAsync("live-casino", null, null);
 
         frame.WaitForAssertion(() => Assert.Contains("You are not signed in", frame.Find(".not-logged-error").TextContent), Wait);
         Assert.Empty(frame.FindAll("iframe"));
@@ -231,9 +238,7 @@ public sealed class ContentPagesTests : BunitContext
     [Fact]
     public async Task Live_betting_opens_the_prime_skin_where_only_prime_is_configured()
     {
-        await using var standIn = await StandInHost.StartAsync();
-
-        var frame = await OpenServiceAsync(standIn, "live-betting", "player1", "pass1",
+        var frame = await OpenServiceAsync("live-betting", "player1", "pass1",
             ("FeaturesSettings:ThirdPartyServices:0", "live-betting-prime"));
 
         frame.WaitForAssertion(() =>
