@@ -154,8 +154,9 @@ public static class PlayerRoutes
                 {
                     return StandIn.Send($"The player does not have permission to access the {name}.", StatusCodes.Status400BadRequest);
                 }
-                // The launch URL carries the player and whatever the client passed on (siteKey, clientId).
-                string url = $"{config["ThirdPartyBaseUrl"]}{service}?playerId={p.Metadata.PlayerId}" +
+                // The launch URL carries the player and whatever the client passed on (siteKey, clientId);
+                // a relative ThirdPartyBaseUrl is taken from this server's own address.
+                string url = $"{new Uri(new Uri($"{c.Request.Scheme}://{c.Request.Host}/"), config["ThirdPartyBaseUrl"])}{service}?playerId={p.Metadata.PlayerId}" +
                     $"&login={Uri.EscapeDataString(p.Metadata.PlayerName)}&currency={p.Metadata.Currency}" +
                     string.Concat(c.Request.Query.Where(q => q.Key != "playerId").Select(q => $"&{q.Key}={Uri.EscapeDataString(q.Value.ToString())}"));
                 return service == "VirtualCasino"

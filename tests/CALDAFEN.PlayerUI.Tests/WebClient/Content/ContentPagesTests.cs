@@ -212,7 +212,7 @@ public sealed class ContentPagesTests : IClassFixture<StandInFixture>, IAsyncLif
     {
         var frame = await OpenServiceAsync("live-casino", "player1", "pass1");
 
-        frame.WaitForAssertion(() => Assert.Contains("/launch/LiveCasino?playerId=1001&login=player1&", frame.Find("iframe").GetAttribute("src")), Wait);
+        frame.WaitForAssertion(() => Assert.StartsWith($"{_standIn.BaseUrl}launch/LiveCasino?playerId=1001&login=player1&", frame.Find("iframe").GetAttribute("src")), Wait);
         Assert.Contains("full-width", frame.Find(".base-container").ClassName);
         Assert.Empty(frame.FindAll(".main-nav-menu-container"));
     }
