@@ -1,8 +1,13 @@
+using CALDAFEN.PlayerUI.ClientsCore.Account.Contracts;
 using CALDAFEN.PlayerUI.ClientsCore.Betting.Contracts;
 using CALDAFEN.PlayerUI.ClientsCore.Betting.Enums;
 using CALDAFEN.PlayerUI.ClientsCore.Betting.Models;
 using CALDAFEN.PlayerUI.ClientsCore.Events.Contracts;
 using CALDAFEN.PlayerUI.ClientsCore.Events.Enums;
+using CALDAFEN.PlayerUI.ClientsCore.Events.Models;
+using CALDAFEN.PlayerUI.ClientsCore.Global.Contracts;
+using System.Net.Http.Json;
+using CWagerType = CALDAFEN.PlayerUI.SDK.DTO.Types.CWagerType;
 
 namespace CALDAFEN.PlayerUI.Tests.ClientsCore;
 
@@ -151,5 +156,62 @@ public class BettingJobTests
         Assert.All(reverse.ReverseBets, bet => Assert.Equal((IfBetType.ReverseWin, 133), (bet.Type, bet.WagerTypeId)));
         Assert.Equal(220m, calculator.GetTotalRisk(reverse.ReverseBets));
         Assert.Equal(400m, calculator.GetTotalToWin(reverse.ReverseBets));
+    }
+
+    [Fact]
+    public async Task Placed_straight_and_parlay_are_found_in_open_bets_and_history()
+    {
+        await using var host = await ClientsCoreHost.StartAsync();
+        await host.SignInAsync("player1", "pass1");
+        var slip = host.Get<IBetslipStraightService>();
+        var myBets = host.Get<IMyBetsActiveService>();
+        var odds = host.Get<IOddMovementService>();
+        var calculator = host.Get<IBetCalculator>();
+        var openBefore = (await myBets.LoadOpenBets(1001)).Count;
+        var history = host.Get<IBettingHistoryService>();
+        var historyBefore = await history.LoadPlayerHistoryAsync(1001);
+        var balance = host.Get<IPlayerBalanceService>();
+        var available = (await balance.GetBalanceAsync(1001))!.AvailableBalance;
+
+        odds.PushOdd(await host.OddAsync(1001, 100102, OddSide.Away));
+        odds.PushOdd(await host.OddAsync(1002, 100201, OddSide.Away));
+        var straight = slip.StraightBets[0];
+        calculator.CalculateToWin(straight, 110m);
+        calculator.CalculateToWin(slip.MainParlay!, 10m);
+
+        Assert.True(await host.Get<IBettingService>().PlaceBetsAsync([straight, slip.MainParlay!]));
+
+        var open = await myBets.LoadOpenBets(1001);
+        Assert.Equal(openBefore + 2, open.Count);
+        Assert.Equal([(CWagerType.Parlay, 112, 10f), (CWagerType.Straight, 101, 110f)],
+            open.Take(2).Select(bet => (bet.WagerType, bet.IdWagerType, bet.RiskAmount)));
+        var historyAfter = await history.LoadPlayerHistoryAsync(1001);
+        Assert.Equal(historyBefore.TotalRecords + 2, historyAfter.TotalRecords);
+        Assert.Equal(historyBefore.TotalRisk + 120m, historyAfter.TotalRisk);
+        Assert.Equal(available, (await balance.GetBalanceAsync(1001))!.AvailableBalance);
+        Assert.Equal(available - 120, (await balance.GetBalanceAsync(1001, bypassCache: true))!.AvailableBalance);
+    }
+
+    [Fact]
+    public async Task Price_moved_on_the_event_hub_reprices_the_straight_bet_keeping_its_risk()
+    {
+        await using var host = await ClientsCoreHost.StartAsync();
+        await host.SignInAsync("player1", "pass1");
+        var slip = host.Get<IBetslipStraightService>();
+        host.Get<IOddMovementService>().PushOdd(await host.OddAsync(1001, 100102, OddSide.Away));
+        var bet = slip.StraightBets[0];
+        host.Get<IBetCalculator>().CalculateToWin(bet, 110m);
+        var changed = new TaskCompletionSource<StraightBet>();
+        slip.BetChanged += (_, changedBet) => changed.TrySetResult(changedBet);
+        var receiver = host.Get<IPushNotificationReceiver<Event>>();
+
+        Assert.True(await receiver.ConnectAsync(CancellationToken.None));
+        Assert.True(await receiver.SubscribeToGroupAsync(NotificationGroupScope.Event, 1001u));
+        using var http = new HttpClient { BaseAddress = new Uri(host.Root) };
+        (await http.PostAsJsonAsync("standin/move-price", new { EventId = 1001, MarketId = 100102, Index = 0, Side = 2, Price = -120 })).EnsureSuccessStatusCode();
+        var repriced = await changed.Task.WaitAsync(TimeSpan.FromSeconds(30));
+
+        // The update passes the player's line profile, which takes 10 off football spread prices.
+        Assert.Equal((-130, 110m, 84.62m), (repriced.Odd.Price, repriced.RiskAmount, repriced.ToWinAmount));
     }
 }
