@@ -1,6 +1,8 @@
 // Stand-in for the backend's player routes (see README): history, open bets, balance, metadata,
-// messages, password/settings updates, sign-up, third-party logins and captcha. Player routes read
-// the player from the bearer token; default metadata, sign-up and captcha are anonymous.
+// messages, password/settings updates, sign-up, third-party logins and captcha, and a plain page at
+// the launch URLs the logins build. Player routes read the player from the bearer token; default
+// metadata, sign-up, captcha and the launch page are anonymous.
+using System.Net;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.ModelBinding;
 using CALDAFEN.PlayerUI.SDK.DTO.Models;
@@ -152,8 +154,9 @@ public static class PlayerRoutes
                 {
                     return StandIn.Send($"The player does not have permission to access the {name}.", StatusCodes.Status400BadRequest);
                 }
-                // The launch URL carries the player and whatever the client passed on (siteKey, clientId).
-                string url = $"{config["ThirdPartyBaseUrl"]}{service}?playerId={p.Metadata.PlayerId}" +
+                // The launch URL carries the player and whatever the client passed on (siteKey, clientId);
+                // a relative ThirdPartyBaseUrl is taken from this server's own address.
+                string url = $"{new Uri(new Uri($"{c.Request.Scheme}://{c.Request.Host}/"), config["ThirdPartyBaseUrl"])}{service}?playerId={p.Metadata.PlayerId}" +
                     $"&login={Uri.EscapeDataString(p.Metadata.PlayerName)}&currency={p.Metadata.Currency}" +
                     string.Concat(c.Request.Query.Where(q => q.Key != "playerId").Select(q => $"&{q.Key}={Uri.EscapeDataString(q.Value.ToString())}"));
                 return service == "VirtualCasino"
@@ -161,6 +164,14 @@ public static class PlayerRoutes
                     : StandIn.Send(url);
             }));
         }
+
+        // The services themselves can't be had: a launch URL opens a page naming its service and
+        // the player and values it was built with.
+        app.MapGet("launch/{service}", (string service, HttpContext c) => Logins.Any(l => l.Service == service)
+            ? Results.Content($"<!DOCTYPE html><html><body><h1>{WebUtility.HtmlEncode(service)}</h1><ul>" +
+                string.Concat(c.Request.Query.Select(q => $"<li>{WebUtility.HtmlEncode(q.Key)}: {WebUtility.HtmlEncode(q.Value.ToString())}</li>")) +
+                "</ul></body></html>", "text/html")
+            : Results.NotFound());
 
         player.MapGet("logout", (HttpContext c, Store s) => c.ForPlayer(s, _ => StandIn.Send(true)));
 
