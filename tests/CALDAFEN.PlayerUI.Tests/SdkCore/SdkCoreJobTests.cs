@@ -167,7 +167,7 @@ public class SdkCoreJobTests
         await host.SignInAsync("player1", "pass1");
         var metadata = host.Get<IPlayerMetadataService<PlayerMetadata>>();
 
-        var result = await metadata.UpdatePlayerSettingsAsync(new UpdateSettingsRequest { PlayerId = 1001, TimeZoneId = 7, LineStyle = 'D', LanguageId = 2 });
+        var result = await metadata.UpdatePlayerSettingsAsync(new UpdateSettingsRequest { PlayerId = 1001, TimeZoneId = 7, LineStyle = 'D', LanguageId = 1 });
 
         Assert.True(result.Value);
         PlayerMetadata player = await metadata.GetMetadataAsync(1001);
