@@ -98,7 +98,8 @@ public static class EventRoutes
                     Popular = Items(store.Data.Leagues.Where(l => l.PopularSlug is not null),
                         l => l.Name, l => l.PopularSlug!, l => events.Count(e => e.LeagueId == l.Id)),
                     Sports = Items(store.Data.Sports, s => s.Name, s => s.Slug, s => events.Count(e => e.SportId == s.Id)),
-                    Live = Items(store.Data.Sports, s => s.Name, s => s.Slug, s => events.Count(e => e.SportId == s.Id && e.IsLive))
+                    // Live counts every live event, whatever fixture type the rest is asked for.
+                    Live = Items(store.Data.Sports, s => s.Name, s => s.Slug, s => store.Data.Events.Count(e => e.SportId == s.Id && e.IsLive))
                 });
             }
         });
