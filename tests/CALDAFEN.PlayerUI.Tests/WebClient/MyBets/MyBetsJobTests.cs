@@ -114,6 +114,7 @@ public sealed class MyBetsJobTests : IClassFixture<StandInFixture>, IAsyncLifeti
         await SignInAsync("player1", "pass1");
         var page = _context.Render<CALDAFEN.PlayerUI.WebClient.Pages.MyBets>();
         SelectTab(page, "Settled");
+        page.WaitForAssertion(() => Assert.NotEmpty(page.FindAll(".history-table, .my-bets-empty")), Wait);
 
         page.Find("#history-from").Change("2026-11-01");
         page.Find("#history-to").Change("2026-11-30");
