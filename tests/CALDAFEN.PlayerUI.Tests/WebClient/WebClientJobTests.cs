@@ -196,7 +196,7 @@ public sealed class WebClientJobTests : IClassFixture<StandInFixture>, IAsyncLif
     /// <summary>
     /// The browser's local storage, as the web client's storage service keeps it.
     /// </summary>
-    private sealed class MemoryStorage : ISecureStorageService
+    internal sealed class MemoryStorage : ISecureStorageService
     {
         private readonly Dictionary<string, object?> _values = [];
 
