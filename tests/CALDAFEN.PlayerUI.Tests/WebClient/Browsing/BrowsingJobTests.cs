@@ -95,7 +95,7 @@ public sealed class BrowsingJobTests : IClassFixture<StandInFixture>, IAsyncLife
     [Theory]
     [InlineData(new[] { 889, 487 }, null, new[] { "NFL", "NBA" })]
     [InlineData(new int[0], "nfl", new[] { "NFL" })]
-    public void League_page_by_ids_and_by_slug_shows_each_league_with_its_prices_and_tabs(int[] ids, string? slug, string[] leagues)
+    public async Task League_page_by_ids_and_by_slug_shows_each_league_with_its_prices_and_tabs(int[] ids, string? slug, string[] leagues)
     {
         var frame = RenderFrame<LeaguePage>(("LeaguesIds", ids), ("Slug", slug));
 
@@ -106,7 +106,7 @@ public sealed class BrowsingJobTests : IClassFixture<StandInFixture>, IAsyncLife
         Assert.Contains("-5.5", live);
         Assert.Contains("-115", live);
 
-        frame.FindAll(".tabs-list .tab")[2].Click();
+        await frame.FindAll(".tabs-list .tab")[2].ClickAsync(new MouseEventArgs());
         frame.WaitForAssertion(() => Assert.Contains("NFL Championship 2028 - Winner", Texts(frame, ".fixture-name")), Wait);
         Assert.Contains("+450", frame.Find(".fixture-table").TextContent);
     }
@@ -138,7 +138,7 @@ public sealed class BrowsingJobTests : IClassFixture<StandInFixture>, IAsyncLife
         await SignInAsync();
         var frame = RenderFrame<LeaguePage>(("Slug", "nfl"));
         WaitForSections(frame);
-        frame.FindAll(".tabs-list .tab")[1].Click();
+        await frame.FindAll(".tabs-list .tab")[1].ClickAsync(new MouseEventArgs());
         frame.WaitForAssertion(() => Assert.Contains("-125", frame.Find(".fixture:contains('Buffalo Bills') .fixture-market:last-child .odd:last-child").TextContent), Wait);
         await Task.Run(async () =>
         {
@@ -158,18 +158,17 @@ public sealed class BrowsingJobTests : IClassFixture<StandInFixture>, IAsyncLife
     }
 
     [Fact]
-    public void Clicking_an_odd_picks_it_for_the_bet_slip_and_clicking_again_drops_it()
+    public async Task Clicking_an_odd_picks_it_for_the_bet_slip_and_clicking_again_drops_it()
     {
         var frame = RenderFrame<SportPage>(("Slug", "basketball"));
         WaitForSections(frame);
         var odds = Get<IOddMovementService>();
 
-        frame.Find(".fixture:contains('Boston Celtics') .odd").Click();
+        await frame.Find(".fixture:contains('Boston Celtics') .odd").ClickAsync(new MouseEventArgs());
 
-        var picked = Assert.Single(odds.PushedOdds);
-        Assert.Equal(200102ul, picked.MarketId);
-        Assert.Contains("selected", frame.Find(".fixture:contains('Boston Celtics') .odd").ClassName);
-        frame.Find(".fixture:contains('Boston Celtics') .odd").Click();
+        frame.WaitForAssertion(() => Assert.Contains("selected", frame.Find(".fixture:contains('Boston Celtics') .odd").ClassName), Wait);
+        Assert.Equal(200102ul, Assert.Single(odds.PushedOdds).MarketId);
+        await frame.Find(".fixture:contains('Boston Celtics') .odd").ClickAsync(new MouseEventArgs());
         Assert.Empty(odds.PushedOdds);
     }
 
