@@ -133,6 +133,7 @@ public class LeaguePage : ComponentBase, IDisposable
         StateHasChanged();
 
         await InitialLoadAsync();
+        StateHasChanged();
     }
 
     private void AuthenticationLock_Unlocked(object sender, EventArgs e)
@@ -203,6 +204,9 @@ public class LeaguePage : ComponentBase, IDisposable
             }
 
             _noItemsRetrieved = false;
+            // The sets of an earlier load are dropped, so this response's leagues are subscribed
+            // again after the unsubscribe of all.
+            _gamesSet = _futuresSet = null;
 
             await UpdateNotificationSubscriptions(response);
 
