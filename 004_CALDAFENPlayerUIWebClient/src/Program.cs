@@ -139,5 +139,8 @@ public partial class Program
         services.AddScoped<IValidBetsProvider<IRoundRobinService>, ValidRoundRobinBetsProvider>();
         services.AddScoped<IValidBetsProvider<ITeaserService>, ValidTeaserProvider>();
         services.AddScoped<IValidBetsProvider<IBetslipFillOpenService>, FillOpenValidBetsProvider>();
+        services.Configure<CALDAFEN.PlayerUI.ClientsCore.Betting.Models.WageringFlowSettings>(configuration.GetSection("WageringFlowSettings"));
+        services.AddScoped<IWageringFlowStateContainer, WageringFlowStateContainer>();
+        services.AddScoped(typeof(IBettingManager<>), typeof(BettingManager<>));
     }
 }
