@@ -1,7 +1,8 @@
 // Stand-in for the backend's wagering (see README): POST wager?playerId= checks each wager against
-// the picked odds, the wager types, limits and balance of the player the token names, stores it in
-// open bets and history, lowers the balance, answers with its state (PascalCase) and pushes
-// WagerStateNotify[] on hubs/wagers and BalanceChangeMessage on hubs/balance to the player's group.
+// the picked odds (with the points bought on them), the wager types, limits and balance of the
+// player the token names, stores it in open bets and history (or fills the open spots of an open
+// bet), lowers the balance, answers with its state (PascalCase) and pushes WagerStateNotify[] on
+// hubs/wagers and BalanceChangeMessage on hubs/balance to the player's group.
 using System.Globalization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.SignalR;
@@ -74,6 +75,17 @@ public static class WagerRoutes
                 return Refuse(note, "The selection is no longer offered.");
             }
             legs.Add(new Leg(pick, e!, m, o));
+        }
+        if (r.FillIdWager > 0)
+        {
+            return Fill(p, r, legs, note);
+        }
+        foreach (Leg leg in legs.Where(l => l.Pick.PointsPurchased > 0 && r.WagerType != CWagerType.W_TEASER))
+        {
+            if (!BuyPoints(p.Metadata, leg))
+            {
+                return Refuse(note, "These points cannot be bought.");
+            }
         }
         bool freePlay = r.Picks.Any(pick => pick.UseFreePlay);
         string? error = Price(p, r, legs, out decimal risk, out decimal win, out BetType? betType)
@@ -181,7 +193,9 @@ public static class WagerRoutes
             case CWagerType.W_PARLAY when n + r.OpenSpots >= 2:
                 betType = byId ?? offered.FirstOrDefault(b => b.NumTeams == n + r.OpenSpots);
                 risk = first.Amount;
-                win = Math.Min(ParlayWin(legs.Select(l => l.Pick), risk), betType?.MaxPayoutLimit > 0 ? betType.MaxPayoutLimit.Value : decimal.MaxValue);
+                // An open spot counts at the wager type's default price until it is filled.
+                IEnumerable<WagerPick> spots = Enumerable.Repeat(new WagerPick { Price = (int)(betType?.OddsDefault ?? -110) }, r.OpenSpots);
+                win = Math.Min(ParlayWin(legs.Select(l => l.Pick).Concat(spots), risk), betType?.MaxPayoutLimit > 0 ? betType.MaxPayoutLimit.Value : decimal.MaxValue);
                 break;
             case CWagerType.W_TEASER when n >= 2:
                 betType = byId ?? offered.FirstOrDefault(b => b.NumTeams == n + r.OpenSpots);
@@ -195,7 +209,8 @@ public static class WagerRoutes
                 betType = byId ?? offered.FirstOrDefault(b => b.NumTeams == first.RoundRobinCombinations);
                 List<List<WagerPick>> parlays = Combinations(legs.Select(l => l.Pick).ToList(), first.RoundRobinCombinations);
                 risk = first.Amount * parlays.Count;
-                win = parlays.Sum(parlay => ParlayWin(parlay, first.Amount));
+                // Each parlay of the round robin is paid (and rounded) on its own.
+                win = parlays.Sum(parlay => Math.Round(ParlayWin(parlay, first.Amount), 2));
                 break;
             case CWagerType.W_IFWIN or CWagerType.W_IFACTION or CWagerType.W_IFLOSE or CWagerType.W_IFLOSEACTION
                 or CWagerType.W_REVERSEWIN or CWagerType.W_REVERSEACTION when n >= 2:
@@ -268,6 +283,80 @@ public static class WagerRoutes
             }
         }
         return null;
+    }
+
+    /// <summary>
+    /// Fills open spots of the player's open bet FillIdWager: each pick takes the place of one open
+    /// spot. The bet's risk and win were taken when it was placed.
+    /// </summary>
+    private static WagerStateNotify Fill(PlayerData p, CreateWagerRequest r, List<Leg> legs, WagerStateNotify note)
+    {
+        OpenBet? open = p.OpenBets.FirstOrDefault(b => b.IdWager == r.FillIdWager);
+        if (open?.BetDetails is null || open.OpenPlay < legs.Count)
+        {
+            return Refuse(note, "The open bet has no open spot for these picks.");
+        }
+        List<OpenBetDetail> details = [.. open.BetDetails];
+        foreach (Leg l in legs)
+        {
+            string line = Describe(l);
+            details[details.FindIndex(d => d.IdGame == 0)] = new OpenBetDetail
+            {
+                IdGame = (int)l.Market.FixtureId, GameDateTime = GameDate(l), IdSport = l.Odd.DSpId!, DetailDescription = line, DetailDescriptionLang = line
+            };
+        }
+        open.BetDetails = [.. details];
+        open.OpenPlay -= legs.Count;
+        note.WagerState = WagerState.Completed;
+        note.WagerPosted = new WagerSlip
+        {
+            Details = [new WagerCompiled { TicketNumber = open.TicketNumber.ToString(), FillIdWager = r.FillIdWager, Risk = (decimal)open.RiskAmount, Win = (decimal)open.WinAmount, IDWT = open.IdWagerType, WagerType = (byte)open.WagerType }]
+        };
+        return note;
+    }
+
+    /// <summary>
+    /// Moves a spread or total pick's line and price by its bought points, half a point at a time at
+    /// the price the player's straight limits give: the half-point price (on and off football's 3
+    /// and 7, that price and its surcharge where buying there is allowed), and from the second half
+    /// point on the default juice as well. False when the points cannot be bought.
+    /// </summary>
+    private static bool BuyPoints(PlayerMetadata m, Leg l)
+    {
+        bool total = l.Market.Type == MarketType.OverUnder;
+        PlayerProfileStraightLimit? limit = m.PlayerProfileStraightLimit.FirstOrDefault(x => x.IdSport == l.Odd.DSpId);
+        if (limit is null || l.Pick.Line is null || l.Market.Type is not (MarketType.Spread or MarketType.OverUnder)
+            || l.Pick.PointsPurchased > (total ? limit.TotalPointsPurchaseMax : limit.SpreadPointsPurchaseMax))
+        {
+            return false;
+        }
+        // Buying on an over lowers its line, so it is moved as a negative number.
+        bool over = l.Pick.Side == OddSide.Over;
+        decimal line = over ? -l.Pick.Line.Value : l.Pick.Line.Value;
+        int price = l.Pick.Price;
+        for (decimal bought = 0.5m; bought <= (decimal)l.Pick.PointsPurchased; bought += 0.5m)
+        {
+            int half = total ? limit.TotalPriceHalfPoints : limit.SpreadPriceHalfPoints;
+            int surcharge = l.Odd.DSpId is not ("NFL" or "CFB") ? half : line switch
+            {
+                2.5m or -3.5m => limit.CanBuyOn3 ? half + limit.On3Surcharge * (limit.SurchargeTwice_3pts ? 2 : 1) : 0,
+                3m or -3m => limit.CanBuyOff3 ? half + limit.Off3Surcharge * (limit.SurchargeTwice_3pts ? 2 : 1) : 0,
+                6.5m or -7.5m => limit.CanBuyOn7 ? half + limit.On7Surcharge * (limit.SurchargeTwice_7pts ? 2 : 1) : 0,
+                7m or -7m => limit.CanBuyOff7 ? half + limit.Off7Surcharge * (limit.SurchargeTwice_7pts ? 2 : 1) : 0,
+                _ => half
+            };
+            surcharge += (int)((bought - 0.5m) / 0.5m * (total ? limit.TotalJuiceDefault : limit.SpreadJuiceDefault));
+            if (surcharge <= 0)
+            {
+                return false;
+            }
+            line += limit.SkipHalfPoint && line is -1 or 0 ? 1 : 0.5m;
+            // Across even money the price goes from +100 to -100 (+105 less 10 is -105).
+            price = price <= 0 || price - surcharge >= 100 ? price - surcharge : -(100 + surcharge - (price - 100));
+        }
+        l.Pick.Line = over ? -line : line;
+        l.Pick.Price = price;
+        return true;
     }
 
     private static WagerStateNotify Refuse(WagerStateNotify note, string message)

@@ -54,13 +54,6 @@ public class Messages
     public const string HomePage_Error = nameof(HomePage_Error);
     public const string Betslip_Title = nameof(Betslip_Title);
     public const string Betslip_Empty = nameof(Betslip_Empty);
-    public const string Betslip_Tab_Straight = nameof(Betslip_Tab_Straight);
-    public const string Betslip_Tab_Parlay = nameof(Betslip_Tab_Parlay);
-    public const string Betslip_Tab_Teaser = nameof(Betslip_Tab_Teaser);
-    public const string Betslip_Tab_RoundRobin = nameof(Betslip_Tab_RoundRobin);
-    public const string Betslip_Tab_IfBet = nameof(Betslip_Tab_IfBet);
-    public const string Betslip_Tab_Reverse = nameof(Betslip_Tab_Reverse);
-    public const string Betslip_Tab_FillOpen = nameof(Betslip_Tab_FillOpen);
     public const string Betslip_Risk = nameof(Betslip_Risk);
     public const string Betslip_ToWin = nameof(Betslip_ToWin);
     public const string Betslip_TotalRisk = nameof(Betslip_TotalRisk);
