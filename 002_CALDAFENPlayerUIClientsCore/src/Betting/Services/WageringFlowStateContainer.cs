@@ -16,6 +16,7 @@ public class WageringFlowStateContainer : IWageringFlowStateContainer
     private readonly IBettingService _bettingService;
     private readonly WageringFlowSettings _settings;
     private Action<List<Bet>>? _removeBets;
+    private int _posts;
 
     public event EventHandler WageringHubConnected = delegate { };
     public event EventHandler WageringHubDisconnected = delegate { };
@@ -52,6 +53,7 @@ public class WageringFlowStateContainer : IWageringFlowStateContainer
         }
         IsCurrentlyWagering = true;
         _removeBets = validBetsProvider.RemoveBets;
+        var post = ++_posts;
         try
         {
             if (!await _bettingService.PlaceBetsAsync(bets))
@@ -67,21 +69,21 @@ public class WageringFlowStateContainer : IWageringFlowStateContainer
         }
         if (_settings.PendingForConfirmationTimerDueTime > 0)
         {
-            _ = ShowPendingForConfirmationAsync();
+            _ = ShowPendingForConfirmationAsync(post, bets);
         }
     }
 
     /// <summary>
-    /// Bets the hub has not reported on within the due time are shown as pending confirmation, and
-    /// the slip is free for the next wager.
+    /// Bets the hub has not reported on within the due time leave the slip, which is free for the
+    /// next wager, and are shown as pending confirmation until the report comes.
     /// </summary>
-    private async Task ShowPendingForConfirmationAsync()
+    private async Task ShowPendingForConfirmationAsync(int post, List<Bet> bets)
     {
         await Task.Delay(_settings.PendingForConfirmationTimerDueTime);
-        if (IsCurrentlyWagering && _bettingService.GetPendingForConfirmation().Count > 0)
+        if (post == _posts && IsCurrentlyWagering && _bettingService.GetPendingForConfirmation().Count > 0)
         {
             _bettingService.AllowDisplayPendingForConfirmation();
-            ClearState();
+            RemoveBetsAndClearState(bets);
         }
     }
 
