@@ -143,6 +143,9 @@ namespace CALDAFEN.PlayerUI.WebClient
             services.AddScoped<IValidBetsProvider<IRoundRobinService>, ValidRoundRobinBetsProvider>();
             services.AddScoped<IValidBetsProvider<ITeaserService>, ValidTeaserProvider>();
             services.AddScoped<IValidBetsProvider<IBetslipFillOpenService>, FillOpenValidBetsProvider>();
+            services.Configure<CALDAFEN.PlayerUI.ClientsCore.Betting.Models.WageringFlowSettings>(configuration.GetSection("WageringFlowSettings"));
+            services.AddScoped<IWageringFlowStateContainer, WageringFlowStateContainer>();
+            services.AddScoped(typeof(IBettingManager<>), typeof(BettingManager<>));
         }
     }
 }
