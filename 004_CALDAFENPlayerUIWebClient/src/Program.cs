@@ -21,11 +21,14 @@ using CALDAFEN.PlayerUI.ClientsCore.Extensions;
 using CALDAFEN.PlayerUI.ClientsCore.Global.Contracts;
 using CALDAFEN.PlayerUI.ClientsCore.Global.Services;
 using CALDAFEN.PlayerUI.ClientsCore.Handlers;
+using CALDAFEN.PlayerUI.ClientsCore.Localization.Services;
 using CALDAFEN.PlayerUI.ClientsCore.MapperProfiles;
 using CALDAFEN.PlayerUI.ClientsCore.Providers;
 using CALDAFEN.PlayerUI.ClientsCore.Settings.Contracts;
+using CALDAFEN.PlayerUI.ClientsCore.Settings.Helpers;
 using CALDAFEN.PlayerUI.ClientsCore.Settings.Models;
 using CALDAFEN.PlayerUI.ClientsCore.Settings.Services;
+using CALDAFEN.PlayerUI.ClientsCore.Storage.Contracts;
 using CALDAFEN.PlayerUI.ClientsCore.UserState.Services;
 using CALDAFEN.PlayerUI.SDK.Core.Helpers;
 using CALDAFEN.PlayerUI.SDK.DTO.Models;
@@ -43,6 +46,11 @@ builder.Services.AddWebClientServices(builder.Configuration);
 var host = builder.Build();
 
 await host.Services.GetRequiredService<IAppSettingsService>().InitializeAsync();
+
+// Blazor loads the texts (satellite resources) of the culture current when the host runs.
+var culture = await host.Services.GetRequiredService<ISecureStorageService>().GetValueAsync<string>(Constants.CULTURE_STORAGEKEY);
+if (!string.IsNullOrEmpty(culture))
+    LocalizationManager.SetCulture(culture);
 
 await host.RunAsync();
 

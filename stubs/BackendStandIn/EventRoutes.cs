@@ -1,5 +1,6 @@
 // Stand-in for the backend's event routes (see README): events by id, sport slug, league ids,
-// popular slug and home; active leagues; navigation counts. All anonymous, raw prices.
+// popular slug and home; active leagues; navigation counts. All anonymous; the events are priced for
+// the player playerId names (Pricing), raw for anyone else.
 // Stand-in-only route: POST standin/move-price {"EventId","MarketId","Index","Side","Price"} moves one
 // odd's price and pushes the changed event on hubs/events to its event, league and sport groups.
 using System.Text.Json;
@@ -15,56 +16,61 @@ public static class EventRoutes
 {
     public static void Map(WebApplication app)
     {
-        app.MapGet("event/{id}", (uint id, ulong? fixtureId, ushort? periodNumber, string? marketType, string? fixtureType, Store store) =>
+        app.MapGet("event/{id}", async (uint id, ulong? fixtureId, ushort? periodNumber, string? marketType, string? fixtureType, int? playerId, Store store, Pricing pricing) =>
         {
+            var price = await pricing.ForAsync(playerId);
             lock (store.Lock)
             {
                 Event? found = store.FindEvent(id);
-                if (found is null || !Matches(found, fixtureType))
+                if (found is null || !Matches(found, fixtureType) || price(found) is not Event priced)
                 {
                     return Results.NotFound();
                 }
                 MarketType? type = Enum.TryParse(marketType, true, out MarketType t) ? t : null;
-                return StandIn.Send(found with
+                return StandIn.Send(priced with
                 {
-                    Markets = found.Markets.Where(m => (fixtureId is null || m.FixtureId == fixtureId)
+                    Markets = priced.Markets.Where(m => (fixtureId is null || m.FixtureId == fixtureId)
                         && (type is null || m.Type == type) && (periodNumber is null || m.PeriodNumber == periodNumber)).ToList()
                 });
             }
         });
 
-        app.MapGet("events/sport/{slug}/{gmtOffset}", (string slug, string gmtOffset, string? fixtureType, Store store) =>
+        app.MapGet("events/sport/{slug}/{gmtOffset}", async (string slug, string gmtOffset, string? fixtureType, int? playerId, Store store, Pricing pricing) =>
         {
+            var price = await pricing.ForAsync(playerId);
             lock (store.Lock)
             {
                 SportData? sport = store.Data.Sports.FirstOrDefault(s => s.Slug == slug);
                 return sport is null
                     ? Results.NotFound()
-                    : StandIn.Send(Ordered(store.Data.Events.Where(e => e.SportId == sport.Id && Matches(e, fixtureType))));
+                    : StandIn.Send(Ordered(store.Data.Events.Where(e => e.SportId == sport.Id && Matches(e, fixtureType)), price));
             }
         });
 
-        app.MapGet("events/home/{gmtOffset}", (string gmtOffset, string? fixtureType, Store store) =>
+        app.MapGet("events/home/{gmtOffset}", async (string gmtOffset, string? fixtureType, int? playerId, Store store, Pricing pricing) =>
         {
+            var price = await pricing.ForAsync(playerId);
             lock (store.Lock)
             {
-                return StandIn.Send(Ordered(store.Data.Events.Where(e => !IsFuture(e) && Matches(e, fixtureType))));
+                return StandIn.Send(Ordered(store.Data.Events.Where(e => !IsFuture(e) && Matches(e, fixtureType)), price));
             }
         });
 
         // Without "set" the answer is the bare array of the older client call; with it, a LeagueResponse.
-        app.MapGet("events/leagues", (uint[] id, string? fixtureType, string? set, Store store) =>
+        app.MapGet("events/leagues", async (uint[] id, string? fixtureType, string? set, int? playerId, Store store, Pricing pricing) =>
         {
+            var price = await pricing.ForAsync(playerId);
             lock (store.Lock)
             {
                 var events = store.Data.Events.Where(e => id.Contains(e.LeagueId) && Matches(e, fixtureType));
                 string title = string.Join(", ", id.Select(store.League).OfType<LeagueData>().Select(l => l.Name));
-                return set is null ? StandIn.Send(Ordered(events)) : StandIn.Send(Response(title, events, set));
+                return set is null ? StandIn.Send(Ordered(events, price)) : StandIn.Send(Response(title, events, set, price));
             }
         });
 
-        app.MapGet("events/popular/{slug}", (string slug, string? fixtureType, string? set, Store store) =>
+        app.MapGet("events/popular/{slug}", async (string slug, string? fixtureType, string? set, int? playerId, Store store, Pricing pricing) =>
         {
+            var price = await pricing.ForAsync(playerId);
             lock (store.Lock)
             {
                 LeagueData? league = store.Data.Leagues.FirstOrDefault(l => l.PopularSlug == slug);
@@ -73,7 +79,7 @@ public static class EventRoutes
                     return Results.NotFound();
                 }
                 var events = store.Data.Events.Where(e => e.LeagueId == league.Id && Matches(e, fixtureType));
-                return set is null ? StandIn.Send(Ordered(events)) : StandIn.Send(Response(league.Name, events, set));
+                return set is null ? StandIn.Send(Ordered(events, price)) : StandIn.Send(Response(league.Name, events, set, price));
             }
         });
 
@@ -139,12 +145,12 @@ public static class EventRoutes
 
     private static bool IsFuture(Event e) => e.Type is CompetitionType.Season or CompetitionType.Tournament;
 
-    private static List<Event> Ordered(IEnumerable<Event> events) =>
-        events.OrderByDescending(e => e.IsLive).ThenBy(e => e.Fixtures.Min(f => f.Date)).ToList();
+    private static List<Event> Ordered(IEnumerable<Event> events, Func<Event, Event?> price) =>
+        events.OrderByDescending(e => e.IsLive).ThenBy(e => e.Fixtures.Min(f => f.Date)).Select(price).OfType<Event>().ToList();
 
-    private static LeagueResponse Response(string title, IEnumerable<Event> events, string set)
+    private static LeagueResponse Response(string title, IEnumerable<Event> events, string set, Func<Event, Event?> price)
     {
-        List<Event> games = Ordered(events.Where(e => !IsFuture(e))), futures = Ordered(events.Where(IsFuture));
+        List<Event> games = Ordered(events.Where(e => !IsFuture(e)), price), futures = Ordered(events.Where(IsFuture), price);
         FixtureSet fixtureSet = Enum.TryParse(set, true, out FixtureSet s) ? s : FixtureSet.All;
         return new LeagueResponse
         {

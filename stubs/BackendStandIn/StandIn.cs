@@ -5,6 +5,7 @@ using System.Text;
 using System.Text.Json;
 using Microsoft.AspNetCore.Authentication.JwtBearer;
 using Microsoft.IdentityModel.Tokens;
+using CALDAFEN.PRIVETIX.Engine.Service.Extensions;
 
 namespace BackendStandIn;
 
@@ -24,6 +25,7 @@ public static class StandIn
 
         builder.Services.AddSingleton(new Store(Path.Combine(AppContext.BaseDirectory, config["DataFile"] ?? "data.json")));
         builder.Services.AddSingleton(new SignIn(key, config.GetValue("SignIn:TokenLifetimeSeconds", 3600)));
+        builder.Services.AddPRIVETIXEngineServices().AddSingleton<Pricing>();
         builder.Services.AddAuthentication(JwtBearerDefaults.AuthenticationScheme).AddJwtBearer(options =>
         {
             options.MapInboundClaims = false;

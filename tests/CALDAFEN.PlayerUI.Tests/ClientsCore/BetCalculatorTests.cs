@@ -41,7 +41,7 @@ public class BetCalculatorTests
     }
 
     [Theory]
-    [InlineData(6000, Codes.MAX_RISK_EXCEEDED)]
+    [InlineData(6600, Codes.MAX_RISK_EXCEEDED)]
     [InlineData(0, Codes.MIN_RISK_EXCEEDED)]
     public async Task Straight_stake_outside_the_players_range_is_refused(int risk, string error)
     {

@@ -13,7 +13,7 @@ namespace CALDAFEN.PlayerUI.Tests.ClientsCore;
 
 /// <summary>
 /// Betslip jobs of 002: odds picked from the stand-in's events, bets built and calculated by
-/// 002's services as the composition joins them.
+/// 002's services as the composition joins them. player1's football spreads come at -120.
 /// </summary>
 public class BettingJobTests
 {
@@ -30,11 +30,11 @@ public class BettingJobTests
 
         var toWin = calculator.CalculateToWin(bet, 110m);
         Assert.True(toWin.Success);
-        Assert.Equal((110m, 100m), (bet.RiskAmount, bet.ToWinAmount));
+        Assert.Equal((110m, 91.67m), (bet.RiskAmount, bet.ToWinAmount));
 
         var risk = calculator.CalculateRisk(bet, 50m);
         Assert.True(risk.Success);
-        Assert.Equal((55m, 50m), (bet.RiskAmount, bet.ToWinAmount));
+        Assert.Equal((60m, 50m), (bet.RiskAmount, bet.ToWinAmount));
     }
 
     [Fact]
@@ -55,7 +55,7 @@ public class BettingJobTests
         var result = host.Get<IBetCalculator>().CalculateToWin(parlay, 10m);
         Assert.True(result.Success);
         Assert.Equal(10m, parlay.RiskAmount);
-        Assert.Equal(Math.Round(10m * (210m / 110m) * (205m / 100m) * (210m / 110m) - 10m, 2), parlay.ToWinAmount);
+        Assert.Equal(Math.Round(10m * (220m / 120m) * (205m / 100m) * (210m / 110m) - 10m, 2), parlay.ToWinAmount);
     }
 
     [Fact]
@@ -92,7 +92,7 @@ public class BettingJobTests
         var result = host.Get<IBetCalculator>().CalculateToWin(byTwos, 10m);
         Assert.True(result.Success);
         Assert.Equal(30m, byTwos.RiskAmount);
-        Assert.Equal(3 * Math.Round(10m * (210m / 110m) * (210m / 110m) - 10m, 2), byTwos.ToWinAmount);
+        Assert.Equal(Math.Round(10m * (220m / 120m) * (220m / 120m) - 10m, 2) + 2 * Math.Round(10m * (220m / 120m) * (210m / 110m) - 10m, 2), byTwos.ToWinAmount);
     }
 
     [Fact]
@@ -135,7 +135,7 @@ public class BettingJobTests
         Assert.Equal(2, chain.Count);
         Assert.All(chain, bet => Assert.Equal(131, bet.WagerTypeId));
         Assert.Equal(110m, calculator.GetTotalRisk(chain));
-        Assert.Equal(200m, calculator.GetTotalToWin(chain));
+        Assert.Equal(183.33m, calculator.GetTotalToWin(chain));
     }
 
     [Fact]
@@ -155,7 +155,7 @@ public class BettingJobTests
         Assert.Equal(2, reverse.ReverseBets.Count);
         Assert.All(reverse.ReverseBets, bet => Assert.Equal((IfBetType.ReverseWin, 133), (bet.Type, bet.WagerTypeId)));
         Assert.Equal(220m, calculator.GetTotalRisk(reverse.ReverseBets));
-        Assert.Equal(400m, calculator.GetTotalToWin(reverse.ReverseBets));
+        Assert.Equal(366.67m, calculator.GetTotalToWin(reverse.ReverseBets));
     }
 
     [Fact]

@@ -41,6 +41,23 @@ public class SdkCoreJobTests
     }
 
     [Fact]
+    public async Task LeagueEventsForAPlayerComePricedByThePlayersProfile()
+    {
+        await using StandInHost host = await StandInHost.StartAsync();
+        var odds = host.Get<IOddsService<Event>>();
+
+        LeagueResponse raw = await odds.GetLeagueEventsAsync([889], 0, 0, FixtureRequestType.All, FixtureSet.All, CancellationToken.None);
+        LeagueResponse priced = await odds.GetLeagueEventsAsync([889], 1001, 501, FixtureRequestType.All, FixtureSet.All, CancellationToken.None);
+
+        // player1's profile takes 10 cents off football spreads and truncates money lines at 500.
+        int?[] Prices(LeagueResponse league, MarketType type) =>
+            league.Games.Single(e => e.Id == 1001).Markets.Single(m => m.Type == type && m.PeriodNumber == 0).Odds!.Select(o => o.Price).ToArray();
+        Assert.Equal([-110, -110], Prices(raw, MarketType.Spread));
+        Assert.Equal([-120, -120], Prices(priced, MarketType.Spread));
+        Assert.Equal([500, -500], Prices(priced, MarketType.Moneyline));
+    }
+
+    [Fact]
     public async Task SlugEventsAreTheSportsEventsOfTheRequestedType()
     {
         await using StandInHost host = await StandInHost.StartAsync();
@@ -127,7 +144,7 @@ public class SdkCoreJobTests
         await using StandInHost host = await StandInHost.StartAsync();
         await host.SignInAsync("player1", "pass1");
         var odds = host.Get<IOddsService<Event>>();
-        Event raw = (await odds.GetAsync(1001u, 1001, 501, FixtureRequestType.All))!;
+        Event raw = (await odds.GetAsync(1001u, 0, 0, FixtureRequestType.All))!;
         PlayerMetadata player = await host.Get<IPlayerMetadataService<PlayerMetadata>>().GetMetadataAsync(1001);
 
         Event? transformed = await odds.ApplyTransformationAsync(raw, player.LineProfile!);

@@ -10,7 +10,6 @@ using CALDAFEN.PlayerUI.SDK.Core.Services;
 using CALDAFEN.PlayerUI.SDK.DTO.Models;
 using CALDAFEN.PRIVETIX.Engine.Service.Extensions;
 using BackendStandIn;
-using EngineModel = CALDAFEN.PRIVETIX.Engine.Messages.Components;
 
 namespace CALDAFEN.PlayerUI.Tests.SdkCore;
 
@@ -113,24 +112,5 @@ public sealed class StandInHost : IAsyncDisposable
             nameof(WagerHubConfiguration) => new WagerHubConfiguration { ServerUrl = baseUrl, Pattern = "hubs/wagers" },
             _ => new PlayerBalanceHubConfiguration { ServerUrl = baseUrl, Pattern = "hubs/balance" }
         });
-    }
-
-    /// <summary>SDK event to engine event and back, member by member.</summary>
-    private sealed class EngineEventMapping : AutoMapper.Profile
-    {
-        public EngineEventMapping()
-        {
-            CreateMap<Event, EngineModel.Event>().ReverseMap();
-            CreateMap<Fixture, EngineModel.Fixture>().ReverseMap();
-            CreateMap<Contestant, EngineModel.Contestant>().ReverseMap();
-            CreateMap<Provider, EngineModel.Provider>().ReverseMap();
-            CreateMap<Period, EngineModel.Period>().ReverseMap();
-            CreateMap<Market, EngineModel.Market>().ReverseMap();
-            CreateMap<Odd, EngineModel.Odd>().ReverseMap();
-            CreateMap<League, EngineModel.League>().ReverseMap();
-            CreateMap<Sport, EngineModel.Sport>().ReverseMap();
-            CreateMap<Live, EngineModel.Live>().ReverseMap();
-            CreateMap<Statistic, EngineModel.Statistic>().ReverseMap();
-        }
     }
 }

@@ -10,6 +10,10 @@ public static class Constants
     public const string SESSION_TIMEOUT_STORAGEKEY = "session-timeout";
     public const string ACCESS_TOKEN_STORAGEKEY = "access-token";
     public const string DARK_MODE_STORAGEKEY = "dark-mode";
+    /// <summary>
+    /// The culture of the chosen language; the web client starts in it.
+    /// </summary>
+    public const string CULTURE_STORAGEKEY = "culture";
 
     public static readonly JsonSerializerOptions BasicJsonSerializerOptions = new(JsonSerializerDefaults.Web);
 }
