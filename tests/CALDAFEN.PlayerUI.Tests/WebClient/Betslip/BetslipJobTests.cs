@@ -141,15 +141,15 @@ public sealed class BetslipJobTests : IAsyncLifetime
         Type(_slip.FindAll(".straight-bet")[1].QuerySelector(".to-win input")!, "50");
 
         bets = _slip.FindAll(".straight-bet");
-        Assert.Equal("100", bets[0].QuerySelector(".to-win input")!.GetAttribute("value"));
-        Assert.Equal("55", bets[1].QuerySelector(".risk input")!.GetAttribute("value"));
-        _slip.WaitForAssertion(() => Assert.Contains("Total risk: 165.00", Text(".place-bets-totals")), Wait);
+        Assert.Equal("91.67", bets[0].QuerySelector(".to-win input")!.GetAttribute("value"));
+        Assert.Equal("60", bets[1].QuerySelector(".risk input")!.GetAttribute("value"));
+        _slip.WaitForAssertion(() => Assert.Contains("Total risk: 170.00", Text(".place-bets-totals")), Wait);
         var placed = await PlaceAndWaitAsync(2);
-        Assert.Equal([(110f, 100f), (55f, 50f)], placed.Select(bet => (bet.RiskAmount, bet.WinAmount)));
+        Assert.Equal([(110f, 91.67f), (60f, 50f)], placed.Select(bet => (bet.RiskAmount, bet.WinAmount)));
         Assert.Contains("Pick odds", Text(".betslip"));
-        header.WaitForAssertion(() => Assert.Contains("835.00 USD", header.Find(".player-balance").TextContent), Wait);
+        header.WaitForAssertion(() => Assert.Contains("830.00 USD", header.Find(".player-balance").TextContent), Wait);
         var myBets = _context.Render<CALDAFEN.PlayerUI.WebClient.Pages.MyBets>();
-        myBets.WaitForAssertion(() => Assert.Contains("New York Giants +6.5 -110", myBets.Markup), Wait);
+        myBets.WaitForAssertion(() => Assert.Contains("New York Giants +6.5 -120", myBets.Markup), Wait);
     }
 
     [Fact]
@@ -161,9 +161,9 @@ public sealed class BetslipJobTests : IAsyncLifetime
 
         Type(_slip.Find(".parlay-bet .risk input"), "10");
 
-        Assert.Equal("26.45", _slip.Find(".parlay-bet .to-win input").GetAttribute("value"));
+        Assert.Equal("23.61", _slip.Find(".parlay-bet .to-win input").GetAttribute("value"));
         var parlay = Assert.Single(await PlaceAndWaitAsync(1));
-        Assert.Equal(("Parlay", 10f, 26.45f, 2), (parlay.HeaderDescription, parlay.RiskAmount, parlay.WinAmount, parlay.BetDetails!.Length));
+        Assert.Equal(("Parlay", 10f, 23.61f, 2), (parlay.HeaderDescription, parlay.RiskAmount, parlay.WinAmount, parlay.BetDetails!.Length));
     }
 
     [Fact]
@@ -210,9 +210,9 @@ public sealed class BetslipJobTests : IAsyncLifetime
         Assert.Contains("By 2s: 3 parlays", Text(".round-robin-bet"));
         Type(_slip.Find(".round-robin-bet .risk input"), "10");
 
-        _slip.WaitForAssertion(() => Assert.Contains("Total risk: 30.00 Total to win: 79.35", Text(".place-bets-totals")), Wait);
+        _slip.WaitForAssertion(() => Assert.Contains("Total risk: 30.00 Total to win: 73.61", Text(".place-bets-totals")), Wait);
         var roundRobin = Assert.Single(await PlaceAndWaitAsync(1));
-        Assert.Equal(("Round Robin", 30f, 79.35f, 3), (roundRobin.HeaderDescription, roundRobin.RiskAmount, roundRobin.WinAmount, roundRobin.BetDetails!.Length));
+        Assert.Equal(("Round Robin", 30f, 73.61f, 3), (roundRobin.HeaderDescription, roundRobin.RiskAmount, roundRobin.WinAmount, roundRobin.BetDetails!.Length));
     }
 
     [Fact]
@@ -225,9 +225,9 @@ public sealed class BetslipJobTests : IAsyncLifetime
         foreach (var index in new[] { 0, 1 })
             Type(_slip.FindAll(".if-bet .risk input")[index], "110");
 
-        _slip.WaitForAssertion(() => Assert.Contains("Total risk: 110.00 Total to win: 200.00", Text(".place-bets-totals")), Wait);
+        _slip.WaitForAssertion(() => Assert.Contains("Total risk: 110.00 Total to win: 183.33", Text(".place-bets-totals")), Wait);
         var ifBet = Assert.Single(await PlaceAndWaitAsync(1));
-        Assert.Equal(("If Win", 110f, 200f), (ifBet.HeaderDescription, ifBet.RiskAmount, ifBet.WinAmount));
+        Assert.Equal(("If Win", 110f, 183.33f), (ifBet.HeaderDescription, ifBet.RiskAmount, ifBet.WinAmount));
     }
 
     [Fact]
@@ -239,9 +239,9 @@ public sealed class BetslipJobTests : IAsyncLifetime
 
         Type(_slip.Find(".reverse-bet .risk input"), "110");
 
-        _slip.WaitForAssertion(() => Assert.Contains("Total risk: 220.00 Total to win: 400.00", Text(".place-bets-totals")), Wait);
+        _slip.WaitForAssertion(() => Assert.Contains("Total risk: 220.00 Total to win: 366.67", Text(".place-bets-totals")), Wait);
         var reverse = Assert.Single(await PlaceAndWaitAsync(1));
-        Assert.Equal(("Reverse Win", 220f, 400f), (reverse.HeaderDescription, reverse.RiskAmount, reverse.WinAmount));
+        Assert.Equal(("Reverse Win", 220f, 366.67f), (reverse.HeaderDescription, reverse.RiskAmount, reverse.WinAmount));
     }
 
     [Fact]
@@ -251,13 +251,13 @@ public sealed class BetslipJobTests : IAsyncLifetime
 
         var buyPoints = _slip.FindComponent<MudSelect<float>>();
         await _slip.InvokeAsync(() => buyPoints.Instance.ValueChanged.InvokeAsync(0.5f));
-        Type(_slip.Find(".straight-bet .risk input"), "130");
+        Type(_slip.Find(".straight-bet .risk input"), "140");
 
-        Assert.Contains("+7-130", Text(".straight-bet .pick-description"));
+        Assert.Contains("+7-140", Text(".straight-bet .pick-description"));
         Assert.Equal("100", _slip.Find(".straight-bet .to-win input").GetAttribute("value"));
         var straight = Assert.Single(await PlaceAndWaitAsync(1));
-        Assert.Equal((130f, 100f), (straight.RiskAmount, straight.WinAmount));
-        Assert.EndsWith("New York Giants +7.0 -130", straight.BetDetails![0].DetailDescription);
+        Assert.Equal((140f, 100f), (straight.RiskAmount, straight.WinAmount));
+        Assert.EndsWith("New York Giants +7.0 -140", straight.BetDetails![0].DetailDescription);
     }
 
     [Fact]
@@ -268,7 +268,7 @@ public sealed class BetslipJobTests : IAsyncLifetime
         Assert.Contains("Open spots: 1", Text(".parlay-bet"));
         Type(_slip.Find(".parlay-bet .risk input"), "10");
         var open = Assert.Single(await PlaceAndWaitAsync(1));
-        Assert.Equal((1, 26.45f), (open.OpenPlay, open.WinAmount));
+        Assert.Equal((1, 25f), (open.OpenPlay, open.WinAmount));
 
         await PickAsync(1002, 100202, OddSide.Away);
         Show("Fill open");
@@ -281,7 +281,7 @@ public sealed class BetslipJobTests : IAsyncLifetime
 
         var filled = (await OpenBetsAsync()).Single(bet => bet.IdWager == open.IdWager);
         Assert.Equal(0, filled.OpenPlay);
-        Assert.EndsWith("Kansas City Chiefs +1.5 -110", filled.BetDetails![1].DetailDescription);
+        Assert.EndsWith("Kansas City Chiefs +1.5 -120", filled.BetDetails![1].DetailDescription);
     }
 
     [Fact]
@@ -295,7 +295,7 @@ public sealed class BetslipJobTests : IAsyncLifetime
         Assert.Equal("The amount must be at least 1.", Text(".bet-error"));
         Assert.True(_slip.Find(".place-bets-button").HasAttribute("disabled"));
 
-        Type(_slip.Find(".straight-bet .risk input"), "6000");
+        Type(_slip.Find(".straight-bet .risk input"), "6600");
         Assert.Equal("The amount must be at most 5000.", Text(".bet-error"));
         Assert.True(_slip.Find(".place-bets-button").HasAttribute("disabled"));
     }
