@@ -43,22 +43,30 @@ public sealed class WebClientJobTests : IClassFixture<StandInFixture>, IAsyncLif
     public WebClientJobTests(StandInFixture fixture)
     {
         _standIn = fixture.StandIn;
-        CultureInfo.CurrentCulture = CultureInfo.GetCultureInfo("en-US");
-        _context.JSInterop.Mode = JSRuntimeMode.Loose;
-        // bUnit stands placeholders in for authorization; the program's own are put back.
-        _context.Services.RemoveAll<IAuthorizationService>();
-        _context.Services.RemoveAll<IAuthorizationPolicyProvider>();
+        UseWebClient(_context, _standIn);
+    }
 
-        var configuration = new ConfigurationBuilder()
+    /// <summary>
+    /// The program's own registrations and appsettings.json in a bUnit context, the API and the
+    /// sign-in pointing at the stand-in (plus the given settings); local storage kept in memory.
+    /// </summary>
+    internal static void UseWebClient(BunitContext context, StandInHost standIn, params string[] standInUrlKeys) =>
+        UseWebClient(context, standIn, standInUrlKeys, new());
+
+    internal static void UseWebClient(BunitContext context, StandInHost standIn, string[] standInUrlKeys, Dictionary<string, string?> settings)
+    {
+        CultureInfo.CurrentCulture = CultureInfo.GetCultureInfo("en-US");
+        context.JSInterop.Mode = JSRuntimeMode.Loose;
+        // bUnit stands placeholders in for authorization; the program's own are put back.
+        context.Services.RemoveAll<IAuthorizationService>();
+        context.Services.RemoveAll<IAuthorizationPolicyProvider>();
+        foreach (var key in standInUrlKeys.Append("ApiSettings:BaseAddress").Append("AuthenticationSettings:Authority"))
+            settings[key] = standIn.BaseUrl;
+        context.Services.AddWebClientServices(new ConfigurationBuilder()
             .AddJsonFile(Path.Combine(AppContext.BaseDirectory, "WebClient", "appsettings.json"))
-            .AddInMemoryCollection(new Dictionary<string, string?>
-            {
-                ["ApiSettings:BaseAddress"] = _standIn.BaseUrl,
-                ["AuthenticationSettings:Authority"] = _standIn.BaseUrl
-            })
-            .Build();
-        _context.Services.AddWebClientServices(configuration);
-        _context.Services.AddSingleton<ISecureStorageService, MemoryStorage>();
+            .AddInMemoryCollection(settings)
+            .Build());
+        context.Services.AddSingleton<ISecureStorageService, MemoryStorage>();
     }
 
     public Task InitializeAsync() => Task.CompletedTask;

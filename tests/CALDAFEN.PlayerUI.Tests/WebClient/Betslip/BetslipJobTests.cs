@@ -39,23 +39,7 @@ public sealed class BetslipJobTests : IAsyncLifetime
     public async Task InitializeAsync()
     {
         _standIn = await StandInHost.StartAsync();
-        CultureInfo.CurrentCulture = CultureInfo.GetCultureInfo("en-US");
-        _context.JSInterop.Mode = JSRuntimeMode.Loose;
-        _context.Services.RemoveAll<IAuthorizationService>();
-        _context.Services.RemoveAll<IAuthorizationPolicyProvider>();
-        _context.Services.AddWebClientServices(new ConfigurationBuilder()
-            .AddJsonFile(Path.Combine(AppContext.BaseDirectory, "WebClient", "appsettings.json"))
-            .AddInMemoryCollection(new Dictionary<string, string?>
-            {
-                ["ApiSettings:BaseAddress"] = _standIn.BaseUrl,
-                ["AuthenticationSettings:Authority"] = _standIn.BaseUrl,
-                ["EventHubConfiguration:ServerUrl"] = _standIn.BaseUrl,
-                ["WagerHubConfiguration:ServerUrl"] = _standIn.BaseUrl,
-                ["PlayerBalanceHubConfiguration:ServerUrl"] = _standIn.BaseUrl,
-                ["WageringFlowSettings:PendingForConfirmationTimerDueTime"] = "1000"
-            })
-            .Build());
-        _context.Services.AddSingleton<ISecureStorageService, WebClientJobTests.MemoryStorage>();
+        WebClientJobTests.UseWebClient(_context, _standIn, ["EventHubConfiguration:ServerUrl", "WagerHubConfiguration:ServerUrl", "PlayerBalanceHubConfiguration:ServerUrl"], new() { ["WageringFlowSettings:PendingForConfirmationTimerDueTime"] = "1000" });
 
         await _standIn.SignInAsync("player1", "pass1");
         _context.Services.GetRequiredService<NavigationManager>().NavigateTo($"/#access_token={_standIn.Token}&token_type=Bearer&state=%2F");

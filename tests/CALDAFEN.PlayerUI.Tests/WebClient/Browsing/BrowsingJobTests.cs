@@ -35,20 +35,7 @@ public sealed class BrowsingJobTests : IClassFixture<StandInFixture>, IAsyncLife
     public BrowsingJobTests(StandInFixture fixture)
     {
         _standIn = fixture.StandIn;
-        CultureInfo.CurrentCulture = CultureInfo.GetCultureInfo("en-US");
-        _context.JSInterop.Mode = JSRuntimeMode.Loose;
-        _context.Services.RemoveAll<IAuthorizationService>();
-        _context.Services.RemoveAll<IAuthorizationPolicyProvider>();
-        _context.Services.AddWebClientServices(new ConfigurationBuilder()
-            .AddJsonFile(Path.Combine(AppContext.BaseDirectory, "WebClient", "appsettings.json"))
-            .AddInMemoryCollection(new Dictionary<string, string?>
-            {
-                ["ApiSettings:BaseAddress"] = _standIn.BaseUrl,
-                ["AuthenticationSettings:Authority"] = _standIn.BaseUrl,
-                ["EventHubConfiguration:ServerUrl"] = _standIn.BaseUrl
-            })
-            .Build());
-        _context.Services.AddSingleton<ISecureStorageService, WebClientJobTests.MemoryStorage>();
+        WebClientJobTests.UseWebClient(_context, _standIn, "EventHubConfiguration:ServerUrl");
     }
 
     public Task InitializeAsync() => Task.CompletedTask;
