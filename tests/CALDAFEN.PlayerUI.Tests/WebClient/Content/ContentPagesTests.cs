@@ -61,7 +61,7 @@ public sealed class ContentPagesTests : IClassFixture<StandInFixture>, IAsyncLif
             .AddInMemoryCollection(settings.ToDictionary(s => s.Key, s => s.Value))
             .Build();
         Services.AddWebClientServices(configuration);
-        Services.AddSingleton<ISecureStorageService, MemoryStorage>();
+        Services.AddSingleton<ISecureStorageService, WebClientJobTests.MemoryStorage>();
     }
 
     /// <summary>
@@ -247,20 +247,5 @@ public sealed class ContentPagesTests : IClassFixture<StandInFixture>, IAsyncLif
             Assert.Contains("/launch/LiveBetting?playerId=1001&", src);
             Assert.EndsWith("&skin=dark-blue", src);
         }, Wait);
-    }
-
-    /// <summary>
-    /// The browser's local storage.
-    /// </summary>
-    private sealed class MemoryStorage : ISecureStorageService
-    {
-        private readonly Dictionary<string, object?> _values = [];
-
-        public Task SetValueAsync<T>(string key, T value) { _values[key] = value; return Task.CompletedTask; }
-        public Task<T?> GetValueAsync<T>(string key) => Task.FromResult(_values.TryGetValue(key, out var value) ? (T?)value : default);
-        public async Task<T?> GetOrCreateAsync<T>(string key, Func<Task<T>> valueFactory) =>
-            _values.ContainsKey(key) ? await GetValueAsync<T>(key) : (T?)(_values[key] = await valueFactory());
-        public Task RemoveValueAsync(string key) { _values.Remove(key); return Task.CompletedTask; }
-        public async Task<T?> PopValueAsync<T>(string key) { var value = await GetValueAsync<T>(key); _values.Remove(key); return value; }
     }
 }
