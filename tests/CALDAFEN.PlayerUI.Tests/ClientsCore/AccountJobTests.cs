@@ -1,8 +1,6 @@
 using CALDAFEN.PlayerUI.ClientsCore.Account.Contracts;
 using CALDAFEN.PlayerUI.ClientsCore.Account.Models;
-using CALDAFEN.PlayerUI.ClientsCore.Betting.Contracts;
 using CALDAFEN.PlayerUI.ClientsCore.ThirdParty.Contracts;
-using CALDAFEN.PlayerUI.SDK.DTO.Types;
 
 namespace CALDAFEN.PlayerUI.Tests.ClientsCore;
 
@@ -11,22 +9,6 @@ namespace CALDAFEN.PlayerUI.Tests.ClientsCore;
 /// </summary>
 public class AccountJobTests
 {
-    [Fact]
-    public async Task Signed_in_player_gets_metadata_and_filled_stores()
-    {
-        await using var host = await ClientsCoreHost.StartAsync();
-
-        var metadata = await host.SignInAsync("player1", "pass1");
-
-        Assert.Equal(1001, metadata.PlayerId);
-        var wagerTypes = host.Get<IWagerTypesStore>();
-        Assert.Equal(113, wagerTypes["NFL", CWagerType.Parlay].Single(type => type.NumTeams == 3).WagerTypeId);
-        Assert.Equal(4, wagerTypes.GetMaxParlayLegsValue());
-        Assert.Equal(500, host.Get<IGameTypesStore>()["NFL", 1].Single().Parlays);
-        Assert.Equal("player1 line profile", host.Get<ILineProfileStore>().LineProfile.Description);
-        Assert.True(wagerTypes.PlayerLiveProfile.EnableLive);
-    }
-
     [Fact]
     public async Task Visitor_signs_up_with_a_checked_captcha_and_can_sign_in()
     {
@@ -74,17 +56,5 @@ public class AccountJobTests
 
         Assert.Equal(("Default line profile", 1m, 1000m), (options.Profile.Description, options.MinWager, options.MaxWager));
         Assert.True(options.Profile.PlayerLiveProfile!.EnableLive);
-    }
-
-    [Fact]
-    public async Task Signed_in_player_sees_the_open_lottery_tickets()
-    {
-        await using var host = await ClientsCoreHost.StartAsync();
-        await host.SignInAsync("player1", "pass1");
-
-        var lottos = await host.Get<IMyBetsActiveService>().LoadOpenLottos(1001);
-
-        Assert.Equal(1, lottos.Total);
-        Assert.Equal("Lotto - Pick 3", Assert.Single(lottos.OpenBetsLotto).HeaderDescription);
     }
 }

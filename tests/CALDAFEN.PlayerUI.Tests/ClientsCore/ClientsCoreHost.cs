@@ -97,14 +97,8 @@ public sealed class ClientsCoreHost : IAsyncDisposable
         services.AddScoped(typeof(ICache<,>), typeof(InMemoryCache<,>));
         services.AddScoped<IStorageSyncCoordinator, StorageSyncCoordinator>();
         services.AddScoped<ILineDescriptionGenerator, LineDescriptionGenerator>();
-        services.AddScoped<Sdk.Core.Contracts.IWageringService<Sdk.DTO.Models.CreateWagerRequest[]>, Sdk.Core.Services.WageringService>();
-        services.AddScoped<Sdk.Core.Contracts.IPlayerHistoryService, Sdk.Core.Services.PlayerHistoryService>();
         services.AddScoped<Sdk.Core.Contracts.IThridPartyService, Sdk.Core.Services.ThirdPartyService>();
         services.AddScoped<IThirdPartyService, CALDAFEN.PlayerUI.ClientsCore.ThirdParty.Services.ThirdPartyService>();
-        services.AddScoped<IBettingService, BettingService>();
-        services.AddScoped<IPlayerHistoryService, CALDAFEN.PlayerUI.ClientsCore.Account.Services.PlayerHistoryService>();
-        services.AddScoped<IMyBetsActiveService, MyBetsActiveService>();
-        services.AddScoped<IBettingHistoryService, BettingHistoryService>();
         services.AddScoped<IBetslipStraightService, BetslipStraightService>();
         services.AddScoped<IRoundRobinService, RoundRobinService>();
         services.AddScoped<ITeaserService, TeaserService>();

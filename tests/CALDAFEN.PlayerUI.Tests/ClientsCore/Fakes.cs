@@ -97,10 +97,9 @@ public sealed class TestSecureStorage : ISecureStorageService
 
 public sealed class TestNavigationManager : NavigationManager
 {
-    public int Refreshes { get; private set; }
     public TestNavigationManager() => Initialize("http://127.0.0.1:5090/", "http://127.0.0.1:5090/");
     protected override void NavigateToCore(string uri, NavigationOptions options) { }
-    public override void Refresh(bool forceReload = false) => Refreshes++;
+    public override void Refresh(bool forceReload = false) { }
 }
 
 public sealed class TestHubConfigurationProvider(IServiceProvider services) : IHubConfigurationProvider

@@ -1,22 +1,18 @@
 using System.Net.Http.Headers;
 using System.Text.Json;
-using AutoMapper;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
 using CALDAFEN.PlayerUI.SDK.Core.Contracts;
 using CALDAFEN.PlayerUI.SDK.Core.Helpers;
-using CALDAFEN.PlayerUI.SDK.Core.Models;
 using CALDAFEN.PlayerUI.SDK.Core.Services;
 using CALDAFEN.PlayerUI.SDK.DTO.Models;
-using CALDAFEN.PRIVETIX.Engine.Service.Extensions;
 using BackendStandIn;
 
 namespace CALDAFEN.PlayerUI.Tests.SdkCore;
 
 /// <summary>
 /// Starts the backend stand-in in-process on a free 127.0.0.1 port and joins 003's services to it
-/// the way a host does: the ten named clients on one root with a bearer token, the hub factories
-/// with a configuration provider, the engine factory and a mapper.
+/// the way a host does: the ten named clients on one root with a bearer token.
 /// </summary>
 public sealed class StandInHost : IAsyncDisposable
 {
@@ -24,7 +20,7 @@ public sealed class StandInHost : IAsyncDisposable
     private readonly ServiceProvider _services;
 
     public string BaseUrl { get; }
-    public string? Token { get; set; }
+    public string? Token { get; private set; }
 
     private StandInHost(WebApplication app)
     {
@@ -37,19 +33,9 @@ public sealed class StandInHost : IAsyncDisposable
             services.AddHttpClient(name, client => client.BaseAddress = new Uri(BaseUrl))
                 .AddHttpMessageHandler(() => new BearerHandler(this));
         }
-        services.AddPRIVETIXEngineServices();
-        services.AddSingleton(new MapperConfiguration(c => c.AddProfile<EngineEventMapping>()).CreateMapper());
-        services.AddTransient<IOddsService<Event>, OddsService>();
-        services.AddTransient<IPlayerBalanceService<PlayerBalance>, PlayerBalanceService>();
         services.AddTransient<IPlayerMetadataService<PlayerMetadata>, PlayerMetadataService>();
         services.AddTransient<IPlayerHistoryService, PlayerHistoryService>();
-        services.AddTransient<IThridPartyService, ThirdPartyService>();
         services.AddTransient<IWageringService<CreateWagerRequest[]>, WageringService>();
-        services.AddSingleton<IHubConfigurationProvider>(new HubConfigurationProvider(BaseUrl));
-        services.AddSingleton<IHubAccessTokenProvider>(new TokenProvider(this));
-        services.AddTransient<IHubFactory<Event>, EventHubFactory>();
-        services.AddTransient<IHubFactory<WagerStateNotify[]>, WagerHubFactory>();
-        services.AddTransient<IHubFactory<BalanceChangeMessage>, PlayerBalanceHubFactory>();
         _services = services.BuildServiceProvider();
     }
 
@@ -97,20 +83,5 @@ public sealed class StandInHost : IAsyncDisposable
             }
             return base.SendAsync(request, cancellationToken);
         }
-    }
-
-    private sealed class TokenProvider(StandInHost host) : IHubAccessTokenProvider
-    {
-        public Task<string> GetAccessTokenAsync() => Task.FromResult(host.Token!);
-    }
-
-    private sealed class HubConfigurationProvider(string baseUrl) : IHubConfigurationProvider
-    {
-        public T GetConfiguration<T>() where T : HubConfiguration => (T)(HubConfiguration)(typeof(T).Name switch
-        {
-            nameof(EventHubConfiguration) => new EventHubConfiguration { ServerUrl = baseUrl, Pattern = "hubs/events" },
-            nameof(WagerHubConfiguration) => new WagerHubConfiguration { ServerUrl = baseUrl, Pattern = "hubs/wagers" },
-            _ => new PlayerBalanceHubConfiguration { ServerUrl = baseUrl, Pattern = "hubs/balance" }
-        });
     }
 }
