@@ -7,9 +7,9 @@ public record ValueResult<TValue, TError>
     public TValue? Value { get; set; }
     public List<TError> Errors { get; set; } = new List<TError>();
     /// <summary>
-    /// Note that this is true when errors exist, not when the call succeeded.
+    /// True when the call reported no errors.
     /// </summary>
-    public bool Success => Errors.Count > 0;
+    public bool Success => Errors.Count == 0;
 
     // I assume these implicit operators allow on method to return a the two different types 
     public static implicit operator TValue?(ValueResult<TValue, TError> result) => result.Value;

@@ -51,8 +51,9 @@ namespace CALDAFEN.PlayerUI.SDK.Core.Services
             }
 
             await _hubConnection.StartAsync(token);
-            // The handler is attached only after a successful start and is attached again on each
-            // start, so a restart raises ConnectionClosed more than once per close.
+            // The handler is attached only after a successful start; it is detached first so that
+            // a restart still raises ConnectionClosed once per close.
+            _hubConnection.Closed -= HubConnection_Closed;
             _hubConnection.Closed += HubConnection_Closed;
         }
 

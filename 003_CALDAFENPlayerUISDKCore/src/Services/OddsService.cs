@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Text.Json;
 
 using AutoMapper;
@@ -191,7 +192,7 @@ public class OddsService : IOddsService<Event>
 
         _logger.LogInformation("Loading events for slug: {slug}.", slug);
 
-        var response = await httpClient.GetAsync($"events/sport/{slug}/{gmtOffset}?playerId={playerId}&agentId={agentId}&fixtureType={(int)requestType}", cancellationToken);
+        var response = await httpClient.GetAsync($"events/sport/{slug}/{gmtOffset.ToString(CultureInfo.InvariantCulture)}?playerId={playerId}&agentId={agentId}&fixtureType={(int)requestType}", cancellationToken);
 
         if (!response.IsSuccessStatusCode)
         {
@@ -233,7 +234,7 @@ public class OddsService : IOddsService<Event>
 
         _logger.LogInformation("Loading events for home with player id: {playerId}.", playerId);
 
-        var response = await httpClient.GetAsync($"events/home/{gmtOffset}?playerId={playerId}&agentId={agentId}&fixtureType={(int)requestType}", cancellationToken);
+        var response = await httpClient.GetAsync($"events/home/{gmtOffset.ToString(CultureInfo.InvariantCulture)}?playerId={playerId}&agentId={agentId}&fixtureType={(int)requestType}", cancellationToken);
 
         if (!response.IsSuccessStatusCode)
         {

@@ -25,11 +25,12 @@ namespace CALDAFEN.PRIVETIX.Engine.Helpers
 
             if (odds.Count == 0) return;
 
-            // A single value prices every selected odd, and that path returns before the exclusion
-            // list is updated.
+            // A single value prices every selected odd; those odds are kept out of later line moves
+            // too.
             if (values.Length == 1)
             {
                 odds.ToList().ForEach(o => o.Price = int.Parse(values[0]));
+                model.Market.OddsIndexExcludeByMoveLines.AddRange(odds.Select(o => o.Index).Distinct());
                 return;
             }
             // With two or more values, values[0] goes to away/over and values[1] to home/under,

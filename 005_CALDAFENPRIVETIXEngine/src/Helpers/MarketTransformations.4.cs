@@ -1,6 +1,7 @@
 using CALDAFEN.PRIVETIX.Engine.Messages.Models;
 using CALDAFEN.PRIVETIX.Engine.Messages.Components;
 using CALDAFEN.PRIVETIX.Engine.Messages.Enums;
+using System.Globalization;
 
 namespace CALDAFEN.PRIVETIX.Engine.Helpers;
 
@@ -29,18 +30,19 @@ public static partial class MarketTransformations
 			return;
 		}
 
-		// A single value sets every picked odd, whatever its side, and returns without marking any
-		// index as excluded.
+		// A single value sets every picked odd, whatever its side, and marks their indexes as
+		// excluded like the multi-value path.
 		if (values.Length == 1)
 		{
 			if (!string.IsNullOrEmpty(values[0]))
 			{
 				odds.ToList().ForEach(o =>
 				{
-					o.Line = decimal.Parse(values[0]);
+					o.Line = decimal.Parse(values[0], CultureInfo.InvariantCulture);
 				});
 			}
 
+			model.Market.OddsIndexExcludeByMoveLines.AddRange(odds.Select(o => o.Index).Distinct());
 			return;
 		}
 		else if (values.Length > 1)
@@ -48,12 +50,12 @@ public static partial class MarketTransformations
 			
 			if (!string.IsNullOrEmpty(values[0]))
 			{
-				odds.Where(o => o.Side == OddSide.Away || o.Side == OddSide.Over).ToList().ForEach(o => o.Line = decimal.Parse(values[0]));
+				odds.Where(o => o.Side == OddSide.Away || o.Side == OddSide.Over).ToList().ForEach(o => o.Line = decimal.Parse(values[0], CultureInfo.InvariantCulture));
 			}
 
 			if (!string.IsNullOrEmpty(values[1]))
 			{
-				odds.Where(o => o.Side == OddSide.Home || o.Side == OddSide.Under).ToList().ForEach(o => o.Line = decimal.Parse(values[1]));
+				odds.Where(o => o.Side == OddSide.Home || o.Side == OddSide.Under).ToList().ForEach(o => o.Line = decimal.Parse(values[1], CultureInfo.InvariantCulture));
 			}
 		}
 		
@@ -61,7 +63,7 @@ public static partial class MarketTransformations
 		// A third value is read only when exactly three are given; any extra values are ignored.
 		if (values.Length == 3 && !string.IsNullOrEmpty(values[2]))
 		{
-			odds.Where(o => o.Side == OddSide.Draw).ToList().ForEach(o => o.Line = decimal.Parse(values[2]));
+			odds.Where(o => o.Side == OddSide.Draw).ToList().ForEach(o => o.Line = decimal.Parse(values[2], CultureInfo.InvariantCulture));
 		}
 
 		model.Market.OddsIndexExcludeByMoveLines.AddRange(odds.Select(o => o.Index).Distinct());        

@@ -1,5 +1,6 @@
 using CALDAFEN.PRIVETIX.Engine.Messages.Models;
 using System.Linq;
+using System.Globalization;
 using CALDAFEN.PRIVETIX.Engine.Messages.Enums;
 
 namespace CALDAFEN.PRIVETIX.Engine.Helpers
@@ -17,12 +18,12 @@ namespace CALDAFEN.PRIVETIX.Engine.Helpers
             // No eligible index means nothing to change, so no value is parsed.
             if (!oddIndexes.Any()) return;
 
-            if (values.Length == 1)
+            if (values.Length == 1 && !string.IsNullOrEmpty(values[0]))
             {
                 model.Market.Odds
                     .Where(o => oddIndexes.Contains(o.Index) && o.Line != null)
                     .ToList()
-                    .ForEach(o => o.Line = decimal.Parse(values[0]));
+                    .ForEach(o => o.Line = decimal.Parse(values[0], CultureInfo.InvariantCulture));
             }
             else if (values.Length > 1)
             {
@@ -32,13 +33,13 @@ namespace CALDAFEN.PRIVETIX.Engine.Helpers
                     model.Market.Odds.Where(o => oddIndexes.Contains(o.Index) && o.Line != null)
                         .Where(o => o.Side == OddSide.Away || o.Side == OddSide.Over)?
                         .ToList()
-                        .ForEach(o => o.Line = decimal.Parse(values[0]));
+                        .ForEach(o => o.Line = decimal.Parse(values[0], CultureInfo.InvariantCulture));
 
                 if (!string.IsNullOrEmpty(values[1]))
                     model.Market.Odds.Where(o => oddIndexes.Contains(o.Index) && o.Line != null)
                         .Where(o => o.Side == OddSide.Home || o.Side == OddSide.Under)?
                         .ToList()
-                        .ForEach(o => o.Line = decimal.Parse(values[1]));
+                        .ForEach(o => o.Line = decimal.Parse(values[1], CultureInfo.InvariantCulture));
             }
             // A third value, only when exactly three are given, sets the Draw line.
             if (values.Length == 3 && !string.IsNullOrEmpty(values[2]))
@@ -46,7 +47,7 @@ namespace CALDAFEN.PRIVETIX.Engine.Helpers
                 model.Market.Odds.Where(o => oddIndexes.Contains(o.Index) && o.Line != null)
                         .Where(o => o.Side == OddSide.Draw)?
                         .ToList()
-                        .ForEach(o => o.Line = decimal.Parse(values[2]));
+                        .ForEach(o => o.Line = decimal.Parse(values[2], CultureInfo.InvariantCulture));
             }
         }
 

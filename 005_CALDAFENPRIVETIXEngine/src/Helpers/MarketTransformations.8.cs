@@ -130,13 +130,13 @@ public static partial class MarketTransformations
 
             Odd? sideTie = null;
             // Only Moneyline markets look for a Draw side; spreads and totals with a Draw odd
-            // still take the two-way path.
+            // still take the two-way path, and so does a Draw odd with no price.
             if (model.Market.MarketType == MarketType.Moneyline)
             {
                 sideTie = model.Market.Odds.Where(o => o.Index == oddIndex).FirstOrDefault(n => n.Side == OddSide.Draw);
             }
 
-            if (sideTie != null)
+            if (sideTie?.Price != null && sideTie.OriginalPrice != null)
             {
                 // Three-way markets take a 2 margin on each side and 1.5 on the draw, all from the
                 // original prices.

@@ -2,6 +2,7 @@ namespace CALDAFEN.PRIVETIX.Engine.Helpers
 {
     using System;
     using System.Collections.Generic;
+    using System.Globalization;
     using System.Linq;
     using System.Linq.Expressions;
     using System.Reflection;
@@ -71,7 +72,7 @@ namespace CALDAFEN.PRIVETIX.Engine.Helpers
                             }
                         }
 
-                        @params.Add(Convert.ChangeType(parameters[i], method.Parameters[i]));
+                        @params.Add(Convert.ChangeType(parameters[i], method.Parameters[i], CultureInfo.InvariantCulture));
                         continue;
                     }
 
@@ -120,13 +121,13 @@ namespace CALDAFEN.PRIVETIX.Engine.Helpers
         private static int ApplyRebate(int oddPrice, int value)
         {
             // Prices between -99 and 99 are invalid in American odds, so a result in that band is
-            // reflected across the gap. For example, -110 with value 20 gives -90, which becomes
-            // 110; 105 with value -10 gives 95, which becomes 105.
+            // carried across the gap to the other side. For example, -110 with value 20 gives -90,
+            // which becomes 110; 105 with value -10 gives 95, which becomes -105.
             var oddTransformed = oddPrice + value;
 
             if (oddTransformed > -100 && oddTransformed < 100)
             {
-                oddTransformed = 200 - Math.Abs(oddTransformed);
+                oddTransformed = oddPrice < 0 ? oddTransformed + 200 : oddTransformed - 200;
             }
 
             return oddTransformed;

@@ -35,7 +35,7 @@ public class EventsTransformationTests
 
         var ex = await Assert.ThrowsAsync<Exception>(() => factory.GetEventsTransformer(new UserProfile
         {
-            Profiles = [Rule("SetMargin", [], "", "6"), Rule("HideEverything", [])]
+            Profiles = [Rule("SetMargin", [], "", "6"), Rule("RETURN", []), Rule("HideEverything", [])]
         }));
 
         Assert.Equal("[ActionUndefined]Method [HIDEEVERYTHING] undefined", ex.Message);
@@ -95,6 +95,29 @@ public class EventsTransformationTests
 
         var lines = result.Event!.Markets.Single().Odds.Select(o => o.Line);
         Assert.Equal(new decimal?[] { 3m, -3m, 2.5m, -2.5m }, lines);
+    }
+
+    [Fact]
+    public async Task A_special_price_set_with_one_value_is_kept_from_later_price_rules()
+    {
+        var result = await Transform(NflGame(DateTime.UtcNow.AddDays(1)),
+            Rule("SetOddsValueEspecial", [ApplyToType.Spread], "", "ODDINDEX", "0", "-125"),
+            Rule("SetOddsValue", [ApplyToType.Spread], "", "-105"));
+
+        Assert.Equal(new int?[] { -125, -125 }, Prices(result.Event!, 2));
+    }
+
+    [Fact]
+    public async Task ApplyDALTRule_prices_a_moneyline_with_an_unpriced_draw_as_two_way()
+    {
+        var game = NflGame(DateTime.UtcNow.AddDays(1),
+            Market(1, MarketType.Moneyline, Odd(OddSide.Away, 130), Odd(OddSide.Home, -150), Odd(OddSide.Draw, null)),
+            Market(2, MarketType.Spread, Odd(OddSide.Away, -110, 3.5m), Odd(OddSide.Home, -110, -3.5m)));
+
+        var result = await Transform(game, Rule("ApplyDALTRule", [ApplyToType.MoneyLine]));
+
+        Assert.Equal(StatusCode.OK, result.Response!.StatusCode);
+        Assert.Equal(new int?[] { -110, -110 }, Prices(result.Event!, 2));
     }
 }
 

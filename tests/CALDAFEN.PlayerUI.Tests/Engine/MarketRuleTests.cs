@@ -47,6 +47,11 @@ public class MarketRuleTests
 
         // -105 + 10 falls in the gap and is reflected to +105; +150 is out of range; game type 3 is not listed.
         Assert.Equal(new int?[] { -105, 105, 150, -110 }, model.Market!.Odds.Select(o => o.Price));
+
+        var dog = Model(MarketType.Spread, Odd(OddSide.Away, 105), Odd(OddSide.Home, -125));
+        MarketTransformations.CallMethod("Rebates", [dog, "NFL", "-10", "120", "100", "1"]);
+        // +105 - 10 falls in the gap and crosses to the favourite side.
+        Assert.Equal(new int?[] { -105, -125 }, dog.Market!.Odds.Select(o => o.Price));
     }
 
     [Fact]

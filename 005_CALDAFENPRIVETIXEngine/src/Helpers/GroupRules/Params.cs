@@ -62,14 +62,14 @@ public class Params
     /// Guards first construction; after it the instance is read without locking.
     /// </summary>
     private static readonly object Lock = new ();
-    private static Params _instance;
+    private static volatile Params _instance;
     private readonly Dictionary<int, FavoriteUnderdog> _ruleMap = [];
     
     private Params() { }
 
     /// <summary>
-    /// A second caller that passes the null check before the first assigns will also build and load
-    /// a new instance inside the lock.
+    /// The instance is built and loaded once inside the lock and published only when loaded, so a
+    /// caller never sees an empty rule map.
     /// </summary>
     public static Params GetInstance()
     {
@@ -77,8 +77,12 @@ public class Params
 
         lock (Lock)
         {
-            _instance = new Params();
-            _instance.LoadParams();
+            if (_instance == null)
+            {
+                var instance = new Params();
+                instance.LoadParams();
+                _instance = instance;
+            }
         }
 
         return _instance;

@@ -167,8 +167,9 @@ public sealed class MyBetsJobTests : IClassFixture<StandInFixture>, IAsyncLifeti
         await _standIn.SignInAsync("player2", "newpass2!");
         await Assert.ThrowsAsync<HttpRequestException>(() => _standIn.SignInAsync("player2", "pass2"));
         // The other tests of the class sign player2 in with the first password.
-        await _standIn.Get<IPlayerMetadataService<PlayerMetadata>>().UpdatePasswordPlayer(
+        var reset = await _standIn.Get<IPlayerMetadataService<PlayerMetadata>>().UpdatePasswordPlayer(
             new UpdatePasswordRequest { PlayerId = 1002, OldPassword = "newpass2!", NewPassword = "pass2", ConfirmPassword = "pass2" });
+        Assert.True(reset.Success);
     }
 
     [Fact]
