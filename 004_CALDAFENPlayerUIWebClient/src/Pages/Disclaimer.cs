@@ -12,7 +12,7 @@ using CALDAFEN.PlayerUI.ClientsCore.Settings.Models;
 
 namespace CALDAFEN.PlayerUI.WebClient.Pages;
 
-public partial class Disclaimer
+public partial class Disclaimer : IDisposable
 {
     [Inject]
     IJSRuntime JSRuntime { get; set; } = null!;
@@ -33,17 +33,21 @@ public partial class Disclaimer
 
     private bool _loading = true;
 
+    private DotNetObjectReference<Disclaimer>? _dotnetHelper;
+
     protected override async Task OnInitializedAsync()
     {
         try
         {
             _loading = true;
-            var dotnetHelper = DotNetObjectReference.Create(this);
-            await JSRuntime.InvokeVoidAsync("getLocalizedDisclaimer", dotnetHelper, AppSettingsService.SiteInfoSettings.DisclaimerBaseKey, GetCurrentAllowedTwoLetterLanguageKey());
+            _dotnetHelper = DotNetObjectReference.Create(this);
+            await JSRuntime.InvokeVoidAsync("getLocalizedDisclaimer", _dotnetHelper, AppSettingsService.SiteInfoSettings.DisclaimerBaseKey, GetCurrentAllowedTwoLetterLanguageKey());
         }
         catch (Exception ex)
         {
             Logger.LogError("Couldn't load the extra page content. Error message: {errorMessage}", ex.Message);
+            // Ends the spinner so the not-found view shows instead.
+            _loading = false;
         }
     }
 
@@ -69,5 +73,12 @@ public partial class Disclaimer
         _loading = false;
 
         StateHasChanged();
+    }
+
+    public void Dispose()
+    {
+        // The reference handed to the script keeps the page alive until it is disposed.
+        _dotnetHelper?.Dispose();
+        GC.SuppressFinalize(this);
     }
 }

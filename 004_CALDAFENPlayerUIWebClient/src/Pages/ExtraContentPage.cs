@@ -10,7 +10,7 @@ using CALDAFEN.PlayerUI.ClientsCore.Settings.Models;
 
 namespace CALDAFEN.PlayerUI.WebClient.Pages;
 
-public partial class ExtraContentPage
+public partial class ExtraContentPage : IDisposable
 {
     [Inject]
     IOptions<SiteInfoSettingsOptions> SiteInfoSettings { get; set; } = null!;
@@ -34,6 +34,8 @@ public partial class ExtraContentPage
 
     private bool _loading;
 
+    private DotNetObjectReference<ExtraContentPage>? _dotnetHelper;
+
     protected override async Task OnParametersSetAsync() =>
         await LoadContentAsync();
 
@@ -49,12 +51,14 @@ public partial class ExtraContentPage
                 return;
             }
 
-            var dotnetHelper = DotNetObjectReference.Create(this);
-            await JSRuntime.InvokeVoidAsync("getExtraPageContent", dotnetHelper, SiteInfoSettings.Value.ExtraContentBaseUrl, ContentId, System.Globalization.CultureInfo.CurrentUICulture.TwoLetterISOLanguageName);
+            _dotnetHelper ??= DotNetObjectReference.Create(this);
+            await JSRuntime.InvokeVoidAsync("getExtraPageContent", _dotnetHelper, SiteInfoSettings.Value.ExtraContentBaseUrl, ContentId, System.Globalization.CultureInfo.CurrentUICulture.TwoLetterISOLanguageName);
         }
         catch (Exception ex)
         {
             Logger.LogError("Couldn't load the extra page content. Error message: {errorMessage}", ex.Message);
+            // Ends the spinner so the no-content view with its link home shows instead.
+            _loading = false;
         }
     }
 
@@ -73,6 +77,13 @@ public partial class ExtraContentPage
 
         _content = RemoveScriptRegex().Replace(_content, "");
         StateHasChanged();
+    }
+
+    public void Dispose()
+    {
+        // The reference handed to the script keeps the page alive until it is disposed.
+        _dotnetHelper?.Dispose();
+        GC.SuppressFinalize(this);
     }
 
     private void NavigateToHome() => NavigationManager?.NavigateTo("/", forceLoad: true, replace: true);

@@ -330,19 +330,13 @@ public class LeaguePage : ComponentBase, IDisposable
             CancellationToken.None);
 
         var leagues = new List<League>();
-        // Only leagues whose set is not yet cached are subscribed. Callers that assign _gamesSet
-        // or _futuresSet before this runs skip that part. A response with no games or futures
-        // still yields a set from GetGamesSet or GetFuturesSet here.
-        if (_gamesSet == null)
-        {
-            var games = response.GetGamesSet();
-            leagues.AddRange(games.GetLeagues());
-        }
-        if (_futuresSet == null)
-        {
-            var futures = response.GetFuturesSet();
-            leagues.AddRange(futures.GetLeagues());
-        }
+        // The unsubscribe of all also dropped the leagues of a cached set, so those are
+        // subscribed again; a set not yet cached comes from the response. A response with no
+        // games or futures still yields a set from GetGamesSet or GetFuturesSet here.
+        var games = _gamesSet ?? response.GetGamesSet();
+        leagues.AddRange(games.GetLeagues());
+        var futures = _futuresSet ?? response.GetFuturesSet();
+        leagues.AddRange(futures.GetLeagues());
 
         foreach (var league in leagues)
         {
@@ -432,7 +426,7 @@ public class LeaguePage : ComponentBase, IDisposable
         return content.Count switch
         {
             0 => null,
-            _ => new(_secondHalfTabId, FixtureDisplayOptions.GridView, content)
+            _ => new(_liveTabId, FixtureDisplayOptions.GridView, content)
         };
     }
 
@@ -568,26 +562,41 @@ public class LeaguePage : ComponentBase, IDisposable
         _loadingTab = true;
         StateHasChanged();
 
-        // && binds tighter than or, so only the games-tab check is combined with _gamesSet ==
-        // null. Live and second-half always refetch the games set, even when it is cached.
-        if (id is _liveTabId or _secondHalfTabId or _gamesTabId && _gamesSet == null)
+        try
         {
-            var response = await GetLeagueResponseAsync(FixtureSet.Games);
-            UpdateTabs(response);
+            // The pattern ends before &&, so each of the game tabs fetches the games set only
+            // while it is not cached.
+            if (id is _liveTabId or _secondHalfTabId or _gamesTabId && _gamesSet == null)
+            {
+                var response = await GetLeagueResponseAsync(FixtureSet.Games);
+                UpdateTabs(response);
 
-            _gamesSet = response.Games.Count > 0 ? response.GetGamesSet() : null;
+                _gamesSet = response.Games.Count > 0 ? response.GetGamesSet() : null;
 
-            await UpdateNotificationSubscriptions(response);
+                await UpdateNotificationSubscriptions(response);
+            }
+
+            if (id is _futuresTabId && _futuresSet == null)
+            {
+                var response = await GetLeagueResponseAsync(FixtureSet.Futures);
+                UpdateTabs(response);
+
+                _futuresSet = response.Futures.Count > 0 ? response.GetFuturesSet() : null;
+
+                await UpdateNotificationSubscriptions(response);
+            }
         }
-
-        if (id is _futuresTabId && _futuresSet == null)
+        catch (OperationCanceledException)
         {
-            var response = await GetLeagueResponseAsync(FixtureSet.Futures);
-            UpdateTabs(response);
-
-            _futuresSet = response.Futures.Count > 0 ? response.GetFuturesSet() : null;
-
-            await UpdateNotificationSubscriptions(response);
+            Logger?.LogInformation("The loading of the tab {tabId} has been canceled.", id);
+        }
+        catch (Exception exception)
+        {
+            SetError("Sorry, I missed!", "An error occurred on the events loading.");
+            Logger?.LogError(
+                "Error loading the tab {tabId}. Error message: {errorMessage}",
+                id,
+                exception.Message);
         }
 
         _loadingTab = false;

@@ -55,7 +55,8 @@ public partial class MyAccount : ComponentBase, IDisposable
 
     protected override async Task OnAfterRenderAsync(bool firstRender)
     {
-        if (JSRuntime != null)
+        // Only the first render scrolls, so later renders keep the player's view where it is.
+        if (firstRender && JSRuntime != null)
         {
             await JSRuntime.InvokeVoidAsync("scrollToElement", "acct-ctr");
         }

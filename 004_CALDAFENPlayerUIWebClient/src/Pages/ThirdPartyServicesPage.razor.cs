@@ -22,7 +22,7 @@ namespace CALDAFEN.PlayerUI.WebClient.Pages;
 /// not-signed-in, permission-error or not-found state.
 /// </summary>
 [Route("/services/{serviceId}")]
-public class ThirdPartyServicesPage : ComponentBase
+public class ThirdPartyServicesPage : ComponentBase, IDisposable
 {
     /// <summary>
     /// Added to every element so the page's scoped CSS selectors match; it has to match the
@@ -65,18 +65,19 @@ public class ThirdPartyServicesPage : ComponentBase
 
     protected override void OnInitialized()
     {
-        // While authentication is locked, loading waits for this event instead of running in
-        // OnParametersSetAsync.
+        // While authentication is locked, loading waits for this event, which then runs
+        // OnParametersSetAsync's load.
         AuthenticationLock.Unlocked += ThirdPartyServicesPage_Unlocked;
     }
 
     /// <summary>
     /// Async void because it is an event handler, so its exceptions are not awaited by anyone.
-    /// StateHasChanged is needed since the event is raised outside the render cycle.
+    /// StateHasChanged is needed since the event is raised outside the render cycle. It loads as
+    /// OnParametersSetAsync does, so the framed site's origin is worked out as well.
     /// </summary>
     private async void ThirdPartyServicesPage_Unlocked(object sender, EventArgs e)
     {
-        await LoadServiceAsync();
+        await OnParametersSetAsync();
 
         StateHasChanged();
     }
@@ -256,5 +257,13 @@ public class ThirdPartyServicesPage : ComponentBase
         builder.AddAttribute(47, "allow", "clipboard-read; clipboard-write self " + _siteUrl);
         builder.AddAttribute(48, ScopeAttribute);
         builder.CloseElement();
+    }
+
+    public void Dispose()
+    {
+        // The lock outlives the page, so the page stops listening once it is gone.
+        AuthenticationLock.Unlocked -= ThirdPartyServicesPage_Unlocked;
+
+        GC.SuppressFinalize(this);
     }
 }

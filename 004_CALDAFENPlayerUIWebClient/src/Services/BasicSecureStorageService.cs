@@ -27,7 +27,14 @@ public class BasicSecureStorageService : ISecureStorageService
 
         if (!string.IsNullOrEmpty(storedValue))
         {
-            return await GetDeserializedValueAsync<T>(storedValue);
+            try
+            {
+                return await GetDeserializedValueAsync<T>(storedValue);
+            }
+            catch (Exception)
+            {
+                // A stored value that does not read as T is replaced by a new one below.
+            }
         }
 
         var newValue = await valueFactory();
@@ -66,7 +73,7 @@ public class BasicSecureStorageService : ISecureStorageService
         {
             _logger.LogInformation("Error deserializing storage restored value. Error message: {errorMessage}.", ex.Message);
 
-            return Task.FromResult<T>(default);
+            throw;
         }
     }
 

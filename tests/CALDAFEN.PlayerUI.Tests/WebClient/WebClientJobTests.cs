@@ -18,6 +18,7 @@ using CALDAFEN.PlayerUI.Tests.SdkCore;
 using CALDAFEN.PlayerUI.WebClient;
 using CALDAFEN.PlayerUI.WebClient.Layouts;
 using CALDAFEN.PlayerUI.WebClient.Pages;
+using CALDAFEN.PlayerUI.WebClient.Services;
 
 namespace CALDAFEN.PlayerUI.Tests.WebClient;
 
@@ -199,6 +200,18 @@ public sealed class WebClientJobTests : IClassFixture<StandInFixture>, IAsyncLif
 
         var frame = RenderFrame<PostLogout>();
         frame.WaitForAssertion(() => Assert.Contains("Session timed out", frame.Markup), Wait);
+    }
+
+    [Fact]
+    public async Task Storage_replaces_a_stored_value_that_does_not_read_as_the_asked_type()
+    {
+        var storage = _context.Services.GetServices<ISecureStorageService>().OfType<BasicSecureStorageService>().Single();
+        await storage.SetValueAsync("page-size", "large");
+        var stored = (string)_context.JSInterop.VerifyInvoke("localStorage.setItem").Arguments[1]!;
+        _context.JSInterop.Setup<string>("localStorage.getItem", "page-size").SetResult(stored);
+
+        Assert.Equal(20, await storage.GetOrCreateAsync("page-size", () => Task.FromResult(20)));
+        Assert.Equal(2, _context.JSInterop.Invocations["localStorage.setItem"].Count);
     }
 
     /// <summary>

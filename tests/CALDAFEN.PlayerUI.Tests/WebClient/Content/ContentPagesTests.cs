@@ -6,9 +6,11 @@ using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.DependencyInjection.Extensions;
 using Microsoft.JSInterop;
+using CALDAFEN.PlayerUI.ClientsCore.Global.Contracts;
 using CALDAFEN.PlayerUI.ClientsCore.Settings.Contracts;
 using CALDAFEN.PlayerUI.ClientsCore.Settings.Models;
 using CALDAFEN.PlayerUI.ClientsCore.Storage.Contracts;
+using CALDAFEN.PlayerUI.ClientsCore.UserState.Components;
 using CALDAFEN.PlayerUI.Tests.SdkCore;
 using CALDAFEN.PlayerUI.WebClient;
 using CALDAFEN.PlayerUI.WebClient.Layouts;
@@ -247,5 +249,20 @@ public sealed class ContentPagesTests : IClassFixture<StandInFixture>, IAsyncLif
             Assert.Contains("/launch/LiveBetting?playerId=1001&", src);
             Assert.EndsWith("&skin=dark-blue", src);
         }, Wait);
+    }
+
+    [Fact]
+    public async Task A_left_service_page_does_not_act_on_the_later_sign_in()
+    {
+        UseWebClient(("ApiSettings:BaseAddress", _standIn.BaseUrl));
+        Render<ThirdPartyServicesPage>(p => p.Add(x => x.ServiceId, "poker"));
+        await _context.DisposeComponentsAsync();
+
+        await _standIn.SignInAsync("player1", "pass1");
+        var navigation = Services.GetRequiredService<NavigationManager>();
+        navigation.NavigateTo($"/#access_token={_standIn.Token}&token_type=Bearer&state=%2Fmy-bets");
+        Render<UserManagerStateProvider>().WaitForState(() => !Services.GetRequiredService<IAuthenticationLock>().IsLocked, Wait);
+
+        Assert.EndsWith("/my-bets", navigation.Uri);
     }
 }
