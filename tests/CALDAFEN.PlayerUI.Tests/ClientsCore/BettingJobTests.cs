@@ -36,4 +36,47 @@ public class BettingJobTests
         // The update passes the player's line profile, which takes 10 off football spread prices.
         Assert.Equal((-130, 110m, 84.62m), (repriced.Odd.Price, repriced.RiskAmount, repriced.ToWinAmount));
     }
+
+    [Fact]
+    public async Task A_parlay_leg_withdrawn_on_the_event_hub_leaves_the_parlay_though_another_leg_comes_first_in_the_update()
+    {
+        await using var host = await ClientsCoreHost.StartAsync();
+        await host.SignInAsync("player2", "pass2");
+        var slip = host.Get<IBetslipStraightService>();
+        var odds = host.Get<IOddMovementService>();
+        odds.PushOdd(await host.OddAsync(1002, 100203, OddSide.Over));
+        odds.PushOdd(await host.OddAsync(1002, 100201, OddSide.Away));
+        var changed = new TaskCompletionSource();
+        odds.OddsChanged += (_, _) => changed.TrySetResult();
+        var receiver = host.Get<IPushNotificationReceiver<Event>>();
+
+        Assert.True(await receiver.ConnectAsync(CancellationToken.None));
+        Assert.True(await receiver.SubscribeToGroupAsync(NotificationGroupScope.Event, 1002u));
+        using var http = new HttpClient { BaseAddress = new Uri(host.Root) };
+        // player2's line profile hides moneylines over 400, so the moneyline pick is withdrawn.
+        (await http.PostAsJsonAsync("standin/move-price", new { EventId = 1002, MarketId = 100201, Index = 0, Side = 2, Price = 500 })).EnsureSuccessStatusCode();
+        await changed.Task.WaitAsync(TimeSpan.FromSeconds(30));
+
+        Assert.Equal([100203ul], slip.MainParlay!.ParlayOdds.Prepend(slip.MainParlay.Odd!).Select(odd => odd.MarketId!.Value));
+    }
+
+    [Fact]
+    public async Task A_round_robin_whose_bets_are_all_removed_offers_none_of_them_again()
+    {
+        await using var host = await ClientsCoreHost.StartAsync();
+        await host.SignInAsync("player1", "pass1");
+        var roundRobin = host.Get<IRoundRobinService>();
+        var odds = host.Get<IOddMovementService>();
+        foreach (var (eventId, marketId, side) in new[] { (1001u, 100102ul, OddSide.Away), (1002u, 100202ul, OddSide.Away), (1001u, 100103ul, OddSide.Over) })
+            odds.PushOdd(await host.OddAsync(eventId, marketId, side));
+        host.Get<IBetCalculator>().CalculateToWin(roundRobin.RoundRobinBets.Single(), 10m);
+        host.Get<IBetCalculator>().CalculateToWin(roundRobin.MainParlay, 10m);
+        var valid = host.Get<IValidBetsProvider<IRoundRobinService>>();
+        Assert.Equal(2, valid.GetValidBets().Count);
+
+        // As the wagering flow does once both bets are placed.
+        valid.RemoveBets(valid.GetValidBets());
+
+        Assert.Empty(valid.GetValidBets());
+    }
 }

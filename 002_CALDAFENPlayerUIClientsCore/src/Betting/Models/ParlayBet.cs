@@ -55,8 +55,8 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Models
                 return OpenSpots;
             }
 
-            // Example: 4 lines, 3 requested, maximum 6 gives 7 - 6 = 1 open spot.
-            OpenSpots = ((totalLines + openSpots) > MaximumParlayLegs) ? (((totalLines + openSpots) - MaximumParlayLegs))
+            // Example: 4 lines, 3 requested, maximum 6 gives 6 - 4 = 2 open spots.
+            OpenSpots = ((totalLines + openSpots) > MaximumParlayLegs) ? (MaximumParlayLegs - totalLines)
                 : openSpots;
             return OpenSpots;
         }

@@ -49,9 +49,8 @@ public class ParlayBuilder : IParlayBuilder
     }
 
     /// <summary>
-    /// Each updated odd either removes a locked included leg, replaces a matching entry in place,
-    /// or is added as new. Every branch returns, so only the first odd in the batch that matches is
-    /// processed. A new odd reaches Add only when it is first in the batch.
+    /// Each updated odd of the batch either removes a locked included leg, replaces a matching
+    /// entry in place, or is added as new.
     /// </summary>
     private void OddMovementService_OddsChanged(object? sender, Odd[] updatedOdds)
     {
@@ -62,7 +61,7 @@ public class ParlayBuilder : IParlayBuilder
             if (odd.IsOddLocked() && _includedOdds.Contains(odd))
             {
                 Remove(odd);
-                return;
+                continue;
             }
 
             List<List<Odd>> oddsCollections = [
@@ -71,12 +70,9 @@ public class ParlayBuilder : IParlayBuilder
                 _excludedOddsByInvalidCombination
             ];
 
-            foreach (var oddsCollection in oddsCollections)
+            if (oddsCollections.Any(oddsCollection => TryReplaceOdd(oddsCollection, odd)))
             {
-                if (TryReplaceOdd(oddsCollection, odd))
-                {
-                    return;
-                }
+                continue;
             }
 
             Add(odd);
@@ -173,7 +169,7 @@ public class ParlayBuilder : IParlayBuilder
         }
 
         _legsLimit = GetMaxParlayLegsValue();
-        _legsLimitExceeded = _includedOdds.Count > _legsLimit;
+        _legsLimitExceeded = _excludedOddsByParlayLength.Count > 0;
 
         return success;
     }
@@ -248,6 +244,7 @@ public class ParlayBuilder : IParlayBuilder
         if (_includedOdds.Count == 2 && capitalizedOpenSpotsEvaluationValue == 1)
         {
             parlay.SetOpenSpots(0);
+            return;
         }
 
         parlay.SetOpenSpots(capitalizedOpenSpotsEvaluationValue);

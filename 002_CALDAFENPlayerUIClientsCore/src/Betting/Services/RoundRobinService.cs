@@ -66,7 +66,7 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
 
         /// <summary>
         /// Rebuilds the selection from every pushed odd, holding back bets and change events until
-        /// the whole list is in, then generates bets once.
+        /// the whole list is in, then generates bets and raises the change once.
         /// </summary>
         void OddMovementService_PushedOddsUpdated(object sender, EventArgs e)
         {
@@ -78,6 +78,7 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
             }
 
             GenerateBets();
+            RoundRobinOddsChanged?.Invoke(this, RoundRobinOdds);
         }
         void OddMovementService_OddsChanged(object sender, Odd[] updatedOdds)
         {
@@ -237,8 +238,9 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
 
         public bool AddRoundRobinItem(Odd odd)
         {
+            var added = CanBeAdded(odd).Value;
             AddRoundRobinFromOdd(odd, true, true);
-            return true;
+            return added;
         }
 
         public bool RemoveRoundRobinItem(Odd odd)
@@ -303,6 +305,7 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
             if (bets.Count() == Bets.Count)
             {
                 RoundRobinBets.Clear();
+                Bets.Clear();
                 // The odds are copied before the list is cleared so they can still be pulled
                 // afterwards.
                 var odds = new Odd[RoundRobinOdds.Count];

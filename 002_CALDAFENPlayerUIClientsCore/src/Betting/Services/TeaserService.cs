@@ -106,11 +106,13 @@ public class TeaserService : ITeaserService, IBetManagementService, IDisposable
 
     private void OddMovementService_OddsCleared(object sender, EventArgs e)
     {
-        ValidateBetSpots();
         TeaserOdds.Clear();
         SelectedTeaserOdds.Clear();
+        BuildTeaser();
+        ValidateBetSpots(false);
         
         TeaserOddsChanged?.Invoke(this, TeaserOdds);
+        BetsChanged?.Invoke(this, EventArgs.Empty);
     }
 
     private void OddMovementService_OddPulled(object sender, Odd e)
@@ -251,13 +253,13 @@ public class TeaserService : ITeaserService, IBetManagementService, IDisposable
     
     public void SetTeaserSelectedStatus(Odd pick, bool status)
     {
-        // Selecting adds only when there is room and the odd is not already selected; otherwise,
-        // including when the cap is reached, the odd is deselected.
+        // Selecting adds only when there is room and the odd is not already selected; deselecting
+        // removes the odd.
         if (status && SelectedTeaserOdds.Count < _maxNumberOfPicks && !SelectedTeaserOdds.Contains(pick))
         {
             SelectedTeaserOdds.Add(pick);
         }
-        else
+        else if (!status)
         {
             SelectedTeaserOdds.Remove(pick);
         }
