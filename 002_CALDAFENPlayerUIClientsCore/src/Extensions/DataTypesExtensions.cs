@@ -184,9 +184,11 @@ public static class DataTypesExtensions
         if (!items.Any()) return Array.Empty<IEnumerable<T>>();
 
         var head = items.Take(1);
-        // Each subset of the tail appears once as is and once with the head in front.
+        // Each subset of the tail appears once as is and once with the head in front, and the head
+        // also stands alone.
         return items.Skip(1).GetCombinations()
-            .SelectMany(combination => new[] { combination, head.Concat(combination) });
+            .SelectMany(combination => new[] { combination, head.Concat(combination) })
+            .Prepend(head);
     }
 
     public static IEnumerable<IEnumerable<T>> Permutations<T>(this IEnumerable<T> source)

@@ -43,7 +43,8 @@ public class CheckTokenHandler(
         }
 
         // Only a 401 leads here. After a successful refresh the request is resent once, never
-        // more.
+        // more. The refused response is not handed on, so it is released here.
+        responseMessage.Dispose();
         var tokenRefreshed = await _tokenService.RefreshTokenAsync(cancellationToken);
 
         if (tokenRefreshed)
@@ -56,7 +57,9 @@ public class CheckTokenHandler(
             }
 
             // A 401 even with a freshly renewed token means the session is rejected, so logout is
-            // requested. If the refresh itself fails, the same 401 is returned without this call.
+            // requested. If the refresh itself fails, the session error is returned without this
+            // call.
+            responseMessage.Dispose();
             _tokenService.RequestInvalidSessionLogout();
         }
 

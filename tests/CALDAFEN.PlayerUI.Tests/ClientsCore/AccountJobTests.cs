@@ -1,6 +1,7 @@
 using CALDAFEN.PlayerUI.ClientsCore.Account.Contracts;
 using CALDAFEN.PlayerUI.ClientsCore.Account.Models;
 using CALDAFEN.PlayerUI.ClientsCore.ThirdParty.Contracts;
+using CALDAFEN.PlayerUI.SDK.DTO.Types;
 
 namespace CALDAFEN.PlayerUI.Tests.ClientsCore;
 
@@ -45,6 +46,19 @@ public class AccountJobTests
         var message = Assert.Single(await host.Get<IPlayerMetadataService>().GetPlayerMessagesAsync());
 
         Assert.Equal((3, "Please confirm your e-mail address.", true), (message.IdPlayerMessage, message.Message, message.UseCloseOption));
+    }
+
+    [Fact]
+    public async Task Parlay_types_with_a_gap_in_team_counts_load_with_no_open_spots_for_the_gap()
+    {
+        await using var host = await ClientsCoreHost.StartAsync();
+        var store = host.Get<IWagerTypesStore>();
+
+        store.SetWagerTypes([
+            new BetType { SportId = "NFL", WagerTypes = CWagerType.Parlay, NumTeams = 2 },
+            new BetType { SportId = "NFL", WagerTypes = CWagerType.Parlay, NumTeams = 4, MaxOpenSpots = 2 }]);
+
+        Assert.Equal((4, 0, 2), (store.GetMaxParlayLegsValue(), store.GetOpenSpotsForLegCount(3), store.GetOpenSpotsForLegCount(4)));
     }
 
     [Fact]

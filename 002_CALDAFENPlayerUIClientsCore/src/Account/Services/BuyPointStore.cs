@@ -1,3 +1,4 @@
+using System.Globalization;
 using CALDAFEN.PlayerUI.ClientsCore.Account.Contracts;
 using CALDAFEN.PlayerUI.ClientsCore.Account.Models;
 using CALDAFEN.PlayerUI.ClientsCore.Events.Contracts;
@@ -110,7 +111,7 @@ public class BuyPointStore : IBuyPointStore
             {
                 // Labels use the HTML half entity: 0.5 shows as "&frac12;", 1.5 as "1&frac12;", 2
                 // as "2".
-                string points = num2.ToString();
+                string points = num2.ToString(CultureInfo.InvariantCulture);
                 if (num2 == 0.5f)
                 {
                     points = "&frac12;";

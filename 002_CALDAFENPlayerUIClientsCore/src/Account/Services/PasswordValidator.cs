@@ -62,9 +62,8 @@ public partial class PasswordValidator : IPasswordValidator
     [GeneratedRegex(@"[0-9]")]
     private static partial Regex AllDigitsMatch();
     /// <summary>
-    /// This set differs from the one shown in the error message: it holds a double quote and a
-    /// degree sign but no backslash.
+    /// Holds every character shown in the error message, plus a double quote and a degree sign.
     /// </summary>
-    [GeneratedRegex(@"[@$!%*?&°""]")]
+    [GeneratedRegex(@"[@$!%*?&°""\\]")]
     private static partial Regex AllSpecialMatch();
 }

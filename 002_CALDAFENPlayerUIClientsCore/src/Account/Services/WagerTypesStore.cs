@@ -30,10 +30,10 @@ public class WagerTypesStore:IWagerTypesStore
     {
         // A null list is stored as empty, so HasValue is true after any call here.
         WagerTypes = wagerTypes ?? [];
-        // Raised before the open-spot counts are rebuilt, so handlers that read them still see the
-        // counts from the previous list.
-        WagerTypesChanged(this, EventArgs.Empty);
+        // The open-spot counts are rebuilt before the event is raised, so handlers that read them
+        // see the counts of the new list.
         BuildOpenSpotsCount();
+        WagerTypesChanged(this, EventArgs.Empty);
     }
 
     public int GetOpenSpotsForLegCount(int legCount)
@@ -65,12 +65,13 @@ public class WagerTypesStore:IWagerTypesStore
 
     private int GetOpenSpotsForLegCountValue(int legCount)
     {
-        // Single-leg counts never get open spots.
+        // Single-leg counts never get open spots, nor do counts with no parlay type of their own.
         if (legCount <= 1)
             return 0;
 
         var maxOpenSpots = this[CWagerType.Parlay]
             .Where(type => type.NumTeams == legCount).Select(parlayType => parlayType.MaxOpenSpots)
+            .DefaultIfEmpty()
             .Max();
 
         return maxOpenSpots;

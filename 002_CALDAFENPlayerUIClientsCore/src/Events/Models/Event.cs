@@ -92,12 +92,12 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Models
 
         /// <summary>
         /// Two events count as equal here when their hash codes match, and those depend only on Id.
-        /// Names, markets and live data are ignored. A null x gives null on the left, which never
-        /// equals the int on the right, so the result is false.
+        /// Names, markets and live data are ignored. A null on one side only gives false, and two
+        /// nulls compare equal.
         /// </summary>
         public bool Equals(Event? x, Event? y)
         {
-            return x?.GetHashCode() == y.GetHashCode();
+            return x?.GetHashCode() == y?.GetHashCode();
         }
 
         /// <summary>

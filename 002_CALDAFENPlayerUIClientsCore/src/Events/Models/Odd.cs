@@ -58,8 +58,8 @@ public record Odd : IComparable<Odd>
     public virtual bool Equals(Odd? other) => IsEqualTo(other);
 
     /// <summary>
-    /// Returns 0 for an equal odd and -1 otherwise, including null, so it gives no ordering between
-    /// different odds.
+    /// Returns 0 for an equal odd and -1 for null. Different odds are ordered by the same hash that
+    /// equality uses, so the order carries no meaning but is consistent both ways.
     /// </summary>
     public int CompareTo(Odd? other)
     {
@@ -70,7 +70,7 @@ public record Odd : IComparable<Odd>
 
         if (!IsEqualTo(other))
         {
-            return -1;
+            return GetHashCode().CompareTo(other.GetHashCode());
         }
 
         return 0;

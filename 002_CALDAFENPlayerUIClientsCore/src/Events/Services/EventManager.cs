@@ -367,7 +367,7 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Services
                 throw new EventHasNoFixturesException { Event = Event };
 
 
-            // Only the excluded groups filter the result here.
+            // A prop qualifies when it holds one of the included groups and none of the excluded.
             var fixtures = Event.Markets?
                 .Where(market => market.PeriodNumber == periodNumber && market.Status == Enums.Status.Online && market.Odds?.Count > 0)
                 .Join(Event.Fixtures,
@@ -375,6 +375,7 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Services
                     fixture => fixture.Id,
                     (market, fixture) => fixture)
                 .Where(fixture => IsFixtureAProp(fixture) && fixture.Status == Enums.FixtureStatus.On)
+                .Where(fixture => fixture.ContainsGroups(includedPropGroups))
                 .Where(fixture => !fixture.ContainsGroups(excludedPropGroups))
                 .Select(fixture => fixture)
                 .ToList();
@@ -409,10 +410,10 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Services
 
         private List<Fixture>? GetFixtures(IEnumerable<Fixture>? todayFixturesQuery)
         {
-            // Whatever the caller filtered, only main fixtures that are On survive this step. The
-            // result is ordered latest Date first.
+            // Only fixtures that are On survive this step; main-only is left to the caller's
+            // filter. The result is ordered latest Date first.
             return todayFixturesQuery?.Distinct()
-                            .Where(fixture => fixture.IsMain && fixture.Status == Enums.FixtureStatus.On)
+                            .Where(fixture => fixture.Status == Enums.FixtureStatus.On)
                             .Select(fixture =>
                             {
                                 if (fixture.Markets == null || fixture.Markets.Count == 0)
@@ -432,7 +433,7 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Services
                 throw new EventHasNoFixturesException { Event = Event };
 
             // Live fixtures are not filtered by status before this point. The shared step still
-            // drops those that are not On or not main.
+            // drops those that are not On.
             var todayFixturesQuery = Event.Fixtures?
                 .Where(fixture => fixture.IsLive);
 
@@ -450,7 +451,7 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Services
                 throw new EventHasNoFixturesException { Event = Event };
 
             var upcomingFixturesQuery = Event.Fixtures?
-                .Where(fixture => fixture.Date?.Date > DateTime.Now.Date)
+                .Where(fixture => fixture.Date?.Date > DateTime.UtcNow.Date)
                 .Where(fixture => onlyMainEvents ? fixture.IsMain : true)
                 .Where(fixture => fixture.Status == Enums.FixtureStatus.On);
 
@@ -506,10 +507,12 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Services
 
         public List<Period> GetPopulatedPeriods()
         {
-            // Lazy, so each GetMarketsForFixture call runs inside the loop. A fixture that is not
-            // On, or an event without markets, throws from here, and every fixture's Markets is
-            // overwritten as a side effect.
-            var marketsPerFixture = Event.Fixtures?.Select(fixture => GetMarketsForFixture(fixture.Id));
+            // Lazy, so each GetMarketsForFixture call runs inside the loop. Fixtures that are not
+            // On, and all fixtures of an event without markets, are skipped; every other fixture's
+            // Markets is overwritten as a side effect.
+            var marketsPerFixture = Event.Fixtures?
+                .Where(fixture => fixture.Status == Enums.FixtureStatus.On && Event.Markets?.Count > 0)
+                .Select(fixture => GetMarketsForFixture(fixture.Id));
             
             List<Period> periods = [];
             if(marketsPerFixture is null)

@@ -169,6 +169,13 @@ public class DelayedEventPushNotificationReceiver : IPushNotificationReceiver<Ev
                 return;
             }
 
+            // A newer update for this Id arrived during the transformation and was merged into the
+            // same pending event; its own call clears the state and pushes, so this one stops.
+            if (cancellationToken.IsCancellationRequested)
+            {
+                return;
+            }
+
             // Per-Id state is cleared, so the next update starts a fresh pending event.
             if (_enqueuedEventsCancellationTokenSources.TryRemove(
                     pendingEvent.Id,
@@ -187,6 +194,10 @@ public class DelayedEventPushNotificationReceiver : IPushNotificationReceiver<Ev
         catch (TaskCanceledException)
         {
             _logger.LogDebug("Processing stopped due new event received: {eventId}", pendingEvent.Id);
+        }
+        catch (Exception ex)
+        {
+            _logger.LogError("Error while processing the event notification. Error message: {errorMessage}", ex.Message);
         }
     }
 
@@ -271,11 +282,11 @@ public class DelayedEventPushNotificationReceiver : IPushNotificationReceiver<Ev
             // The transformation runs only if at least one market survives filtering.
             if (filteredEvent.Markets?.Count > 0)
             {
-                processedEvent = await _eventService.ApplyTransformationAsync(cachedWithoutMarkets);
+                processedEvent = await _eventService.ApplyTransformationAsync(filteredEvent);
             }
             else
             {
-                processedEvent = cachedWithoutMarkets;
+                processedEvent = filteredEvent;
             }
             
             // The result is merged into the cached instance, which is stored back and is the

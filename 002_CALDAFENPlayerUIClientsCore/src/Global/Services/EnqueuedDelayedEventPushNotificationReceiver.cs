@@ -47,10 +47,10 @@ public class EnqueuedDelayedEventPushNotificationReceiver : IPushNotificationRec
         _settings = settings;
         _logger = logger;
 
-        // HubConnectionClosed is attached as a handler, so its subscribers are the ones present at
-        // construction; handlers added later are not called by the basic receiver.
+        // HubConnectionClosed is raised again through this receiver's own event, so handlers added
+        // after construction are called too.
         _basicPushNotificationReceiver.PushNotificationArrived += BasicPushNotificationReceiver_PushNotificationArrived;
-        _basicPushNotificationReceiver.HubConnectionClosed += HubConnectionClosed;
+        _basicPushNotificationReceiver.HubConnectionClosed += (_, args) => HubConnectionClosed?.Invoke(this, args);
         _pendingEvents = [];
         _cancellationTokenSource = new CancellationTokenSource();
     }

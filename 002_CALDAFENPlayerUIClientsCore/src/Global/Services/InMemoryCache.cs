@@ -67,8 +67,8 @@ public class InMemoryCache<TKey, TValue> : ICache<TKey, TValue>
         var cachedItem = GetValue(key);
         value = cachedItem;
 
-        // Returns false for missing or expired keys, and for stored default values.
-        return cachedItem != null;
+        // Returns false for missing or expired keys, and for stored null values.
+        return cachedItem != null && _cache.TryGetValue(key, out var stored) && DateTime.Now < stored.Expires;
     }
 
     public void Clear()

@@ -104,11 +104,12 @@ public abstract class PushNotificationReceiverBase<TNotificationModel, TBaseNoti
 
             await policy.ExecuteAsync(async () => { await _hub.StartAsync(cancellationToken); });
 
-            // Runs before ConnectionClosed is attached, so a failing replay lands in the catch
-            // blocks below and reports false even though the hub has started.
+            // Attached as soon as the hub has started, so a failing replay below, which lands in
+            // the catch blocks and reports false, still leaves disconnects reported.
+            _hub.ConnectionClosed += Hub_ConnectionClosed;
+
             await UpdateSubscriptionsAsync(cancellationToken);
 
-            _hub.ConnectionClosed += Hub_ConnectionClosed;
             return true;
         }
         catch (WebSocketException webSocketException)
@@ -150,25 +151,32 @@ public abstract class PushNotificationReceiverBase<TNotificationModel, TBaseNoti
     }
 
     /// <summary>
-    /// async void because the hub callback takes a plain delegate; an exception thrown here,
-    /// including from a subscriber, cannot be awaited or caught by the caller.
+    /// async void because the hub callback takes a plain delegate; nothing can await or catch an
+    /// exception thrown here, including from a subscriber, so it is caught and logged here.
     /// </summary>
     private async void ProcessNotification(TBaseNotificationModel receivedNotification)
     {
-        if (!CanTriggerEvent(receivedNotification))
+        try
         {
-            return;
+            if (!CanTriggerEvent(receivedNotification))
+            {
+                return;
+            }
+
+            var pushMessage = await NotificationTransformation(receivedNotification);
+
+            // A transformation may return null to drop a message without raising the event.
+            if (pushMessage is null)
+            {
+                return;
+            }
+
+            PushNotificationArrived(this, pushMessage);
         }
-
-        var pushMessage = await NotificationTransformation(receivedNotification);
-
-        // A transformation may return null to drop a message without raising the event.
-        if (pushMessage is null)
+        catch (Exception ex)
         {
-            return;
+            _logger.LogError("Error while processing the notification. Error message: {errorMessage}", ex.Message);
         }
-
-        PushNotificationArrived(this, pushMessage);
     }
 
     /// <summary>

@@ -121,24 +121,29 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Storage.Services
             // pass, so the loop cannot keep dequeuing them forever.
             var requeue = new List<RestoreRequest>();
 
-            do
+            try
             {
-                var request = _pendingToRestore.Dequeue();
+                do
+                {
+                    var request = _pendingToRestore.Dequeue();
 
-                if (!request.OnAuthentication || (request.OnAuthentication && _userService.IsAuthenticated))
-                    await request.Stored.RestoreFromStorageAsync(_secureStorage, _userService);
-                else 
-                    requeue.Add(request);
-            } while (_pendingToRestore.Count > 0);
-
-            foreach (var request in requeue)
-            {
-                _pendingToRestore.Enqueue(request);
+                    if (!request.OnAuthentication || (request.OnAuthentication && _userService.IsAuthenticated))
+                        await request.Stored.RestoreFromStorageAsync(_secureStorage, _userService);
+                    else 
+                        requeue.Add(request);
+                } while (_pendingToRestore.Count > 0);
             }
+            finally
+            {
+                foreach (var request in requeue)
+                {
+                    _pendingToRestore.Enqueue(request);
+                }
 
-            // If a restore throws, this line is skipped and Restoring stays true, which blocks
-            // later runs.
-            Restoring = false;
+                // Also reached when a restore throws, so later runs are not blocked; the exception
+                // still reaches the caller and RestoreSucceeded is not raised.
+                Restoring = false;
+            }
 
             RestoreSucceeded?.Invoke(this, EventArgs.Empty);
         }

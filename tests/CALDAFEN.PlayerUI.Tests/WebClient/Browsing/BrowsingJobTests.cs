@@ -145,6 +145,29 @@ public sealed class BrowsingJobTests : IClassFixture<StandInFixture>, IAsyncLife
     }
 
     [Fact]
+    public async Task A_closed_event_hub_reaches_a_page_that_listens_after_the_receiver_was_made()
+    {
+        var receiver = Get<IPushNotificationReceiver<Event>>();
+        var closed = new TaskCompletionSource();
+        receiver.HubConnectionClosed += (_, _) => closed.TrySetResult();
+
+        Assert.True(await receiver.ConnectAsync(CancellationToken.None));
+        await receiver.DisconnectAsync();
+
+        await closed.Task.WaitAsync(Wait);
+    }
+
+    [Fact]
+    public async Task Live_fixtures_include_the_live_fixtures_that_are_not_main()
+    {
+        var manager = await Get<IEventService>().GetEventAsync(1003);
+        var main = manager.Event.Fixtures!.Single();
+        manager.Event.Fixtures!.Add(main with { Id = 10031, Name = "1st Half", IsMain = false, Markets = null });
+
+        Assert.Equal([10030ul, 10031ul], manager.GetLiveFixtures().Select(fixture => fixture.Id).Order());
+    }
+
+    [Fact]
     public async Task Clicking_an_odd_picks_it_for_the_bet_slip_and_clicking_again_drops_it()
     {
         var frame = RenderFrame<SportPage>(("Slug", "basketball"));
