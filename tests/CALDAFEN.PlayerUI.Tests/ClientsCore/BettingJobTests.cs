@@ -3,8 +3,17 @@ using CALDAFEN.PlayerUI.ClientsCore.Betting.Models;
 using CALDAFEN.PlayerUI.ClientsCore.Events.Contracts;
 using CALDAFEN.PlayerUI.ClientsCore.Events.Enums;
 using CALDAFEN.PlayerUI.ClientsCore.Events.Models;
+using CALDAFEN.PlayerUI.ClientsCore.Account.Contracts;
+using CALDAFEN.PlayerUI.ClientsCore.Betting.Services;
 using CALDAFEN.PlayerUI.ClientsCore.Global.Contracts;
+using CALDAFEN.PlayerUI.ClientsCore.Storage.Contracts;
+using CALDAFEN.PlayerUI.SDK.Core.Contracts;
+using CreateWagerRequest = CALDAFEN.PlayerUI.SDK.DTO.Models.CreateWagerRequest;
+using WageringRequestResult = CALDAFEN.PlayerUI.SDK.DTO.Models.WageringRequestResult;
+using AutoMapper;
+using Microsoft.Extensions.Logging;
 using System.Net.Http.Json;
+using System.Text.Json;
 
 namespace CALDAFEN.PlayerUI.Tests.ClientsCore;
 
@@ -35,5 +44,64 @@ public class BettingJobTests
 
         // The update passes the player's line profile, which takes 10 off football spread prices.
         Assert.Equal((-130, 110m, 84.62m), (repriced.Odd.Price, repriced.RiskAmount, repriced.ToWinAmount));
+    }
+
+    private static async Task<List<StraightBet>> StraightsAsync(ClientsCoreHost host, params (uint Event, ulong Market, OddSide Side)[] picks)
+    {
+        var slip = host.Get<IBetslipStraightService>();
+        foreach (var (eventId, marketId, side) in picks)
+            host.Get<IOddMovementService>().PushOdd(await host.OddAsync(eventId, marketId, side));
+        foreach (var bet in slip.StraightBets)
+            host.Get<IBetCalculator>().CalculateToWin(bet, 10m);
+        return [.. slip.StraightBets];
+    }
+
+    /// <summary>
+    /// The program's wagering client, failing (by a throw or a null result) for live wagers.
+    /// </summary>
+    private sealed class LiveWagersFail(IWageringService<CreateWagerRequest[]> wagering, bool throws) : IWageringService<CreateWagerRequest[]>
+    {
+        public Task<WageringRequestResult> PlaceBetAsync(int playerId, CreateWagerRequest[] betRequest) =>
+            !betRequest.Any(request => request.IsLive) ? wagering.PlaceBetAsync(playerId, betRequest)
+            : throws ? throw new HttpRequestException("503 - Service Unavailable") : Task.FromResult<WageringRequestResult>(null!);
+    }
+
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public async Task Of_a_prematch_and_a_live_straight_only_the_group_the_wagering_service_takes_counts_as_placed(bool throws)
+    {
+        await using var host = await ClientsCoreHost.StartAsync();
+        await host.SignInAsync("player1", "pass1");
+        var bets = await StraightsAsync(host, (1001, 100102, OddSide.Away), (1003, 100302, OddSide.Away));
+        Assert.Equal([false, true], bets.Select(bet => bet.IsLive));
+        var betting = new BettingService(new LiveWagersFail(host.Get<IWageringService<CreateWagerRequest[]>>(), throws), host.Get<IMapper>(),
+            host.Get<IUserService>(), host.Get<IStorageSyncCoordinator>(), host.Get<ILogger<BettingService>>(), host.Get<ICache<Guid, List<Bet>>>(),
+            host.Get<IWagerTypesStore>());
+        List<Guid[]> announced = [];
+        betting.BetsPlaced += (_, ids) => announced.Add(ids);
+
+        Assert.True(await betting.PlaceBetsAsync([.. bets]));
+        var request = Assert.Single(await betting.GetActiveBetRequestsAsync());
+        Assert.Same(bets[0], Assert.Single(request.BetsPlaced));
+        Assert.Equal([request.RequestId], Assert.Single(announced));
+
+        // Alone, the failed group places nothing and the slip is told so.
+        Assert.False(await betting.PlaceBetsAsync([bets[1]]));
+        Assert.Single(announced);
+    }
+
+    [Fact]
+    public async Task Placed_bets_waiting_for_the_wagering_hub_are_saved_as_the_players_pending_bets()
+    {
+        await using var host = await ClientsCoreHost.StartAsync();
+        await host.SignInAsync("player1", "pass1");
+        var bet = Assert.Single(await StraightsAsync(host, (1001, 100102, OddSide.Away)));
+
+        Assert.True(await host.Get<IBettingService>().PlaceBetsAsync([bet]));
+        await host.Get<IStorageSyncCoordinator>().SavePendingAsync();
+
+        var saved = JsonSerializer.SerializeToElement(await host.Get<ISecureStorageService>().GetValueAsync<object>("pending_bets_1001"));
+        Assert.Equal(bet.Id, Assert.Single(saved.GetProperty("StraightBets").EnumerateArray()).GetProperty("Id").GetGuid());
     }
 }

@@ -126,6 +126,7 @@ public abstract record Bet
         RiskAmount = decimal.Zero;
         ToWinAmount = decimal.Zero;
         WagerAmount = decimal.Zero;
+        TotalPayout = decimal.Zero;
         FreePlay = false;
         OpenSpots = 0;
         
@@ -145,7 +146,7 @@ public abstract record Bet
     /// <summary>
     /// Two bets count as equal when their hash codes match, which compares Odd and Id.
     /// </summary>
-    public virtual bool Equals(StraightBet? other)
+    public virtual bool Equals(Bet? other)
     {
         return GetHashCode() == other?.GetHashCode();
     }

@@ -44,14 +44,14 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Models
 
         public bool Equals(OpenBet x, OpenBet y)
         {
-            // Both null compare equal; note the hash ignores its argument and reads this
-            // instance's fields.
-            return x?.GetHashCode() == y?.GetHashCode();
+            // Both null compare equal.
+            return x is null || y is null ? x is null && y is null
+                : (x.IdWager, x.OpenPlay, x.WagerType, x.PlacedDate) == (y.IdWager, y.OpenPlay, y.WagerType, y.PlacedDate);
         }
 
         public int GetHashCode([System.Diagnostics.CodeAnalysis.DisallowNull] OpenBet obj)
         {
-            return HashCode.Combine(IdWager, OpenPlay, WagerType, PlacedDate);
+            return HashCode.Combine(obj.IdWager, obj.OpenPlay, obj.WagerType, obj.PlacedDate);
         }
     }
 

@@ -154,7 +154,7 @@ public class BetslipFillOpenService : IBetslipFillOpenService
 	{
 		if (value.All(b => b is FillOpenBet))
 		{
-			_openBets = [];
+			FillOpenBets = [.. value.Cast<FillOpenBet>()];
 			return;
 		}
 	}

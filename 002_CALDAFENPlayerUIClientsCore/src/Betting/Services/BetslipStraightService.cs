@@ -286,11 +286,12 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
         /// </summary>
         public void Dispose()
         {
-            // The PushedOddsUpdated and WagerTypesChanged handlers are not unsubscribed here.
             _oddMovementService.OddPushed -= BetSlipService_OddPushed;
             _oddMovementService.OddPulled -= BetSlipService_OddPulled;
             _oddMovementService.OddsCleared -= BetSlipService_OddsCleared;
             _oddMovementService.OddsChanged -= OddMovementService_OddsChanged;
+            _oddMovementService.PushedOddsUpdated -= OddMovementService_PushedOddsUpdated;
+            _wagerTypesStore.WagerTypesChanged -= WagerTypesStore_WagerTypesChanged;
             GC.SuppressFinalize(this);
         }
         /// <summary>

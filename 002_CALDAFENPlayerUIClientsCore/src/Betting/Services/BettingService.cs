@@ -135,19 +135,20 @@ public class BettingService : IBettingService, IStored
             return false;
         }
 
+        List<Guid> placedIds = [];
         foreach (var grouping in queries)
         {
             try
             {
-                // One null result ends the method with false, even when an earlier group has
-                // already been recorded. In that case the save and the events below are skipped.
+                // A null result fails only this group, as a throw does below; groups already
+                // recorded stay placed.
                 WageringRequestResult? acceptedBets = await _wageringService.PlaceBetAsync(_userService.User.Id, [.. grouping]);
                 if (acceptedBets == null)
                 {
-                    return false;
+                    continue;
                 }
-                // Create a list of betting requests for the Open Bets process
-                foreach ((Guid requestId, Bet bet) in betRequestDefinitions)
+                // Create a list of betting requests for the Open Bets process, for this group's bets
+                foreach ((Guid requestId, Bet bet) in betRequestDefinitions.Where(definition => grouping.Any(request => request.IdTransaction == definition.Key)))
                 {
                     _requests.TryAdd(requestId, new BetRequest
                     {
@@ -156,12 +157,12 @@ public class BettingService : IBettingService, IStored
                         Placed = true,
                     });
                     _cache.Add(requestId, [bet]);
+                    placedIds.Add(requestId);
                 }
             }
             catch (Exception ex)
             {
-                // A failed group is only logged, and the remaining groups are still sent. The
-                // method still returns true afterwards.
+                // A failed group is only logged, and the remaining groups are still sent.
                 _logger.LogError("Error placing bet. Error message: {errorMessage}", ex.Message);
             }
         }
@@ -171,12 +172,12 @@ public class BettingService : IBettingService, IStored
         {
             TriggerChangeEvent();
         }
-        if (betRequestDefinitions.Count > 0)
+        if (placedIds.Count > 0)
         {
-            // Every mapped id is announced here, including ids from groups that threw.
-            BetsPlaced?.Invoke(this, [.. betRequestDefinitions.Select(request => request.Key)]);
+            // Only the ids of groups the wagering service accepted are announced.
+            BetsPlaced?.Invoke(this, [.. placedIds]);
         }
-        return true;
+        return placedIds.Count > 0;
     }
 
     private async Task<bool> PlaceIfBetsAsync(List<Bet> bets)
@@ -341,7 +342,7 @@ public class BettingService : IBettingService, IStored
 
         // Odd references are stripped before serialization, and parlay bets have each of their
         // parlay odds stripped as well.
-        var pendingBets = _pendingForConfirmation.Select(bet =>
+        var pendingBets = GetPendingForConfirmation().Select(bet =>
         {
             var removeOdds = bet with
             {

@@ -44,15 +44,24 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
     {
       if (!this._reloadOpenBets)
         return this.OpenBets;
-      List<OpenBet> openBetList = await this._playerHistoryService.GetPlayerOpenBets(userId);
+      // Cleared before the fetch, so bets placed while it is awaited set it again.
+      this._reloadOpenBets = false;
+      List<OpenBet> openBetList;
+      try
+      {
+        openBetList = await this._playerHistoryService.GetPlayerOpenBets(userId);
+      }
+      catch
+      {
+        // A failed fetch sets the flag again, so the next call tries again.
+        this._reloadOpenBets = true;
+        throw;
+      }
       // A null result becomes an empty list, so callers never receive null.
       this.OpenBets = openBetList ?? new List<OpenBet>();
       // Sorted by newest ticket number first, with ties broken by the latest placed date.
       List<OpenBet> list = this.OpenBets.OrderByDescending(bet => bet.TicketNumber).ThenByDescending(bet => bet.PlacedDate).ToList();
       this.OpenBets = list;
-      // The flag is cleared only after a fetch succeeds. If the fetch throws, the flag stays set
-      // and the next call tries again.
-      this._reloadOpenBets = false;
       return this.OpenBets;
     }
 

@@ -151,7 +151,7 @@ public class IfBetCalculation : IBetCalculation<IfBet>
                 wager.WagerType = WagerType.ReverseAction; return (decimal)BetCalc.ReverseActionBetCalc(wager).MaxTowin;
 
             default:
-                return bets?.Where(bet => !bet.HasError).Sum(bet => bet.RiskAmount);
+                return bets?.Where(bet => !bet.HasError).Sum(bet => bet.ToWinAmount);
         }
     }
 }

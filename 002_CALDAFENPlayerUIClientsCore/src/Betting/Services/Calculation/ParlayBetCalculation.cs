@@ -122,8 +122,8 @@ public class ParlayBetCalculation : IBetCalculation<ParlayBet>
                     LowerUseDefault         = wagerTypes.Last().PLLowerUseDefault,
                     FormulaType             = (ParlayFormulaType)wagerTypes.Last().ParlayFormula!.Value,
                     DefaultPrice            = wagerTypes.Last().OddsDefault,
-                    FreePlayMaxPayout       = wagerTypes.Last().MaxPayout == 0 ? double.MaxValue : wagerTypes.Last().MaxPayout,
-                    MaxPayOut               = (double)wagerTypes.Last().FPMaxPayout,
+                    FreePlayMaxPayout       = (double)wagerTypes.Last().FPMaxPayout,
+                    MaxPayOut               = wagerTypes.Last().MaxPayout == 0 ? double.MaxValue : wagerTypes.Last().MaxPayout,
                     MaxWin                  = (double)wagerTypes.Last().MaxPayoutLimit!.Value
                 };
                 

@@ -47,14 +47,12 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services.Calculation
 
                 foreach (var item in bet.ParlayOdds)
                 {
-                    // Every pick takes its sport, side and market type from bet.Odd, not from its
-                    // own item. Only the price comes from the item.
                     picks.Add(new Pick()
                     {
                         Price = item.BuyPointsParlay is not null && item.BuyPointsParlay.Points != 0 ? item.BuyPointsParlay.NewPrice : item.Price!.Value,
-                        IdSport = bet.Odd.DSpId,
-                        Side = bet.Odd.Side,
-                        MarketType = bet.Odd.Market.Type
+                        IdSport = item.DSpId,
+                        Side = item.Side,
+                        MarketType = item.Market.Type
                     });
                 }
 
