@@ -4,8 +4,8 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 dotnet build stubs/BackendStandIn/BackendStandIn.csproj
-dotnet build 004_CALDAFENPlayerUIWebClient/CALDAFEN.PlayerUI.WebClient.csproj
+dotnet build CALDAFEN.PlayerUI.WebClient/CALDAFEN.PlayerUI.WebClient.csproj
 dotnet run --no-build --project stubs/BackendStandIn &
 standin=$!
 trap 'kill $standin 2>/dev/null' EXIT
-dotnet run --no-build --project 004_CALDAFENPlayerUIWebClient
+dotnet run --no-build --project CALDAFEN.PlayerUI.WebClient
