@@ -20,6 +20,6 @@ namespace CALDAFEN.PlayerUI.SDK.Core.Contracts
         /// <summary>
         /// Lotto tickets page the same way as bet history.
         /// </summary>
-        Task<PlayerOpenBestLotto> GetPlayerOpenLottos(int userId, int page = 0, int itemsPerPage = 50, CancellationToken cancellationToken = default);
+        Task<PlayerOpenBetsLotto> GetPlayerOpenLottos(int userId, int page = 0, int itemsPerPage = 50, CancellationToken cancellationToken = default);
     }
 }

@@ -147,7 +147,7 @@ namespace CALDAFEN.PlayerUI.SDK.Core.Services
         }
 
         /// <inheritdoc />
-        public async Task<PlayerOpenBestLotto?> GetPlayerOpenLottos(int userId, int page = 0, int itemsPerPage = 50, CancellationToken cancellationToken = default)
+        public async Task<PlayerOpenBetsLotto?> GetPlayerOpenLottos(int userId, int page = 0, int itemsPerPage = 50, CancellationToken cancellationToken = default)
         {
             var _httpClient = _httpClientFactory.CreateClient(HttpClientsConstants.HTTP_CLIENT_PLAYER_HISTORY);
             // Paging parameters are always sent; with the defaults the request is
@@ -157,7 +157,7 @@ namespace CALDAFEN.PlayerUI.SDK.Core.Services
             var _openBetsRsp = await _httpClient.GetAsync(api, cancellationToken);
             if (_openBetsRsp.IsSuccessStatusCode)
             {
-                return await _openBetsRsp.Content.ReadAsAsync<PlayerOpenBestLotto>();
+                return await _openBetsRsp.Content.ReadAsAsync<PlayerOpenBetsLotto>();
             }
             else
             {

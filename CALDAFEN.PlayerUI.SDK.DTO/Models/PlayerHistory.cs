@@ -45,7 +45,7 @@ public record PlayerHistoryTransaction
     public string Type { get; set; } = string.Empty;
 }
 
-public record PlayerOpenBestLotto
+public record PlayerOpenBetsLotto
 {
     public int Total { get; set; }
     public List<OpenBet> OpenBetsLotto { get; set; } = [];

@@ -54,7 +54,7 @@ public static class PlayerRoutes
         player.MapGet("GetPlayerOpenBetsLotto", (HttpContext c, Store s, int? page, int? recordsByPage) => c.ForPlayer(s, p =>
         {
             int size = recordsByPage > 0 ? recordsByPage.Value : Math.Max(p.OpenLottos.Count, 1);
-            return StandIn.Send(new PlayerOpenBestLotto
+            return StandIn.Send(new PlayerOpenBetsLotto
             {
                 Total = p.OpenLottos.Count,
                 OpenBetsLotto = p.OpenLottos.Skip((page ?? 0) * size).Take(size).ToList()
