@@ -2,7 +2,7 @@ using System;
 
 namespace CALDAFEN.PRIVETIX.Engine.Messages.Models;
 /// <summary>
-/// Name is compared by value, so "Rebates" changes which markets ProfileExtentions.WherePredicate
+/// Name is compared by value, so "Rebates" changes which markets ProfileExtensions.WherePredicate
 /// lets through.
 /// </summary>
 public class Action

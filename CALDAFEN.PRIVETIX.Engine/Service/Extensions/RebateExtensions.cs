@@ -2,7 +2,7 @@ using System.Linq;
 using CALDAFEN.PRIVETIX.Engine.Messages.Models;
 
 namespace CALDAFEN.PRIVETIX.Engine.Service.Extensions;
-public static class RebateExtentions
+public static class RebateExtensions
 {
     /// <summary>
     /// Returns the Value of the first discount listing gameTypeId. It returns 0 when no discount

@@ -3,7 +3,7 @@ using CALDAFEN.PRIVETIX.Engine.Messages.Enums;
 using CALDAFEN.PRIVETIX.Engine.Messages.Models;
 
 namespace CALDAFEN.PRIVETIX.Engine.Service.Extensions;
-public static class ProfileExtentions
+public static class ProfileExtensions
 {
     /// <summary>
     /// Builds the dynamic-LINQ lambda text that FlattenedMarket.AddOrGetWhere compiles. An empty
