@@ -139,7 +139,7 @@ namespace CALDAFEN.PRIVETIX.Engine.Helpers
                 {
                     // The check uses the current, possibly already adjusted, prices rather than
                     // the original ones.
-                    if (BaseMethods.UsesSpecialPrices((long)model.Market.LeagueId, [(int)oddOver.Price, (int)oddUnder.Price]))
+                    if (BaseMethods.UsesSpecialPrices(model.Market.LeagueId, [(int)oddOver.Price, (int)oddUnder.Price]))
                     {
                         // The index is added again if this runs more than once for the same line.
                         model.Market.OddsIndexUsesSpecialPrices.Add(oddIndex);

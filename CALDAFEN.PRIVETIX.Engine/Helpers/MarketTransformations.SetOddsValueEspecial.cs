@@ -13,7 +13,7 @@ namespace CALDAFEN.PRIVETIX.Engine.Helpers
         /// </summary>
         public static void SetOddsValueEspecial(MarketTransformationModel model, string EspecialType, string keys, params dynamic[] values)
         {
-            string[] arrkeys = keys.Split(",").Select<string, string>(x => x.Trim()).ToArray<string>();
+            string[] arrkeys = keys.Split(",").Select(x => x.Trim()).ToArray();
 
             ICollection<Odd> odds =
                 EspecialType.ToUpper() switch

@@ -175,7 +175,7 @@ public static class PriceTransformer
     {
         // Uses the price's magnitude; for example |−350| − 300 = 50, and 50 / 25 = 2 steps, each
         // worth LegsFactor.
-        float divide = (float)Math.DivRem((int)(Math.Abs(price) - opts.LegsBase), (int)opts.LegsSize, out _) * opts.LegsFactor;
+        float divide = Math.DivRem((int)(Math.Abs(price) - opts.LegsBase), (int)opts.LegsSize, out _) * opts.LegsFactor;
 
         return opts.LegsBaseFactor + divide;
     }

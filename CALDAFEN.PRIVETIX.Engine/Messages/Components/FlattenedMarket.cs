@@ -78,7 +78,7 @@ public class FlattenedMarket
     /// </summary>
     public bool IsThisPeriodType(params PeriodType[] periodsType) => periodsType.Contains(PeriodType);
     public bool IsThisMarketType(params MarketType[] marketsType) => marketsType.Contains(MarketType);
-    public bool IsThisSportId(params uint[] sportIds) => sportIds.Contains((uint)SportId);
+    public bool IsThisSportId(params uint[] sportIds) => sportIds.Contains(SportId);
     public bool IsThisSportDesc(params string[] descs) => descs.Contains(SportName);
     public bool IsThisEventName(params string[] names) => names.Contains(Name);
     public bool IsThisLeagueId(params uint[] leagueIds) => leagueIds.Contains(LeagueId);
