@@ -455,8 +455,7 @@ namespace CALDAFEN.PRIVETIX.Engine.Service
 
         public string ValidActionMethods()
         {
-            var msMarketTransformations = typeof(MarketTransformations);
-            var methods = msMarketTransformations.GetMethods().Select(m => m.Name.ToUpper());
+            var methods = typeof(MarketTransformations).GetMethods().Select(m => m.Name.ToUpper());
             var profileNameInvalid = _profiles.Profiles.FirstOrDefault(p =>
                 !methods.Contains(p.Action.Name.ToUpper()) && p.Action.Name.ToUpper() is not ("NOACTION" or "RETURN")
             )?.Action.Name;
