@@ -862,23 +862,23 @@ namespace CALDAFEN.PRIVETIX.Engine.Helpers
         /// </summary>
         public static int[] PinnacleBase(params int[] arr)
         {
-            int[] arr1 = new int[] { arr[0], arr[1] };
-            int[] arr2 = new int[] { arr[2], arr[3] };
+            int[] prices = new int[] { arr[0], arr[1] };
+            int[] originalPrices = new int[] { arr[2], arr[3] };
 
-            (int keymin, int keymax) = arr1[0] == arr1[1]
+            (int keymin, int keymax) = prices[0] == prices[1]
                 ? (0, 1)
-                : (Array.IndexOf(arr1, arr1.Min()), Array.IndexOf(arr1, arr1.Max()));
+                : (Array.IndexOf(prices, prices.Min()), Array.IndexOf(prices, prices.Max()));
 
-            if (arr1[keymin] > arr2[keymin] || arr1[keymax] > arr2[keymax])
+            if (prices[keymin] > originalPrices[keymin] || prices[keymax] > originalPrices[keymax])
             {
                 float factor = 5;
-                arr1[keymin] = (int)(Math.Floor((arr2[keymin] - 1) / factor) * factor);
-                arr1[keymax] = (int)(Math.Floor((arr2[keymax] - 1) / factor) * factor);
+                prices[keymin] = (int)(Math.Floor((originalPrices[keymin] - 1) / factor) * factor);
+                prices[keymax] = (int)(Math.Floor((originalPrices[keymax] - 1) / factor) * factor);
 
-                arr1[keymin] = ((arr1[keymin] < 100) && (arr1[keymin] > 0)) ? -105 : arr1[keymin];
-                arr1[keymax] = ((arr1[keymax] < 100) && (arr1[keymax] > 0)) ? -105 : arr1[keymax];
+                prices[keymin] = ((prices[keymin] < 100) && (prices[keymin] > 0)) ? -105 : prices[keymin];
+                prices[keymax] = ((prices[keymax] < 100) && (prices[keymax] > 0)) ? -105 : prices[keymax];
             }
-            return arr1;
+            return prices;
         }
 
         public static int[] TransformPrices(params int[] prices)
@@ -1018,12 +1018,12 @@ namespace CALDAFEN.PRIVETIX.Engine.Helpers
         {
             // The decimal Math.Round rounds midpoints to even. -100 is normalised to +100 as the
             // single even-money form.
-            int someResult = (int)factor * (int)Math.Round((decimal)price / (decimal)factor);
-            if (someResult == -100)
+            int result = (int)factor * (int)Math.Round((decimal)price / (decimal)factor);
+            if (result == -100)
             {
-                someResult = 100;
+                result = 100;
             }
-            return someResult;
+            return result;
         }
         #endregion //HelpMethods
     }

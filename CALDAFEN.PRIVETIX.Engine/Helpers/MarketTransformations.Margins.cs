@@ -78,9 +78,9 @@ public static partial class MarketTransformations
 
     private static (int, int) ApplyTwoWayMargin(int sideA, int sideB, bool isAlt)
     {
-        var (array, indexMax, indexMin) = BaseMethods.GetPriceTypes(sideA, sideB);
-        int fav = array[indexMax];
-        int dog = array[indexMin];
+        var (prices, favIndex, dogIndex) = BaseMethods.GetPriceTypes(sideA, sideB);
+        int fav = prices[favIndex];
+        int dog = prices[dogIndex];
         decimal margin = BaseMethods.GetMargin(fav, dog);
 
 
@@ -106,7 +106,7 @@ public static partial class MarketTransformations
 
         // GetPriceTypes reports which input held the favourite, so the result is mapped back to
         // the caller's (sideA, sideB) order rather than (fav, dog) order.
-        return indexMax == 0 ? (fav, dog) : (dog, fav);
+        return favIndex == 0 ? (fav, dog) : (dog, fav);
     }
 
     #endregion

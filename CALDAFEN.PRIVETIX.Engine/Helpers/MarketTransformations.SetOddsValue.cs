@@ -43,19 +43,19 @@ public static partial class MarketTransformations
             if (!string.IsNullOrEmpty(values[0]))
             {
                 // Away and Over share the first value, Home and Under the second.
-                var awayOddness = odds.Where(o => oddIndexes.Contains(o.Index) && o.Price.HasValue)
+                var awayOdds = odds.Where(o => oddIndexes.Contains(o.Index) && o.Price.HasValue)
                     .Where(o => o.Side == OddSide.Away || o.Side == OddSide.Over);
 
-                awayOddness?.ToList()
+                awayOdds?.ToList()
                            .ForEach(o => o.Price = int.Parse(values[0]));
             }
 
             if (!string.IsNullOrEmpty(values[1]))
             {
-                var homeOddness = odds.Where(o => oddIndexes.Contains(o.Index) && o.Price.HasValue)
+                var homeOdds = odds.Where(o => oddIndexes.Contains(o.Index) && o.Price.HasValue)
                     .Where(o => o.Side == OddSide.Home || o.Side == OddSide.Under);
 
-                homeOddness?.ToList()
+                homeOdds?.ToList()
                            .ForEach(o => o.Price = int.Parse(values[1]));
             }
         }
@@ -64,15 +64,15 @@ public static partial class MarketTransformations
         // touched.
         if (values.Length == 3 && !string.IsNullOrEmpty(values[2]))
         {
-            var drawOddness = odds.Where(o => oddIndexes.Contains(o.Index) && o.Price.HasValue)
+            var drawOdds = odds.Where(o => oddIndexes.Contains(o.Index) && o.Price.HasValue)
                     .Where(o => o.Side == OddSide.Draw);
 
-            if (drawOddness is null)
+            if (drawOdds is null)
             {
                 return;
             }
 
-            drawOddness.ToList()
+            drawOdds.ToList()
                        .ForEach(o => o.Price = int.Parse(values[2]));
         }
     }

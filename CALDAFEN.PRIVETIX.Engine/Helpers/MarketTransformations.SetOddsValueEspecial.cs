@@ -39,20 +39,20 @@ namespace CALDAFEN.PRIVETIX.Engine.Helpers
             {
                 if (!string.IsNullOrEmpty(values[0]))
                 {
-                    var oddingData = odds.Where(o => o.Side == OddSide.Away || o.Side == OddSide.Over);
-                    if (oddingData is not null) oddingData.ToList().ForEach(o => o.Price = int.Parse(values[0]));
+                    var awayOdds = odds.Where(o => o.Side == OddSide.Away || o.Side == OddSide.Over);
+                    if (awayOdds is not null) awayOdds.ToList().ForEach(o => o.Price = int.Parse(values[0]));
                 }
                 if (!string.IsNullOrEmpty(values[1]))
                 {
-                    var oddingData = odds.Where(o => o.Side == OddSide.Home || o.Side == OddSide.Under);
-                    if (oddingData is not null) oddingData.ToList().ForEach(o => o.Price = int.Parse(values[1]));
+                    var homeOdds = odds.Where(o => o.Side == OddSide.Home || o.Side == OddSide.Under);
+                    if (homeOdds is not null) homeOdds.ToList().ForEach(o => o.Price = int.Parse(values[1]));
                 }
             }
             // A draw price is read only when exactly three values are given.
             if (values.Length == 3 && !string.IsNullOrEmpty(values[2]))
             {
-                var oddingData = odds.Where(o => o.Side == OddSide.Draw);
-                if (oddingData is not null) oddingData.ToList().ForEach(o => o.Price = int.Parse(values[2]));
+                var drawOdds = odds.Where(o => o.Side == OddSide.Draw);
+                if (drawOdds is not null) drawOdds.ToList().ForEach(o => o.Price = int.Parse(values[2]));
             }
 
             // Changed odds are kept out of later line moves.

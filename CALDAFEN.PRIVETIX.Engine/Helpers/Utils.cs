@@ -575,7 +575,7 @@ public static class Utils
     {
         // An unknown description or a null description returns false rather than throwing, because
         // Any just finds no matching key.
-        return _crLeague.Any(l => l.Key == leagueDescription && l.Value.ToList().Contains(leagueId));
+        return _leagueIdsByDescription.Any(l => l.Key == leagueDescription && l.Value.ToList().Contains(leagueId));
     }
     
     /// <summary>
@@ -633,7 +633,7 @@ public static class Utils
     /// League ids grouped by short description. One description can cover several provider league
     /// ids. The same id could appear under two keys, and both lookups below would then match.
     /// </summary>
-    private static readonly Dictionary<string, uint[]> _crLeague = new()
+    private static readonly Dictionary<string, uint[]> _leagueIdsByDescription = new()
     {
         {
             "CBB", [493, 497, 583, 207083, 339189, 339711, 339887, 339911, 345835]
@@ -668,7 +668,7 @@ public static class Utils
         // here.
         var shortDescList = new[] { "NBA", "NFL", "NHL", "CFB", "CBB", "MLB" };
         // Linear scan over every group; each Contains call copies the array into a list first.
-        return _crLeague.Any(l => shortDescList.Contains(l.Key) && l.Value.ToList().Contains(leagueId));
+        return _leagueIdsByDescription.Any(l => shortDescList.Contains(l.Key) && l.Value.ToList().Contains(leagueId));
     }
     
     /// <summary>
@@ -703,14 +703,14 @@ public static class Utils
     {
         // Keeps the input so the fallback below can still produce a value if the zone conversion
         // throws.
-        var ds = utcTime;
+        var pacificTime = utcTime;
         try
         {
             var timeZone                  = DateTimeZoneProviders.Tzdb["America/Los_Angeles"];
             // The Kind is forced to Utc so FromDateTimeUtc accepts Local or Unspecified inputs;
             // the clock value is reinterpreted, not converted. A Local 10:00 is therefore treated
             // as 10:00 UTC.
-            ds = Instant.FromDateTimeUtc(DateTime.SpecifyKind(utcTime, DateTimeKind.Utc)).InZone(timeZone)
+            pacificTime = Instant.FromDateTimeUtc(DateTime.SpecifyKind(utcTime, DateTimeKind.Utc)).InZone(timeZone)
                         .ToDateTimeUnspecified();
         }
         catch
@@ -719,8 +719,8 @@ public static class Utils
             // winter the result comes out one hour later than the zone-based path. For example,
             // UTC 20:00 gives 13:00 here, where the zone path gives 12:00. The result's Kind stays
             // whatever the input had.
-            ds = ds.AddHours(-7);
+            pacificTime = pacificTime.AddHours(-7);
         }
-        return ds;
+        return pacificTime;
     }
 }

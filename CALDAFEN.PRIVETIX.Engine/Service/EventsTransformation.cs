@@ -23,7 +23,7 @@ namespace CALDAFEN.PRIVETIX.Engine.Service
         private readonly Params _params;
         private readonly UserProfile _profiles;
         private readonly IMapper _mapper;
-        private static readonly string[] sourceArray = new string[] { "VIPClubAction", "PriceTransform" };
+        private static readonly string[] actionsTakingRuleParams = new string[] { "VIPClubAction", "PriceTransform" };
 
         #endregion Private attributes
 
@@ -409,10 +409,10 @@ namespace CALDAFEN.PRIVETIX.Engine.Service
                 {
                     markets.ToList().ForEach(m =>
                     {
-                        var ks = m.Odds.Select(o => o.Index).Distinct().ToList();
+                        var indexes = m.Odds.Select(o => o.Index).Distinct().ToList();
                         m.OddsIndexExcludes = isAltOddsFilter != IsAltFilterType.OnlyAlt
                             ? [0]
-                            : ks.Where(i => i != 0).ToList();
+                            : indexes.Where(i => i != 0).ToList();
                     });
                 }
                 if (response.StatusCode == StatusCode.OK)
@@ -429,7 +429,7 @@ namespace CALDAFEN.PRIVETIX.Engine.Service
             {
                 var paramObj = new List<object>() { new MarketTransformationModel { Market = market, AltFilter = altFilter } };
                 paramObj.AddRange(methodParams);
-                if (sourceArray.Contains(methodName))
+                if (actionsTakingRuleParams.Contains(methodName))
                 {
                     paramObj.Add(_params);
                 }
