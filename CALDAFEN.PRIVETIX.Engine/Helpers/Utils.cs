@@ -571,7 +571,7 @@ public static class Utils
     /// True only when the description matches a dictionary key exactly, including case, and that
     /// key lists the id. For example, "NBA" with 487 gives true, while "nba" with 487 gives false.
     /// </summary>
-    public static bool IsThisleagueDescription(string leagueDescription, uint leagueId)
+    public static bool IsThisLeagueDescription(string leagueDescription, uint leagueId)
     {
         // An unknown description or a null description returns false rather than throwing, because
         // Any just finds no matching key.

@@ -102,13 +102,13 @@ public class FlattenedMarket
     public bool IsFullTime() => new[] { PeriodType.Match, PeriodType.Game, PeriodType.Fight, PeriodType.Race, PeriodType.Election, PeriodType.Matchups, PeriodType.Draw }.Contains(PeriodType);
     public bool IsHalf() => new[] { PeriodType.FirstHalf, PeriodType.SecondHalf }.Contains(PeriodType);
     public bool IsQuarter() => new[] { PeriodType.FirstQuarter, PeriodType.SecondQuarter, PeriodType.ThirdQuarter, PeriodType.FourthQuarter }.Contains(PeriodType);
-    public bool IsNba() => Utils.IsThisleagueDescription("NBA", LeagueId) || IsWnba();
-    public bool IsNfl() => Utils.IsThisleagueDescription("NFL", LeagueId);
-    public bool IsNhl() => Utils.IsThisleagueDescription("NHL", LeagueId);
-    public bool IsCfb() => Utils.IsThisleagueDescription("CFB", LeagueId);
-    public bool IsCbb() => Utils.IsThisleagueDescription("CBB", LeagueId);
-    public bool IsMlb() => Utils.IsThisleagueDescription("MLB", LeagueId);
-    public bool IsWnba() => Utils.IsThisleagueDescription("WNBA", LeagueId);
+    public bool IsNba() => Utils.IsThisLeagueDescription("NBA", LeagueId) || IsWnba();
+    public bool IsNfl() => Utils.IsThisLeagueDescription("NFL", LeagueId);
+    public bool IsNhl() => Utils.IsThisLeagueDescription("NHL", LeagueId);
+    public bool IsCfb() => Utils.IsThisLeagueDescription("CFB", LeagueId);
+    public bool IsCbb() => Utils.IsThisLeagueDescription("CBB", LeagueId);
+    public bool IsMlb() => Utils.IsThisLeagueDescription("MLB", LeagueId);
+    public bool IsWnba() => Utils.IsThisLeagueDescription("WNBA", LeagueId);
 
     /// <summary>
     /// True only for NHL or MLB fixtures that have both an away contestant and a home contestant
