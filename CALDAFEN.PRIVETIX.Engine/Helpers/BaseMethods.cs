@@ -179,36 +179,36 @@ namespace CALDAFEN.PRIVETIX.Engine.Helpers
         /// line moves for that side and the opposite line becomes its mirror. The prices are always
         /// returned as null.
         /// </summary>
-        public static (int? awayspread, int? homespread, decimal? awaypacespy, decimal? homepacespy) ApplyPinnacleSpreadLine(params object[] arrValues)
+        public static (int? awayPrice, int? homePrice, decimal? awayLine, decimal? homeLine) ApplyPinnacleSpreadLine(params object[] arrValues)
         {
-            int? awayspread = (int?)arrValues[0];
-            int? homespread = (int?)arrValues[1];
-            decimal? awaypacespy = (decimal?)arrValues[2];
-            decimal? homepacespy = (decimal?)arrValues[3];
+            int? awayPrice = (int?)arrValues[0];
+            int? homePrice = (int?)arrValues[1];
+            decimal? awayLine = (decimal?)arrValues[2];
+            decimal? homeLine = (decimal?)arrValues[3];
             ushort sportId = (ushort)arrValues[4];
 
-            if (awayspread.Value <= -120)
+            if (awayPrice.Value <= -120)
             {
-                awaypacespy = CalculatePinnacleSpreadLine(awayspread.Value, awaypacespy.Value, sportId);
-                homepacespy = awaypacespy > 0 ? -awaypacespy : Math.Abs(awaypacespy.Value);
+                awayLine = CalculatePinnacleSpreadLine(awayPrice.Value, awayLine.Value, sportId);
+                homeLine = awayLine > 0 ? -awayLine : Math.Abs(awayLine.Value);
             }
 
             // This runs after the away adjustment, so when both sides qualify, the home result
             // decides both lines.
-            if (homespread.Value <= -120)
+            if (homePrice.Value <= -120)
             {
-                homepacespy = CalculatePinnacleSpreadLine(homespread.Value, homepacespy.Value, sportId);
-                awaypacespy = homepacespy > 0 ? -homepacespy : Math.Abs(homepacespy.Value);
+                homeLine = CalculatePinnacleSpreadLine(homePrice.Value, homeLine.Value, sportId);
+                awayLine = homeLine > 0 ? -homeLine : Math.Abs(homeLine.Value);
             }
 
-            return (null, null, awaypacespy, homepacespy);
+            return (null, null, awayLine, homeLine);
         }
 
         /// <summary>
         /// over is checked first and under second, so when both qualify the under step starts from
         /// the line the over step already moved.
         /// </summary>
-        public static (int? awaytotal, int? hometotal, decimal? totalpacespy) ApplyPinnacleTotalLine(int? over, int? under, decimal? line)
+        public static (int? awaytotal, int? hometotal, decimal? totalLine) ApplyPinnacleTotalLine(int? over, int? under, decimal? line)
         {
             if (over <= -120)
             {
@@ -220,7 +220,7 @@ namespace CALDAFEN.PRIVETIX.Engine.Helpers
                 line = CalculatePinnacleTotalLine(under.Value, line.Value, "under");
             }
 
-            return (awaytotal: null, hometotal: null, totalpacespy: line);
+            return (awaytotal: null, hometotal: null, totalLine: line);
         }
 
         #endregion //ApplyLines
@@ -398,7 +398,7 @@ namespace CALDAFEN.PRIVETIX.Engine.Helpers
         /// For example, -105/-105 with cents 20 has a gap of 10, so the favourite becomes -110 and
         /// the underdog +110 is rebuilt to -110.
         /// </summary>
-        public static (int fav, int dog) MakeLineXCents(int sideA, int sideB, int toFavEdge, ushort cents = 20)
+        public static (int priceA, int priceB) MakeLineXCents(int sideA, int sideB, int toFavEdge, ushort cents = 20)
         {
             var (prices, fav, dog) = GetPriceTypes(sideA, sideB);
             int favPrice = prices[fav];
