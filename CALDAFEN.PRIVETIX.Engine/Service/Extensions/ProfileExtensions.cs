@@ -21,7 +21,7 @@ public static class ProfileExtensions
                 ApplyToType.AllMarkets => "false",
                 ApplyToType.TeamsTotals => $"m.IsTeamTotal() || { current }",
                 ApplyToType.Totals => $"m.IsTotal() || {current}",
-                ApplyToType.MultiWay => $"m.IsThisMarketType(6) || {current}",
+                ApplyToType.MultiWay => $"m.IsThisMarketType({(int)MarketType.MultiWayHeadToHead}) || {current}",
                 _ => $"m.IsThisMarketType({((int)applyType)}) || {current}",
             });
 
