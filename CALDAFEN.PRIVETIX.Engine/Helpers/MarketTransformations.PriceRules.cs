@@ -74,7 +74,7 @@ namespace CALDAFEN.PRIVETIX.Engine.Helpers
                 }
             }
         }
-        public static void VIPClubAction(MarketTransformationModel model, int key, GroupRules.Params ruleParams)
+        public static void VIPClubAction(MarketTransformationModel model, int key, Params ruleParams)
         {
             var mode = ruleParams.Get(key);
             foreach (var oddIndex in model.Market.GetValidOddIndex(model.AltFilter))

@@ -50,7 +50,7 @@ namespace CALDAFEN.PRIVETIX.Engine.Helpers
             }
         }
 
-        public static void TransformPrices(Messages.Models.MarketTransformationModel model)
+        public static void TransformPrices(MarketTransformationModel model)
         {
             var validOdds = model.Market.GetValidOddIndex(model.AltFilter);
 
@@ -69,7 +69,7 @@ namespace CALDAFEN.PRIVETIX.Engine.Helpers
             }
         }
 
-        public static void CalculateScaleBasedPrice(Messages.Models.MarketTransformationModel model, bool isProps = false)
+        public static void CalculateScaleBasedPrice(MarketTransformationModel model, bool isProps = false)
         {
             var validOdds = model.Market.GetValidOddIndex(model.AltFilter);
 
@@ -91,7 +91,7 @@ namespace CALDAFEN.PRIVETIX.Engine.Helpers
         /// <summary>
         /// Dispatches by market type; any other market type is left unchanged.
         /// </summary>
-        public static void PinnacleBase(Messages.Models.MarketTransformationModel model)
+        public static void PinnacleBase(MarketTransformationModel model)
         {
             switch (model.Market.MarketType)
             {
@@ -111,7 +111,7 @@ namespace CALDAFEN.PRIVETIX.Engine.Helpers
             }
         }
 
-        public static void PriceTransform(Messages.Models.MarketTransformationModel model, int key, Params ruleParams)
+        public static void PriceTransform(MarketTransformationModel model, int key, Params ruleParams)
         {
             var rules = ruleParams.Get(key);
 
