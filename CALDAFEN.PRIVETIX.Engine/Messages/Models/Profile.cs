@@ -15,9 +15,6 @@ public class Profile
     public int[] Providers { get; set; } = Array.Empty<int>();
 
     public ApplyToType[] ApplyTo { get; set; } = Array.Empty<ApplyToType>();
-    /// <summary>
-    /// Not read by the code shown here.
-    /// </summary>
     public int Return { get; set; }
     public string Predicate { get; set; } = "";
     public bool HasAction() => !string.IsNullOrWhiteSpace(this.Action?.Name);
