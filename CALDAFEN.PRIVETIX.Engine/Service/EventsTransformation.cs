@@ -23,7 +23,7 @@ namespace CALDAFEN.PRIVETIX.Engine.Service
         private readonly Params _params;
         private readonly UserProfile _profiles;
         private readonly IMapper _mapper;
-        private static readonly string[] sourceArray = new string[] { "VIPClubAction", "PriceTransform" };
+        private static readonly string[] actionsTakingRuleParams = new string[] { "VIPClubAction", "PriceTransform" };
 
         #endregion Private attributes
 
@@ -409,10 +409,10 @@ namespace CALDAFEN.PRIVETIX.Engine.Service
                 {
                     markets.ToList().ForEach(m =>
                     {
-                        var ks = m.Odds.Select(o => o.Index).Distinct().ToList();
+                        var indexes = m.Odds.Select(o => o.Index).Distinct().ToList();
                         m.OddsIndexExcludes = isAltOddsFilter != IsAltFilterType.OnlyAlt
                             ? [0]
-                            : ks.Where(i => i != 0).ToList();
+                            : indexes.Where(i => i != 0).ToList();
                     });
                 }
                 if (response.StatusCode == StatusCode.OK)
@@ -429,7 +429,7 @@ namespace CALDAFEN.PRIVETIX.Engine.Service
             {
                 var paramObj = new List<object>() { new MarketTransformationModel { Market = market, AltFilter = altFilter } };
                 paramObj.AddRange(methodParams);
-                if (sourceArray.Contains(methodName))
+                if (actionsTakingRuleParams.Contains(methodName))
                 {
                     paramObj.Add(_params);
                 }
@@ -455,8 +455,7 @@ namespace CALDAFEN.PRIVETIX.Engine.Service
 
         public string ValidActionMethods()
         {
-            var msMarketTransformations = typeof(MarketTransformations);
-            var methods = msMarketTransformations.GetMethods().Select(m => m.Name.ToUpper());
+            var methods = typeof(MarketTransformations).GetMethods().Select(m => m.Name.ToUpper());
             var profileNameInvalid = _profiles.Profiles.FirstOrDefault(p =>
                 !methods.Contains(p.Action.Name.ToUpper()) && p.Action.Name.ToUpper() is not ("NOACTION" or "RETURN")
             )?.Action.Name;

@@ -3,7 +3,7 @@ using CALDAFEN.PRIVETIX.Engine.Messages.Enums;
 using CALDAFEN.PRIVETIX.Engine.Messages.Models;
 
 namespace CALDAFEN.PRIVETIX.Engine.Service.Extensions;
-public static class ProfileExtentions
+public static class ProfileExtensions
 {
     /// <summary>
     /// Builds the dynamic-LINQ lambda text that FlattenedMarket.AddOrGetWhere compiles. An empty
@@ -21,7 +21,7 @@ public static class ProfileExtentions
                 ApplyToType.AllMarkets => "false",
                 ApplyToType.TeamsTotals => $"m.IsTeamTotal() || { current }",
                 ApplyToType.Totals => $"m.IsTotal() || {current}",
-                ApplyToType.MultiWay => $"m.IsThisMarketType(6) || {current}",
+                ApplyToType.MultiWay => $"m.IsThisMarketType({(int)MarketType.MultiWayHeadToHead}) || {current}",
                 _ => $"m.IsThisMarketType({((int)applyType)}) || {current}",
             });
 

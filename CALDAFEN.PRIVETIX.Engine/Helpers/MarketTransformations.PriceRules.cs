@@ -74,7 +74,7 @@ namespace CALDAFEN.PRIVETIX.Engine.Helpers
                 }
             }
         }
-        public static void VIPClubAction(MarketTransformationModel model, int key, GroupRules.Params ruleParams)
+        public static void VIPClubAction(MarketTransformationModel model, int key, Params ruleParams)
         {
             var mode = ruleParams.Get(key);
             foreach (var oddIndex in model.Market.GetValidOddIndex(model.AltFilter))
@@ -139,7 +139,7 @@ namespace CALDAFEN.PRIVETIX.Engine.Helpers
                 {
                     // The check uses the current, possibly already adjusted, prices rather than
                     // the original ones.
-                    if (BaseMethods.UsesSpecialPrices((long)model.Market.LeagueId, [(int)oddOver.Price, (int)oddUnder.Price]))
+                    if (BaseMethods.UsesSpecialPrices(model.Market.LeagueId, [(int)oddOver.Price, (int)oddUnder.Price]))
                     {
                         // The index is added again if this runs more than once for the same line.
                         model.Market.OddsIndexUsesSpecialPrices.Add(oddIndex);
