@@ -129,7 +129,7 @@ namespace CALDAFEN.PlayerUI.WebClient
 
             // SDK and client services that no extension registers
             services.AddScoped<SdkContracts.IPlayerHistoryService, SdkServices.PlayerHistoryService>();
-            services.AddScoped<SdkContracts.IThridPartyService, SdkServices.ThirdPartyService>();
+            services.AddScoped<SdkContracts.IThirdPartyService, SdkServices.ThirdPartyService>();
             services.AddScoped<SdkContracts.IWageringService<CreateWagerRequest[]>, SdkServices.WageringService>();
             services.AddScoped<IPlayerHistoryService, CALDAFEN.PlayerUI.ClientsCore.Account.Services.PlayerHistoryService>();
             services.AddScoped<CALDAFEN.PlayerUI.ClientsCore.ThirdParty.Contracts.IThirdPartyService, CALDAFEN.PlayerUI.ClientsCore.ThirdParty.Services.ThirdPartyService>();

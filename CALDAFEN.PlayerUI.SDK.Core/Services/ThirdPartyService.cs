@@ -10,7 +10,7 @@ namespace CALDAFEN.PlayerUI.SDK.Core.Services;
 /// Opens partner sign-in sessions and checks captchas over the named third-party clients; base
 /// addresses come from client registration, so every path here is relative.
 /// </summary>
-public class ThirdPartyService : IThridPartyService
+public class ThirdPartyService : IThirdPartyService
 {
     private readonly IHttpClientFactory _httpClientFactory;
 

@@ -1,6 +1,6 @@
 using AutoMapper;
 using CALDAFEN.PlayerUI.ClientsCore.ThirdParty.Contracts;
-using CALDAFEN.PlayerUI.SDK.Core.Contracts;
+using SdkContracts = CALDAFEN.PlayerUI.SDK.Core.Contracts;
 using CALDAFEN.PlayerUI.SDK.DTO.Models;
 
 namespace CALDAFEN.PlayerUI.ClientsCore.ThirdParty.Services;
@@ -11,10 +11,10 @@ public class ThirdPartyService : IThirdPartyService
     #region Atributos
 
     /// <summary>
-    /// The interface name is spelled IThridPartyService; this field wraps it and the class adds
-    /// only light post-processing.
+    /// This field wraps the SDK's IThirdPartyService and the class adds only light
+    /// post-processing.
     /// </summary>
-    private readonly IThridPartyService _thirdParty;
+    private readonly SdkContracts.IThirdPartyService _thirdParty;
     private readonly IMapper _mapper;
 
     #endregion
@@ -26,7 +26,7 @@ public class ThirdPartyService : IThirdPartyService
     /// </summary>
     /// <param name="thirdPart"></param>
     /// <param name="mapper"></param>
-    public ThirdPartyService(IThridPartyService thirdPart, IMapper mapper)
+    public ThirdPartyService(SdkContracts.IThirdPartyService thirdPart, IMapper mapper)
     {
         _thirdParty = thirdPart;
         _mapper = mapper;

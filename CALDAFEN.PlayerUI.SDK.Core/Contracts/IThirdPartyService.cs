@@ -8,7 +8,7 @@ namespace CALDAFEN.PlayerUI.SDK.Core.Contracts
     /// Each login call returns what the front end needs to open a partner product for the given
     /// player.
     /// </summary>
-    public interface IThridPartyService
+    public interface IThirdPartyService
     {
         Task<string> GetLoginPropBuilderAsync(int playerId, CancellationToken cancellationToken = default);
         /// <summary>
