@@ -49,20 +49,20 @@ namespace CALDAFEN.PlayerUI.SDK.Core.Services
         {
             // A named client is created per call; its base address and handlers come from the
             // registration under this name, so the relative path below resolves against it.
-            var _httpClient = _httpClientFactory.CreateClient(HttpClientsConstants.HTTP_CLIENT_PLAYER_HISTORY);
+            var httpClient = _httpClientFactory.CreateClient(HttpClientsConstants.HTTP_CLIENT_PLAYER_HISTORY);
             var api = $"GetPlayerOpenBets?playerId={userId}";
-            var _openBetsRsp = await _httpClient.GetAsync(api, cancellationToken);
+            var openBetsRsp = await httpClient.GetAsync(api, cancellationToken);
             // Any non-success status yields null instead of an exception, so callers must treat
             // null as "request failed", distinct from an empty list.
-            if (_openBetsRsp.IsSuccessStatusCode)
+            if (openBetsRsp.IsSuccessStatusCode)
             {
                 // The body is read without the cancellation token, so cancellation only applies to
                 // the request itself, not to reading the content.
-                return await _openBetsRsp.Content.ReadAsAsync<List<OpenBet>>();
+                return await openBetsRsp.Content.ReadAsAsync<List<OpenBet>>();
             }
             else
             {
-                _logger.LogError("Error fetching the open bets. Error message: {errorMessage}", $"{_openBetsRsp.StatusCode} - {_openBetsRsp.ReasonPhrase}");
+                _logger.LogError("Error fetching the open bets. Error message: {errorMessage}", $"{openBetsRsp.StatusCode} - {openBetsRsp.ReasonPhrase}");
                 return null;
             }
         }

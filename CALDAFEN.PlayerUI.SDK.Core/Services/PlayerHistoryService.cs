@@ -43,7 +43,7 @@ namespace CALDAFEN.PlayerUI.SDK.Core.Services
         /// <inheritdoc />
         public async Task<PlayerHistoryBet?> GetAsync(int userId, string fromDate = "", string toDate = "", CancellationToken cancellationToken = default)
         {
-            var _httpClient = _httpClientFactory.CreateClient(HttpClientsConstants.HTTP_CLIENT_PLAYER_HISTORY);
+            var httpClient = _httpClientFactory.CreateClient(HttpClientsConstants.HTTP_CLIENT_PLAYER_HISTORY);
             string dateFilter = "";
             // The filter is added only when fromDate is non-empty; toDate alone is ignored, and an
             // empty toDate is still sent as an empty endDate value.
@@ -56,7 +56,7 @@ namespace CALDAFEN.PlayerUI.SDK.Core.Services
 
             string api = $"GetPlayerHistory?playerId={userId}" + dateFilter;
 
-            HttpResponseMessage response = await _httpClient.GetAsync(api, cancellationToken);
+            HttpResponseMessage response = await httpClient.GetAsync(api, cancellationToken);
             var result = new PlayerHistoryBet();
             // On success a missing body becomes an empty PlayerHistoryBet, so null is returned
             // only for a non-success status.
@@ -80,7 +80,7 @@ namespace CALDAFEN.PlayerUI.SDK.Core.Services
         /// <inheritdoc />
         public async Task<PlayerHistoryBet?> GetAsync(int userId, string fromDate = "", string toDate = "", int page = 0, int itemsPerPage = 50, CancellationToken cancellationToken = default)
         {
-            var _httpClient = _httpClientFactory.CreateClient(HttpClientsConstants.HTTP_CLIENT_PLAYER_HISTORY);
+            var httpClient = _httpClientFactory.CreateClient(HttpClientsConstants.HTTP_CLIENT_PLAYER_HISTORY);
             string dateFilter = "";
             if (fromDate.Length > 0)
             {
@@ -93,7 +93,7 @@ namespace CALDAFEN.PlayerUI.SDK.Core.Services
             // "&page=2&recordsByPage=50".
             string api = $"GetPlayerHistory?playerId={userId}" + dateFilter + $"&page={page}&recordsByPage={itemsPerPage}";
 
-            HttpResponseMessage response = await _httpClient.GetAsync(api, cancellationToken);
+            HttpResponseMessage response = await httpClient.GetAsync(api, cancellationToken);
             var result = new PlayerHistoryBet();
             if (response.IsSuccessStatusCode)
             {
@@ -115,14 +115,14 @@ namespace CALDAFEN.PlayerUI.SDK.Core.Services
         /// <inheritdoc />
         public async Task<List<OpenBet>?> GetOpenBetsWithOpenSpotsAsync(int userId, CancellationToken cancellationToken = default)
         {
-            var _httpClient = _httpClientFactory.CreateClient(HttpClientsConstants.HTTP_CLIENT_PLAYER_HISTORY);
+            var httpClient = _httpClientFactory.CreateClient(HttpClientsConstants.HTTP_CLIENT_PLAYER_HISTORY);
             var api = $"GetPlayerOpenBetsWithOpenSpot?playerId={userId}";
-            var _openBetsRsp = await _httpClient.GetAsync(api, cancellationToken);
+            var openBetsRsp = await httpClient.GetAsync(api, cancellationToken);
 
             // Unlike the other calls here, a failure returns null without logging anything.
-            if (_openBetsRsp.IsSuccessStatusCode)
+            if (openBetsRsp.IsSuccessStatusCode)
             {
-                return await _openBetsRsp.Content.ReadAsAsync<List<OpenBet>>();
+                return await openBetsRsp.Content.ReadAsAsync<List<OpenBet>>();
             }
 
             return null;
@@ -132,16 +132,16 @@ namespace CALDAFEN.PlayerUI.SDK.Core.Services
         /// <inheritdoc />
         public async Task<List<OpenBet>?> GetPlayerOpenBets(int userId, CancellationToken cancellationToken = default)
         {
-            var _httpClient = _httpClientFactory.CreateClient(HttpClientsConstants.HTTP_CLIENT_PLAYER_HISTORY);
+            var httpClient = _httpClientFactory.CreateClient(HttpClientsConstants.HTTP_CLIENT_PLAYER_HISTORY);
             var api = $"GetPlayerOpenBets?playerId={userId}";
-            var _openBetsRsp = await _httpClient.GetAsync(api, cancellationToken);
-            if (_openBetsRsp.IsSuccessStatusCode)
+            var openBetsRsp = await httpClient.GetAsync(api, cancellationToken);
+            if (openBetsRsp.IsSuccessStatusCode)
             {
-                return await _openBetsRsp.Content.ReadAsAsync<List<OpenBet>>();
+                return await openBetsRsp.Content.ReadAsAsync<List<OpenBet>>();
             }
             else
             {
-                _logger.LogError("Error loading the open bets for player: {playerId}. Error message: {errorMessage}", userId, $"{_openBetsRsp.StatusCode} - {_openBetsRsp.ReasonPhrase}");
+                _logger.LogError("Error loading the open bets for player: {playerId}. Error message: {errorMessage}", userId, $"{openBetsRsp.StatusCode} - {openBetsRsp.ReasonPhrase}");
                 return null;
             }
         }
@@ -149,19 +149,19 @@ namespace CALDAFEN.PlayerUI.SDK.Core.Services
         /// <inheritdoc />
         public async Task<PlayerOpenBestLotto?> GetPlayerOpenLottos(int userId, int page = 0, int itemsPerPage = 50, CancellationToken cancellationToken = default)
         {
-            var _httpClient = _httpClientFactory.CreateClient(HttpClientsConstants.HTTP_CLIENT_PLAYER_HISTORY);
+            var httpClient = _httpClientFactory.CreateClient(HttpClientsConstants.HTTP_CLIENT_PLAYER_HISTORY);
             // Paging parameters are always sent; with the defaults the request is
             // page=0&recordsByPage=50.
             var api = $"GetPlayerOpenBetsLotto?playerId={userId}&page={page}&recordsByPage={itemsPerPage}";
 
-            var _openBetsRsp = await _httpClient.GetAsync(api, cancellationToken);
-            if (_openBetsRsp.IsSuccessStatusCode)
+            var openBetsRsp = await httpClient.GetAsync(api, cancellationToken);
+            if (openBetsRsp.IsSuccessStatusCode)
             {
-                return await _openBetsRsp.Content.ReadAsAsync<PlayerOpenBestLotto>();
+                return await openBetsRsp.Content.ReadAsAsync<PlayerOpenBestLotto>();
             }
             else
             {
-                _logger.LogError("Error loading the open lottos for player: {playerId}. Error message: {errorMessage}", userId, $"{_openBetsRsp.StatusCode} - {_openBetsRsp.ReasonPhrase}");
+                _logger.LogError("Error loading the open lottos for player: {playerId}. Error message: {errorMessage}", userId, $"{openBetsRsp.StatusCode} - {openBetsRsp.ReasonPhrase}");
                 return null;
             }
         }

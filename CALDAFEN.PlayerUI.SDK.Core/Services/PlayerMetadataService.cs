@@ -48,8 +48,8 @@ public class PlayerMetadataService : IPlayerMetadataService<PlayerMetadata>
     /// <inheritdoc />
     public async Task<DefaultProfileOptionsDto> GetDefaultProfileOptionsAsync()
     {
-        var _httpDefaultMetadataClient = _httpClientFactory.CreateClient(HttpClientsConstants.HTTP_CLIENT_DEFAULT_PROFILE_METADATA);
-        var playerMetadataResponse = await _httpDefaultMetadataClient.GetAsync("GetDefaultMetadata");
+        var httpDefaultMetadataClient = _httpClientFactory.CreateClient(HttpClientsConstants.HTTP_CLIENT_DEFAULT_PROFILE_METADATA);
+        var playerMetadataResponse = await httpDefaultMetadataClient.GetAsync("GetDefaultMetadata");
         if (!playerMetadataResponse.IsSuccessStatusCode)
         {
             // Failures here throw, unlike the balance and history services, and the message
