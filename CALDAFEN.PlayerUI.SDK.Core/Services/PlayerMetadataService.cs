@@ -58,10 +58,8 @@ public class PlayerMetadataService : IPlayerMetadataService<PlayerMetadata>
         }
 
         var jsonPlayerMetadata = await playerMetadataResponse.Content.ReadAsStreamAsync();
-        var rspPlayerMetadata = await JsonSerializer.DeserializeAsync<DefaultProfileOptionsDto>(jsonPlayerMetadata, _serializerOptions)
+        return await JsonSerializer.DeserializeAsync<DefaultProfileOptionsDto>(jsonPlayerMetadata, _serializerOptions)
                            ?? throw new Exception("Error while deserializing the default profile response.");
-
-        return rspPlayerMetadata;
     }
 
     /// <inheritdoc />
@@ -82,9 +80,7 @@ public class PlayerMetadataService : IPlayerMetadataService<PlayerMetadata>
         }
 
         var json = await response.Content.ReadAsStreamAsync();
-        var rsp = await JsonSerializer.DeserializeAsync<PlayerMetadata>(json, _serializerOptions) ?? throw new Exception($"Error while deserializing the metadata response.");
-
-        return rsp;
+        return await JsonSerializer.DeserializeAsync<PlayerMetadata>(json, _serializerOptions) ?? throw new Exception($"Error while deserializing the metadata response.");
     }
 
     /// <inheritdoc />
@@ -106,10 +102,8 @@ public class PlayerMetadataService : IPlayerMetadataService<PlayerMetadata>
 
         var json = await response.Content.ReadAsStreamAsync();
         // This deserializes synchronously from the stream, unlike the other methods in this class.
-        var playersMetadataRsp = JsonSerializer.Deserialize<IEnumerable<PlayerMetadata>>(json, _serializerOptions)
+        return JsonSerializer.Deserialize<IEnumerable<PlayerMetadata>>(json, _serializerOptions)
                            ?? throw new Exception("Error while deserializing the metadata response.");
-
-        return playersMetadataRsp;
     }
 
     /// <inheritdoc />
@@ -227,8 +221,6 @@ public class PlayerMetadataService : IPlayerMetadataService<PlayerMetadata>
         }
 
         var json = await response.Content.ReadAsStreamAsync();
-        var rsp = await JsonSerializer.DeserializeAsync<List<PlayerMessage>>(json, _serializerOptions) ?? throw new Exception($"Error while deserializing the metadata response.");
-
-        return rsp;
+        return await JsonSerializer.DeserializeAsync<List<PlayerMessage>>(json, _serializerOptions) ?? throw new Exception($"Error while deserializing the metadata response.");
     }
 }

@@ -163,8 +163,6 @@ public class ThirdPartyService : IThirdPartyService
         var reCaptcha = _httpClientFactory.CreateClient(HttpClientsConstants.HTTP_CLIENT_THIRD_PART_RECAPTCHA);
 
         var response = await reCaptcha.PostAsJsonAsync("reCaptcha", token);
-        var responseContent = await response.Content.ReadFromJsonAsync<bool>();
-
-        return responseContent;
+        return await response.Content.ReadFromJsonAsync<bool>();
     }
 }

@@ -36,9 +36,7 @@ public class WageringService : IWageringService<CreateWagerRequest[]>
             var responseData = await response.Content.ReadAsStringAsync();
             // A body that deserializes to null becomes a SerializationException rather than a null
             // result.
-            var result = JsonSerializer.Deserialize<WageringRequestResult>(responseData) ?? throw new SerializationException();
-
-            return result;
+            return JsonSerializer.Deserialize<WageringRequestResult>(responseData) ?? throw new SerializationException();
         }
         catch (Exception ex)
         {
