@@ -10,7 +10,7 @@ namespace CALDAFEN.PlayerUI.SDK.Core.Services;
 /// Opens partner sign-in sessions and checks captchas over the named third-party clients; base
 /// addresses come from client registration, so every path here is relative.
 /// </summary>
-public class ThirdPartyService : IThridPartyService
+public class ThirdPartyService : IThirdPartyService
 {
     private readonly IHttpClientFactory _httpClientFactory;
 
@@ -163,8 +163,6 @@ public class ThirdPartyService : IThridPartyService
         var reCaptcha = _httpClientFactory.CreateClient(HttpClientsConstants.HTTP_CLIENT_THIRD_PART_RECAPTCHA);
 
         var response = await reCaptcha.PostAsJsonAsync("reCaptcha", token);
-        var responseContent = await response.Content.ReadFromJsonAsync<bool>();
-
-        return responseContent;
+        return await response.Content.ReadFromJsonAsync<bool>();
     }
 }
