@@ -84,10 +84,9 @@ public class AllSports : ComponentBase
         // live entries. An empty Live array therefore never shows a zero badge.
         if (AllowLive && _navigationDefinitions.Live.Length != 0)
         {
-            var liveUrl = "/live";
             builder.OpenElement(5, "a");
             builder.AddAttribute(6, "class", "section-link");
-            builder.AddAttribute(7, "href", liveUrl);
+            builder.AddAttribute(7, "href", "/live");
             builder.AddAttribute(8, "role", "button");
             builder.AddAttribute(9, ScopeAttribute);
             builder.OpenElement(10, "span");
@@ -351,11 +350,9 @@ public class AllSports : ComponentBase
     {
         // Only prematch navigation is requested. The Live entries used for the badge come from
         // this same response.
-        var navigationDefinitions = await EventService.GetNavigationAsync(FixtureTypeRequest.Prematch);
-
         // The field is assigned before _loading is cleared. The next render therefore never reads
         // stale default data with the spinner already gone.
-        _navigationDefinitions = navigationDefinitions;
+        _navigationDefinitions = await EventService.GetNavigationAsync(FixtureTypeRequest.Prematch);
         _loading = false;
     }
 

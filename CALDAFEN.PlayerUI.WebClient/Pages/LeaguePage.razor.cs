@@ -369,7 +369,7 @@ public class LeaguePage : ComponentBase, IDisposable
 
     private TabContent GetTabContent(string tabId, IEventManagerSet events)
     {
-        var content = tabId switch
+        return tabId switch
         {
             _liveTabId => LoadLive(events),
             _secondHalfTabId => LoadSecondHalf(events),
@@ -377,8 +377,6 @@ public class LeaguePage : ComponentBase, IDisposable
             _futuresTabId => LoadFutures(events),
             _ => null
         };
-
-        return content;
     }
 
     private TabContent GetTabContent(string tabId)

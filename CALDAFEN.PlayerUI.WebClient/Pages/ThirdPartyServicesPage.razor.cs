@@ -148,8 +148,7 @@ public class ThirdPartyServicesPage : ComponentBase, IDisposable
             }
             else
             {
-                var url = await service.ServiceAccessorInvoker(ThirdPartyService, UserService, AppSettingsService);
-                _url = url;
+                _url = await service.ServiceAccessorInvoker(ThirdPartyService, UserService, AppSettingsService);
             }
             _loading = false;
         }
