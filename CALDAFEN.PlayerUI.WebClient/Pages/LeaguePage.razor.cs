@@ -689,7 +689,7 @@ public class LeaguePage : ComponentBase, IDisposable
 
             builder.OpenComponent<FixturesSection>(19);
             builder.AddComponentParameter(20, "Id", league.Id.ToString());
-            builder.AddComponentParameter(21, "Fixtures", (IList<Fixture>)fixtures);
+            builder.AddComponentParameter(21, "Fixtures", fixtures);
             builder.AddComponentParameter(22, "Title", league.Name);
             builder.AddComponentParameter(23, "Display", content.DisplayOption);
             builder.AddComponentParameter(24, "ShowFixtureHeaders", ShowFixtureHeaderOptions.All);

@@ -43,7 +43,7 @@ public partial class PostLogout : ComponentBase
             if (showErrorDialog)
             {
                 await DialogManager.ShowErrorToast(
-                                $"Session timed out", "Your session is over, you must log in again to continue wagering.");
+                                "Session timed out", "Your session is over, you must log in again to continue wagering.");
             }
         }
         catch (Exception e)

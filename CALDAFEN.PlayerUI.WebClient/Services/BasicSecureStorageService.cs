@@ -67,7 +67,7 @@ public class BasicSecureStorageService : ISecureStorageService
     {
         try
         {
-            return Task.FromResult<T>(JsonSerializer.Deserialize<T>(storedValue, Constants.BasicJsonSerializerOptions));
+            return Task.FromResult(JsonSerializer.Deserialize<T>(storedValue, Constants.BasicJsonSerializerOptions));
         }
         catch (Exception ex)
         {
