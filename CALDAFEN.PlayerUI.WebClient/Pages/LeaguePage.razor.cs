@@ -531,16 +531,16 @@ public class LeaguePage : ComponentBase, IDisposable
         Dictionary<League, List<Fixture>> content = [];
         foreach (var league in leagues)
         {
-            var e = new EventManagerSet()
+            var eventManagerSet = new EventManagerSet()
             {
                 Events = [.. events?.GetEventsForLeague(league.Id)
                     .Events
                     .Where(evt => !evt.IsFuture())]
             };
-            if (e?.Events.Count > 0)
+            if (eventManagerSet?.Events.Count > 0)
             {
                 // Live fixtures are dropped so games in progress show only under the live tabs.
-                var fixtures = e.GetMainFixtures().Where(fixture => !fixture.IsLive).ToList();
+                var fixtures = eventManagerSet.GetMainFixtures().Where(fixture => !fixture.IsLive).ToList();
                 if (fixtures.Count > 0)
                 {
                     content.Add(league, fixtures);
