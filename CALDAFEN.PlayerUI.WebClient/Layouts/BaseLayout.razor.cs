@@ -58,7 +58,7 @@ public partial class BaseLayout
 	protected override async Task OnInitializedAsync()
 	{
 		// Subscribed before the await so a navigation during settings load still updates the
-		// frame; the handler is never removed in the shown code.
+		// frame; the handler is never removed.
 		NavigationManager!.LocationChanged += NavigationManager_LocationChanged;
 
 		UpdateMinimizeStatus();
