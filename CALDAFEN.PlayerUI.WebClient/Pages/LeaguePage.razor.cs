@@ -369,7 +369,7 @@ public class LeaguePage : ComponentBase, IDisposable
 
     private TabContent GetTabContent(string tabId, IEventManagerSet events)
     {
-        var content = tabId switch
+        return tabId switch
         {
             _liveTabId => LoadLive(events),
             _secondHalfTabId => LoadSecondHalf(events),
@@ -377,8 +377,6 @@ public class LeaguePage : ComponentBase, IDisposable
             _futuresTabId => LoadFutures(events),
             _ => null
         };
-
-        return content;
     }
 
     private TabContent GetTabContent(string tabId)
@@ -533,16 +531,16 @@ public class LeaguePage : ComponentBase, IDisposable
         Dictionary<League, List<Fixture>> content = [];
         foreach (var league in leagues)
         {
-            var e = new EventManagerSet()
+            var eventManagerSet = new EventManagerSet()
             {
                 Events = [.. events?.GetEventsForLeague(league.Id)
                     .Events
                     .Where(evt => !evt.IsFuture())]
             };
-            if (e?.Events.Count > 0)
+            if (eventManagerSet?.Events.Count > 0)
             {
                 // Live fixtures are dropped so games in progress show only under the live tabs.
-                var fixtures = e.GetMainFixtures().Where(fixture => !fixture.IsLive).ToList();
+                var fixtures = eventManagerSet.GetMainFixtures().Where(fixture => !fixture.IsLive).ToList();
                 if (fixtures.Count > 0)
                 {
                     content.Add(league, fixtures);
@@ -691,7 +689,7 @@ public class LeaguePage : ComponentBase, IDisposable
 
             builder.OpenComponent<FixturesSection>(19);
             builder.AddComponentParameter(20, "Id", league.Id.ToString());
-            builder.AddComponentParameter(21, "Fixtures", (IList<Fixture>)fixtures);
+            builder.AddComponentParameter(21, "Fixtures", fixtures);
             builder.AddComponentParameter(22, "Title", league.Name);
             builder.AddComponentParameter(23, "Display", content.DisplayOption);
             builder.AddComponentParameter(24, "ShowFixtureHeaders", ShowFixtureHeaderOptions.All);
