@@ -46,13 +46,13 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
     /// Every event starts with an empty handler, so raising it never finds a null delegate, even
     /// with no subscribers.
     /// </summary>
-    public event EventHandler<List<Odd>> IfBetOddsChanged = (EventHandler<List<Odd>>) ((s, a) => {});
+    public event EventHandler<List<Odd>> IfBetOddsChanged = (s, a) => {};
 
-    public event EventHandler<IfBet> BetAdded = (EventHandler<IfBet>) ((s, a) => {});
+    public event EventHandler<IfBet> BetAdded = (s, a) => {};
 
-    public event EventHandler<IfBet> BetRemoved = (EventHandler<IfBet>) ((s, a) => {});
+    public event EventHandler<IfBet> BetRemoved = (s, a) => {};
 
-    public event EventHandler BetsChanged = (EventHandler) ((s, a) => {});
+    public event EventHandler BetsChanged = (s, a) => {};
 
     public List<Odd> IfBetOdds { get; set; } = new List<Odd>();
 
@@ -68,7 +68,7 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
         this.Bets.Clear();
         // If any item is not an IfBet, the list stays empty rather than partly filled. The list is
         // cleared before this check.
-        if (!value.All<Bet>((Func<Bet, bool>) (bet => bet is IfBet)))
+        if (!value.All(bet => bet is IfBet))
           return;
         this.Bets.AddRange(value.Cast<IfBet>());
       }
@@ -78,12 +78,12 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
     {
       get
       {
-        int? nullable = this._wagerTypesStore[(CWagerType) 3].FirstOrDefault<BetType>()?.MaxPickNumbers;
+        int? nullable = this._wagerTypesStore[(CWagerType) 3].FirstOrDefault()?.MaxPickNumbers;
         // A missing, zero or negative MaxPickNumbers for wager type 3 falls back to 3. Otherwise
         // the store is read a second time for the value.
         if ((nullable ?? 0) <= 0)
-          return new int?(3);
-        return this._wagerTypesStore[(CWagerType) 3].FirstOrDefault<BetType>()?.MaxPickNumbers;
+          return 3;
+        return this._wagerTypesStore[(CWagerType) 3].FirstOrDefault()?.MaxPickNumbers;
       }
     }
 
@@ -100,11 +100,11 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
       // Odds already pushed before this service existed are picked up here, before the handlers
       // are attached.
       this.InitializeIfBet();
-      this._oddMovementService.OddPushed += new EventHandler<Odd>(this.OddMovementService_OddPushed);
-      this._oddMovementService.OddPulled += new EventHandler<Odd>(this.OddMovementService_OddPulled);
-      this._oddMovementService.OddsCleared += new EventHandler(this.OddMovementService_OddsCleared);
-      this._oddMovementService.OddsChanged += new EventHandler<Odd[]>(this.OddMovementService_OddsChanged);
-      this._oddMovementService.PushedOddsUpdated += new EventHandler(this.OddMovementService_PushedOddsUpdated);
+      this._oddMovementService.OddPushed += this.OddMovementService_OddPushed;
+      this._oddMovementService.OddPulled += this.OddMovementService_OddPulled;
+      this._oddMovementService.OddsCleared += this.OddMovementService_OddsCleared;
+      this._oddMovementService.OddsChanged += this.OddMovementService_OddsChanged;
+      this._oddMovementService.PushedOddsUpdated += this.OddMovementService_PushedOddsUpdated;
     }
 
     /// <summary>
@@ -121,10 +121,7 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
 
     private void OddMovementService_OddsChanged(object? sender, Odd[] e)
     {
-      EventHandler<List<Odd>> ifBetOddsChanged = this.IfBetOddsChanged;
-      if (ifBetOddsChanged == null)
-        return;
-      ifBetOddsChanged((object) this, this.IfBetOdds);
+      this.IfBetOddsChanged?.Invoke(this, this.IfBetOdds);
     }
 
     private void OddMovementService_OddsCleared(object? sender, EventArgs e)
@@ -132,10 +129,7 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
       this.IfBetOdds.Clear();
       // Clearing the bets also asks the movement service to pull all odds.
       this.ClearBets();
-      EventHandler<List<Odd>> ifBetOddsChanged = this.IfBetOddsChanged;
-      if (ifBetOddsChanged == null)
-        return;
-      ifBetOddsChanged((object) this, this.IfBetOdds);
+      this.IfBetOddsChanged?.Invoke(this, this.IfBetOdds);
     }
 
     private void OddMovementService_OddPulled(object? sender, Odd e)
@@ -143,12 +137,7 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
       // The odd leaves the eligible list first. Then the first bet holding an equal odd is
       // removed, which pulls the odd from the movement service again.
       this.RemoveIfBetFromOdd(e);
-      IfBet? fromOdd = this.Bets.FirstOrDefault<IfBet>((Func<IfBet, bool>) (bet =>
-      {
-        bool? nullable = bet.Odd?.Equals((object) e);
-        bool flag = true;
-        return nullable.GetValueOrDefault() == flag & nullable.HasValue;
-      }));
+      IfBet? fromOdd = this.Bets.FirstOrDefault(bet => bet.Odd?.Equals(e) == true);
       if (fromOdd == null)
         return;
       this.RemoveBet(fromOdd);
@@ -160,17 +149,13 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
       // fixtures. A null fixture or a null IsLive counts as not live.
       if (NotHandicapLinesParlayCriteria.IsHandicap(e) || this.IsLimited(e) || this.IsSideToSide(e))
         return;
-      bool? isLive = e.Market?.Fixture?.IsLive;
-      if (isLive.GetValueOrDefault())
+      if (e.Market?.Fixture?.IsLive == true)
         return;
       // Contains uses Equals, so an equal odd is only listed once.
       if (this.IfBetOdds.Contains(e))
         return;
       this.IfBetOdds.Add(e);
-      EventHandler<List<Odd>> ifBetOddsChanged = this.IfBetOddsChanged;
-      if (ifBetOddsChanged == null)
-        return;
-      ifBetOddsChanged((object) this, this.IfBetOdds);
+      this.IfBetOddsChanged?.Invoke(this, this.IfBetOdds);
     }
 
     private void OddMovementService_OddPushed(object? sender, Odd e) => this.AddPushedOdd(e);
@@ -182,12 +167,7 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
       if (NotHandicapLinesParlayCriteria.IsHandicap(e) || this.IsLimited(e) || this.IsSideToSide(e))
         return;
       this.AddIfBetFromOdd(e);
-      if (this.Bets.Any<IfBet>((Func<IfBet, bool>) (bet =>
-      {
-        bool? nullable = bet.Odd?.Equals((object) e);
-        bool flag = true;
-        return nullable.GetValueOrDefault() == flag & nullable.HasValue;
-      })))
+      if (this.Bets.Any(bet => bet.Odd?.Equals(e) == true))
         return;
       // CreateBet pushes the odd back to the movement service. Because a bet for this odd now
       // exists, a re-raised OddPushed stops at the Any check instead of adding a second bet.
@@ -199,10 +179,7 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
       if (!this.IfBetOdds.Contains(e))
         return;
       this.IfBetOdds.Remove(e);
-      EventHandler<List<Odd>> ifBetOddsChanged = this.IfBetOddsChanged;
-      if (ifBetOddsChanged == null)
-        return;
-      ifBetOddsChanged((object) this, this.IfBetOdds);
+      this.IfBetOddsChanged?.Invoke(this, this.IfBetOdds);
     }
 
     public bool AddIfBetItem(Odd odd)
@@ -223,36 +200,29 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
     public IfBet? AddBet(IfBet bet)
     {
       if (bet == null || this.Bets.Contains(bet))
-        return (IfBet?) null;
+        return null;
       this.Bets.Add(bet);
-      EventHandler<IfBet> betAdded = this.BetAdded;
-      if (betAdded != null)
-        betAdded((object) this, bet);
-      this.BetsChanged?.Invoke((object) this, EventArgs.Empty);
+      this.BetAdded?.Invoke(this, bet);
+      this.BetsChanged?.Invoke(this, EventArgs.Empty);
       return bet;
     }
 
     public IfBet? CreateBet(Odd odd)
     {
       if (odd == null || NotHandicapLinesParlayCriteria.IsHandicap(odd) || this.IsLimited(odd) || this.IsSideToSide(odd))
-        return (IfBet?) null;
+        return null;
       IfBet bet = new IfBet()
       {
         Odd = odd,
         Type = (IfBetType) this.TypeIfBetSelected.GetValueOrDefault(80)
       };
-      int wagerTypeIdForBet = this._wagerTypesStore.GetWagerTypeIdForBet((Bet) bet);
-      bet.WagerTypeId = wagerTypeIdForBet;
+      bet.WagerTypeId = this._wagerTypesStore.GetWagerTypeIdForBet(bet);
       this.Bets.Add(bet);
-      EventHandler<IfBet> betAdded = this.BetAdded;
-      if (betAdded != null)
-        betAdded((object) this, bet);
-      this.BetsChanged?.Invoke((object) this, EventArgs.Empty);
-      IOddMovementService oddMovementService = this._oddMovementService;
+      this.BetAdded?.Invoke(this, bet);
+      this.BetsChanged?.Invoke(this, EventArgs.Empty);
       // The odd is pushed only after the bet is stored, so the OddPushed echo sees the bet and
       // does not create another.
-      if (oddMovementService != null)
-        oddMovementService.PushOdd(odd, true);
+      this._oddMovementService?.PushOdd(odd, true);
       return bet;
     }
 
@@ -261,15 +231,11 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
       if (bet == null || !this.Bets.Contains(bet))
         return false;
       this.Bets.Remove(bet);
-      EventHandler<IfBet> betRemoved = this.BetRemoved;
-      if (betRemoved != null)
-        betRemoved((object) this, bet);
-      this.BetsChanged?.Invoke((object) this, EventArgs.Empty);
+      this.BetRemoved?.Invoke(this, bet);
+      this.BetsChanged?.Invoke(this, EventArgs.Empty);
       if (bet.Odd != null)
       {
-        IOddMovementService oddMovementService = this._oddMovementService;
-        if (oddMovementService != null)
-          oddMovementService.PullOdd(bet.Odd, true);
+        this._oddMovementService?.PullOdd(bet.Odd, true);
       }
       return true;
     }
@@ -285,7 +251,7 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
         if (this._oddMovementService != null && bet.Odd != null)
           this._oddMovementService.PullOdd(bet.Odd, true);
       }
-      this.BetsChanged?.Invoke((object) this, EventArgs.Empty);
+      this.BetsChanged?.Invoke(this, EventArgs.Empty);
     }
 
     public bool ClearBets()
@@ -293,10 +259,8 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
       if (this.Bets.Count == 0)
         return false;
       this.Bets.Clear();
-      this.BetsChanged?.Invoke((object) this, EventArgs.Empty);
-      IOddMovementService oddMovementService = this._oddMovementService;
-      if (oddMovementService != null)
-        oddMovementService.PullAllOdds(true);
+      this.BetsChanged?.Invoke(this, EventArgs.Empty);
+      this._oddMovementService?.PullAllOdds(true);
       return true;
     }
 
@@ -304,30 +268,27 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
     {
       // For reverse types, every bet takes the wager, risk and to-win amounts of the first bet, so
       // all legs share one stake. An empty list skips this step.
-      if (this.Bets?.FirstOrDefault<IfBet>()?.Type == IfBetType.ReverseWin || this.Bets?.FirstOrDefault<IfBet>()?.Type == IfBetType.ReverseAction)
+      if (this.Bets?.FirstOrDefault()?.Type == IfBetType.ReverseWin || this.Bets?.FirstOrDefault()?.Type == IfBetType.ReverseAction)
       {
         foreach (IfBet bet in this.Bets)
         {
-          bet.WagerAmount = this.Bets.FirstOrDefault<IfBet>()!.WagerAmount;
-          bet.RiskAmount = this.Bets.FirstOrDefault<IfBet>()!.RiskAmount;
-          bet.ToWinAmount = this.Bets.FirstOrDefault<IfBet>()!.ToWinAmount;
+          bet.WagerAmount = this.Bets.FirstOrDefault()!.WagerAmount;
+          bet.RiskAmount = this.Bets.FirstOrDefault()!.RiskAmount;
+          bet.ToWinAmount = this.Bets.FirstOrDefault()!.ToWinAmount;
         }
       }
-      this.BetsChanged?.Invoke((object) this, EventArgs.Empty);
+      this.BetsChanged?.Invoke(this, EventArgs.Empty);
     }
 
     public void SetIfBetType(int type)
     {
-      int? ifBetSelected = this.TypeIfBetSelected;
-      int num = type;
       // Choosing the same type again changes nothing. A new type is applied to every existing bet.
-      if (ifBetSelected.GetValueOrDefault() == num & ifBetSelected.HasValue)
+      if (this.TypeIfBetSelected == type)
         return;
-      this.TypeIfBetSelected = new int?(type);
+      this.TypeIfBetSelected = type;
       foreach (IfBet bet in this.Bets)
       {
-        ifBetSelected = this.TypeIfBetSelected;
-        bet.Type = (IfBetType) ifBetSelected.Value;
+        bet.Type = (IfBetType) this.TypeIfBetSelected.Value;
       }
     }
 
@@ -335,12 +296,12 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
     {
       if (this._oddMovementService == null)
         return;
-      this._oddMovementService.OddPushed -= new EventHandler<Odd>(this.OddMovementService_OddPushed);
-      this._oddMovementService.OddPulled -= new EventHandler<Odd>(this.OddMovementService_OddPulled);
-      this._oddMovementService.OddsCleared -= new EventHandler(this.OddMovementService_OddsCleared);
-      this._oddMovementService.OddsChanged -= new EventHandler<Odd[]>(this.OddMovementService_OddsChanged);
-      this._oddMovementService.PushedOddsUpdated -= new EventHandler(this.OddMovementService_PushedOddsUpdated);
-      GC.SuppressFinalize((object) this);
+      this._oddMovementService.OddPushed -= this.OddMovementService_OddPushed;
+      this._oddMovementService.OddPulled -= this.OddMovementService_OddPulled;
+      this._oddMovementService.OddsCleared -= this.OddMovementService_OddsCleared;
+      this._oddMovementService.OddsChanged -= this.OddMovementService_OddsChanged;
+      this._oddMovementService.PushedOddsUpdated -= this.OddMovementService_PushedOddsUpdated;
+      GC.SuppressFinalize(this);
     }
 
     /// <summary>
@@ -352,9 +313,7 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
       List<IfBet> betsToRemove = new List<IfBet>();
       foreach (IfBet bet in this.Bets)
       {
-        bool? nullable = bet.Odd?.Equals((object) odd);
-        bool flag = true;
-        if (nullable.GetValueOrDefault() == flag & nullable.HasValue)
+        if (bet.Odd?.Equals(odd) == true)
           betsToRemove.Add(bet);
       }
       foreach (IfBet ifBet in betsToRemove)
@@ -370,9 +329,7 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
       this.Bets.Remove(ifBet);
       if (bet.Odd != null)
       {
-        IOddMovementService oddMovementService = this._oddMovementService;
-        if (oddMovementService != null)
-          oddMovementService.PullOdd(bet.Odd, true);
+        this._oddMovementService?.PullOdd(bet.Odd, true);
       }
       return true;
     }
@@ -389,50 +346,29 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
       if (this._userService == null || this._gameTypesStore == null || !this._userService.IsAuthenticated)
         return false;
       // Limits are looked up by sport and game type, with -1 standing in for a missing game type.
-      GameTypeLimits? gameTypeLimits = this._gameTypesStore[odd.DSpId, odd.DGtId ?? -1].FirstOrDefault<GameTypeLimits>();
-      bool flag1;
-      if (gameTypeLimits == null)
-      {
-        flag1 = false;
-      }
-      else
-      {
-        decimal ifBets = gameTypeLimits.IfBets;
-        flag1 = ifBets == 0M;
-      }
+      GameTypeLimits? gameTypeLimits = this._gameTypesStore[odd.DSpId, odd.DGtId ?? -1].FirstOrDefault();
+      bool flag1 = gameTypeLimits?.IfBets == 0M;
       // An IfBets limit of zero blocks the pick. Having no limits entry at all also counts as
       // limited. Unauthenticated users are never limited.
       if (flag1)
         return true;
-      IGameTypesStore gameTypesStore = this._gameTypesStore;
-      if (gameTypesStore == null)
-        return true;
-      GameTypeLimits? gameTypeLimits1 = gameTypesStore[odd.DSpId, odd.DGtId ?? -1].FirstOrDefault<GameTypeLimits>();
-      if (gameTypeLimits1 == null)
-        return true;
-      return false;
+      return this._gameTypesStore?[odd.DSpId, odd.DGtId ?? -1].FirstOrDefault() == null;
     }
 
     public bool CanSideToSide(Odd odd1, Odd odd2)
     {
-      bool flag;
-      ulong? nullable = odd1.Market?.FixtureId;
-      ulong? fixtureId = odd2.Market?.FixtureId;
-      bool main = nullable.GetValueOrDefault() == fixtureId.GetValueOrDefault() & nullable.HasValue == fixtureId.HasValue;
+      bool main = odd1.Market?.FixtureId == odd2.Market?.FixtureId;
       // A missing market counts as Undefined. Returns false only when both odds share a fixture
       // and the second has the blocked type. Two odds with no fixture id also count as the same
       // fixture.
-      MarketType opposite = this._oppositeMarkets[odd1.Market?.Type ?? MarketType.Undefined];
-      MarketType? type = odd2.Market?.Type;
-      MarketType valueOrDefault = type.GetValueOrDefault();
-      flag = opposite == valueOrDefault & type.HasValue;
+      bool flag = this._oppositeMarkets[odd1.Market?.Type ?? MarketType.Undefined] == odd2.Market?.Type;
       return !(main & flag);
     }
 
     public bool IsSideToSide(Odd odd)
     {
       // An odd already in the list is never judged against itself or the other odds.
-      if (this.IfBetOdds.Any<Odd>((Func<Odd, bool>) (_odd => _odd.Equals((object) odd))))
+      if (this.IfBetOdds.Any(_odd => _odd.Equals(odd)))
         return false;
       foreach (Odd ifBetOdd in this.IfBetOdds)
       {
@@ -444,24 +380,14 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
 
     public void SwapIndexBet(int sourceIndex, int targetIndex)
     {
-      List<IfBet> bets1 = this.Bets;
-      int index1 = sourceIndex;
-      List<IfBet> bets2 = this.Bets;
-      int index2 = targetIndex;
       // Both items are read before either slot is written, so the swap loses neither bet. An out
       // of range index throws.
-      IfBet bet = this.Bets[targetIndex];
-      IfBet ifBet = this.Bets[sourceIndex];
-      bets1[index1] = bet;
-      bets2[index2] = ifBet;
+      (this.Bets[sourceIndex], this.Bets[targetIndex]) = (this.Bets[targetIndex], this.Bets[sourceIndex]);
     }
 
     public bool SelectBuyPoints()
     {
-      EventHandler<List<Odd>> ifBetOddsChanged = this.IfBetOddsChanged;
-      if (ifBetOddsChanged == null)
-        return true;
-      ifBetOddsChanged((object) this, this.IfBetOdds);
+      this.IfBetOddsChanged?.Invoke(this, this.IfBetOdds);
       return true;
     }
   }
