@@ -82,7 +82,7 @@ public class WagerProfile : Profile
                 picks.Add(GetPick(odd, bet.WagerAmount,
                     teasertewBet.Points.GetValueOrDefault(odd),
                     0,
-                    ((own.TeaserBet)bet).BuyPoints?.Points ?? 0,
+                    teasertewBet.BuyPoints?.Points ?? 0,
                     (byte)teasertewBet.RiskOrWinType,
                     bet.FreePlay
                 ));
@@ -143,7 +143,7 @@ public class WagerProfile : Profile
     private static xp.WagerPick GetPick(Events.Models.Odd odd, decimal wagerAmount, float teaserPoints = 0, int roundRobinCombinations = 0,
                             float pointsPurchased = 0, byte riskOrWinType = (byte)1, bool freePlay = false)
     {
-        var wagerPick = new xp.WagerPick
+        return new xp.WagerPick
         {
             EventId = odd.FromRelatedEventId ?? (int)(odd.Market?.Fixture?.Event?.Id ?? 0),
             FixtureId = (int)(odd.Market?.FixtureId ?? 0),
@@ -163,7 +163,5 @@ public class WagerProfile : Profile
             UseFreePlay = freePlay,
             RiskOrWinType = riskOrWinType
         };
-
-        return wagerPick;
     }
 }

@@ -107,7 +107,7 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
                     bet.LastOddVariation = updatedOdd.PriceVariation;
                     // A locked odd closes the bet, and an unlocked update reopens it.
                     bet.Closed = updatedOdd.IsOddLocked();
-                    var betCalculation = _betCalculator.CalculateBet<StraightBet>(bet);
+                    var betCalculation = _betCalculator.CalculateBet(bet);
                     if (!hasUpdatedBet)
                     {
                         hasUpdatedBet = true;
@@ -218,8 +218,7 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
             {
                 Odd = odd
             };
-            var wagerTypeId = _wagerTypesStore.GetWagerTypeIdForBet(bet);
-            bet.WagerTypeId = wagerTypeId;
+            bet.WagerTypeId = _wagerTypesStore.GetWagerTypeIdForBet(bet);
             StraightBets.Add(bet);
             NotifyBetsChanged(true);
             // Pushing with true clears other odds in the movement service; the removal of this
@@ -531,8 +530,7 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
                         {
                             // The wager type is looked up again because a bet saved as a guest may
                             // map to a different wager type once a user is signed in.
-                            var wagerTypeId = _wagerTypesStore.GetWagerTypeIdForBet(bet);
-                            bet.WagerTypeId = wagerTypeId;
+                            bet.WagerTypeId = _wagerTypesStore.GetWagerTypeIdForBet(bet);
                         }
                     }
                     // Every restored bet is recalculated, closed ones included, before it is

@@ -21,7 +21,7 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
     /// </summary>
     private bool _reloadOpenBets = true;
 
-    public event EventHandler OpenBetsChanged = (EventHandler) ((a, b) => {});
+    public event EventHandler OpenBetsChanged = (a, b) => {};
 
     public List<OpenBet> OpenBets { get; set; } = new List<OpenBet>();
 
@@ -31,7 +31,7 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
     {
       this._playerHistoryService = playerHistoryService;
       this._bettingService = bettingService;
-      this._bettingService.BetsPlaced += new EventHandler<Guid[]>(this.BettingService_BetsPlaced);
+      this._bettingService.BetsPlaced += this.BettingService_BetsPlaced;
     }
 
     private void BettingService_BetsPlaced(object? sender, Guid[] e)
@@ -60,8 +60,7 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
       // A null result becomes an empty list, so callers never receive null.
       this.OpenBets = openBetList ?? new List<OpenBet>();
       // Sorted by newest ticket number first, with ties broken by the latest placed date.
-      List<OpenBet> list = this.OpenBets.OrderByDescending(bet => bet.TicketNumber).ThenByDescending(bet => bet.PlacedDate).ToList();
-      this.OpenBets = list;
+      this.OpenBets = this.OpenBets.OrderByDescending(bet => bet.TicketNumber).ThenByDescending(bet => bet.PlacedDate).ToList();
       return this.OpenBets;
     }
 
@@ -72,13 +71,12 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
     {
       // Lottery tickets are never cached and are fetched one page at a time on every call.
       PlayerOpenBestLotto openBestLotto = await this._playerHistoryService.GetPlayerOpenLottos(userId, page, itemsPerPage);
-      List<OpenBet> list = (from bet in openBestLotto.OpenBetsLotto
+      openBestLotto.OpenBetsLotto = (from bet in openBestLotto.OpenBetsLotto
         orderby bet.PlacedDate descending
-        select bet).ToList<OpenBet>();
-      openBestLotto.OpenBetsLotto = list;
+        select bet).ToList();
       return openBestLotto;
     }
 
-    public void NotifyChange() => this.OpenBetsChanged((object) this, EventArgs.Empty);
+    public void NotifyChange() => this.OpenBetsChanged(this, EventArgs.Empty);
   }
 }

@@ -198,9 +198,7 @@ public class ParlayBuilder : IParlayBuilder
             _parlay.SetOpenSpots(0);
         }
 
-        var wagerTypeId = _wagerTypesStore.GetWagerTypeIdForBet(_parlay);
-
-        _parlay.WagerTypeId = wagerTypeId;
+        _parlay.WagerTypeId = _wagerTypesStore.GetWagerTypeIdForBet(_parlay);
 
         return _parlay;
     }

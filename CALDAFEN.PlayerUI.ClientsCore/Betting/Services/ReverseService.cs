@@ -304,8 +304,7 @@ public class ReverseService : IReverseService, IBetManagementService, IDisposabl
             Odd = odd,
             Type = (IfBetType?)TypeIfBetSelected ?? IfBetType.ReverseWinWithBothLoseAction
         };
-        var wagerTypeId = _wagerTypesStore.GetWagerTypeIdForBet(bet);
-        bet.WagerTypeId = wagerTypeId;
+        bet.WagerTypeId = _wagerTypesStore.GetWagerTypeIdForBet(bet);
         ReverseBets.Add(bet);
         BetAdded?.Invoke(this, bet);
         BetsChanged?.Invoke(this, EventArgs.Empty);

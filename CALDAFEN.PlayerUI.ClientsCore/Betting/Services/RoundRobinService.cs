@@ -279,9 +279,7 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
 
                 // The wager type is looked up after the bet is filled in, because it depends on
                 // its combination data.
-                var wagerTypeId = _wagerTypesStore.GetWagerTypeIdForBet(roundrobinBet);
-
-                roundrobinBet.WagerTypeId = wagerTypeId;
+                roundrobinBet.WagerTypeId = _wagerTypesStore.GetWagerTypeIdForBet(roundrobinBet);
 
                 RoundRobinBets.Add(roundrobinBet);
                 Bets.Add(roundrobinBet);

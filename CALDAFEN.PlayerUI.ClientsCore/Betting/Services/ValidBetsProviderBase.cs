@@ -65,12 +65,7 @@ public abstract class ValidBetsProviderBase<T> : IValidBetsProvider<T>
     /// </returns>
     private protected virtual List<Bet> AcquireValidBets()
     {
-        var validBets = new List<Bet>();
-        validBets.AddRange(
-            _betManagementService.Bets.Where(IsBetValid).ToList() ?? []
-        );
-
-        return validBets;
+        return _betManagementService.Bets.Where(IsBetValid).ToList();
     }
     #endregion
     #endregion

@@ -195,9 +195,8 @@ public class BetCalculator(IBetCalculation<StraightBet> straightBetCalculation, 
         // parlay or teaser cap.
         if (maxWager > maximumWagerValueForBet)
         {
-            decimal maximumRiskVal = maximumWagerValueForBet;
             BetCalculationErrorSide side = maxWager == calculationResult.Risk ? BetCalculationErrorSide.Risk : BetCalculationErrorSide.Win;
-            var maxRiskExceededError = BetCalculationError.DefaultErrors.MaxRiskExceeded(maximumRiskVal, side);
+            var maxRiskExceededError = BetCalculationError.DefaultErrors.MaxRiskExceeded(maximumWagerValueForBet, side);
             calculationResult.AddError(maxRiskExceededError);
             return calculationResult;
         }

@@ -136,7 +136,7 @@ public class ParlayBetCalculation : IBetCalculation<ParlayBet>
                 {
                     FreePlay = bet.FreePlay,
                     FreePlayMaxPayout = wagerTypeInfo.FreePlayMaxPayout,
-                    AmountWagered = (double)(int)riskAmount,
+                    AmountWagered = (int)riskAmount,
                     OpenSpots = bet.OpenSpots,
                     MaxPayOut = wagerTypeInfo.MaxPayOut,
                     LowerUseDefault = wagerTypeInfo.LowerUseDefault,

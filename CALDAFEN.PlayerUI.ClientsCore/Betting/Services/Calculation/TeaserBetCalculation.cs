@@ -63,7 +63,7 @@ public class TeaserBetCalculation : IBetCalculation<TeaserBet>
             {
                 FreePlay = bet.FreePlay,
                 FreePlayMaxPayout = (double)betType.FPMaxPayout,
-                AmountWagered = (double)(int)riskAmount,
+                AmountWagered = (int)riskAmount,
                 Picks = betPicks,
                 RiskOrWinType = RiskOrWinType.Risk,
                 WagerType = WagerType.Teaser,
@@ -142,7 +142,7 @@ public class TeaserBetCalculation : IBetCalculation<TeaserBet>
             {
                 FreePlay = bet.FreePlay,
                 FreePlayMaxPayout = (double)betType.FPMaxPayout,
-                AmountWagered = (double)(int)toWinAmount,
+                AmountWagered = (int)toWinAmount,
                 Picks = betPicks,
                 RiskOrWinType = RiskOrWinType.ToWin,
                 WagerType = WagerType.Teaser,

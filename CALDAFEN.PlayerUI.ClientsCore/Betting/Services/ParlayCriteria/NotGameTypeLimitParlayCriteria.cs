@@ -23,7 +23,7 @@ public class NotGameTypeLimitParlayCriteria(IUserService userService, IGameTypes
         // Fails if either odd is limited.
         var result = new ValueResult<bool, string> { Value = !IsLimited(odd1) && !IsLimited(odd2) };
 
-        if (!(bool)result)
+        if (!result)
         {
             result.Errors.Add("NotGameTypeLimitParlay");
         }

@@ -16,7 +16,7 @@ public class NotHandicapLinesParlayCriteria : IParlayCriteria
     {
         var result = new ValueResult<bool, string> { Value = !IsHandicap(odd1) && !IsHandicap(odd2) };
 
-        if (!(bool)result)
+        if (!result)
         {
             result.Errors.Add("NotHandicapLinesParlay");
         }

@@ -17,7 +17,7 @@ public class NotLiveWithPregameParlayCriteria : IParlayCriteria
                     odd2.Market?.Fixture?.IsLive
         };
 
-        if (!(bool)result)
+        if (!result)
         {
             result.Errors.Add("CannotParlayLiveWithPregame");
         }

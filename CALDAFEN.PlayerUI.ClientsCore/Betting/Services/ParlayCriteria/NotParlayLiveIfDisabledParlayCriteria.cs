@@ -12,12 +12,12 @@ public class NotParlayLiveIfDisabledParlayCriteria(IUserService userService, IWa
 
     public ValueResult<bool, string> CanParlay(Odd odd1, Odd odd2) =>
         odd1.Market?.Fixture?.Event?.IsLive == false && odd2.Market?.Fixture?.Event?.IsLive == false
-            ? (bool)true
+            ? true
             : _wagerTypesStore.PlayerLiveProfile?.EnableLive == false
                 ? new ValueResult<bool, string>
                 {
                     Value = false,
                     Errors = ["LIVE_PARLAY_DISABLED"]
                 }
-                : (bool)true;
+                : true;
 }

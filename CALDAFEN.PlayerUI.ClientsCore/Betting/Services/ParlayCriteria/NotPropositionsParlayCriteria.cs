@@ -11,5 +11,5 @@ public class NotPropositionsParlayCriteria : IParlayCriteria
         odd1.Market?.Fixture?.IsPropFixture() == true ||
         odd2.Market?.Fixture?.IsPropFixture() == true
             ? new ValueResult<bool, string> { Value = false, Errors = ["NotPropositionsParlay"] }
-            : (bool)true;
+            : true;
 }

@@ -15,5 +15,5 @@ public class NotSameEventInLiveParlayCriteria : IParlayCriteria
                 Value = false,
                 Errors = ["LIVE_SAME_EVENT"]
             }
-            : (bool)true;
+            : true;
 }

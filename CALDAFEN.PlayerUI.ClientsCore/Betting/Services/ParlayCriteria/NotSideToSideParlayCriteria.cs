@@ -34,7 +34,7 @@ public class NotSideToSideParlayCriteria : IParlayCriteria
             Value = !valid
         };
 
-        if (!(bool)result)
+        if (!result)
         {
             result.Errors.Add("NotSideToSideParlay");
         }

@@ -31,7 +31,7 @@ public class NotSpreadAndMoneyLineParlayCriteria : IParlayCriteria
 
         var result = new ValueResult<bool, string> { Value = !valid };
 
-        if (!(bool)result)
+        if (!result)
         {
             result.Errors.Add("NotSpreadAndMoneyLineParlay");
         }
