@@ -4,6 +4,7 @@ using System.Linq;
 using own = CALDAFEN.PlayerUI.ClientsCore.Betting.Models;
 using xp = CALDAFEN.PlayerUI.SDK.DTO.Models;
 using xt = CALDAFEN.PlayerUI.SDK.DTO.Types;
+using CALDAFEN.Wagering.BetCalculation.Models;
 
 namespace CALDAFEN.PlayerUI.ClientsCore.MapperProfiles;
 
@@ -58,7 +59,7 @@ public class WagerProfile : Profile
             picks.Add(pick);
         }
 
-        // Parlay legs carry no teaser points and always use RiskOrWinType 1, whatever the bet's
+        // Parlay legs carry no teaser points and always use RiskOrWinType.Risk, whatever the bet's
         // own setting.
         if (bet is own.ParlayBet parlayBet)
         {
@@ -67,7 +68,7 @@ public class WagerProfile : Profile
                 picks.Add(GetPick(odd, bet.WagerAmount, 0,
                     bet is own.RoundRobinBet roundrobinBet ? roundrobinBet.RoundRobinCombinations : 0,
                     odd.BuyPointsParlay?.Points ?? 0,
-                    1,
+                    (byte)RiskOrWinType.Risk,
                     bet.FreePlay
                 ));
             }
@@ -141,7 +142,7 @@ public class WagerProfile : Profile
     /// or Undefined rather than failing.
     /// </summary>
     private static xp.WagerPick GetPick(Events.Models.Odd odd, decimal wagerAmount, float teaserPoints = 0, int roundRobinCombinations = 0,
-                            float pointsPurchased = 0, byte riskOrWinType = (byte)1, bool freePlay = false)
+                            float pointsPurchased = 0, byte riskOrWinType = (byte)RiskOrWinType.Risk, bool freePlay = false)
     {
         return new xp.WagerPick
         {

@@ -78,12 +78,12 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
     {
       get
       {
-        int? nullable = this._wagerTypesStore[(CWagerType) 3].FirstOrDefault()?.MaxPickNumbers;
-        // A missing, zero or negative MaxPickNumbers for wager type 3 falls back to 3. Otherwise
-        // the store is read a second time for the value.
+        int? nullable = this._wagerTypesStore[CWagerType.IfWinOnly].FirstOrDefault()?.MaxPickNumbers;
+        // A missing, zero or negative MaxPickNumbers for the IfWinOnly wager type falls back to 3.
+        // Otherwise the store is read a second time for the value.
         if ((nullable ?? 0) <= 0)
           return 3;
-        return this._wagerTypesStore[(CWagerType) 3].FirstOrDefault()?.MaxPickNumbers;
+        return this._wagerTypesStore[CWagerType.IfWinOnly].FirstOrDefault()?.MaxPickNumbers;
       }
     }
 
@@ -214,7 +214,7 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
       IfBet bet = new IfBet()
       {
         Odd = odd,
-        Type = (IfBetType) this.TypeIfBetSelected.GetValueOrDefault(80)
+        Type = (IfBetType) this.TypeIfBetSelected.GetValueOrDefault((int) IfBetType.Undefined)
       };
       bet.WagerTypeId = this._wagerTypesStore.GetWagerTypeIdForBet(bet);
       this.Bets.Add(bet);
