@@ -49,7 +49,7 @@ public class WagerProfile : Profile
             // missing value becomes 0.
             var pick = GetPick(bet.Odd, bet.WagerAmount,
                 bet is own.TeaserBet teaserBet ? teaserBet.Points.GetValueOrDefault(bet.Odd) : 0,
-                bet is own.RoundRobinBet roundrobinBet ? roundrobinBet.RoundRobinCombinations : 0,
+                bet is own.RoundRobinBet roundRobinBet ? roundRobinBet.RoundRobinCombinations : 0,
                 bet is own.TeaserBet ? ((own.TeaserBet)bet).BuyPoints?.Points ?? 0
                     : bet is own.RoundRobinBet or own.ParlayBet ? bet.Odd.BuyPointsParlay?.Points ?? 0 : bet.Odd.BuyPoints?.Points ?? 0,
                 (byte)bet.RiskOrWinType,
@@ -66,7 +66,7 @@ public class WagerProfile : Profile
             foreach (var odd in parlayBet.ParlayOdds)
             {
                 picks.Add(GetPick(odd, bet.WagerAmount, 0,
-                    bet is own.RoundRobinBet roundrobinBet ? roundrobinBet.RoundRobinCombinations : 0,
+                    bet is own.RoundRobinBet roundRobinBet ? roundRobinBet.RoundRobinCombinations : 0,
                     odd.BuyPointsParlay?.Points ?? 0,
                     (byte)RiskOrWinType.Risk,
                     bet.FreePlay
@@ -76,15 +76,15 @@ public class WagerProfile : Profile
 
         // Teaser legs take their own teased points from the Points dictionary (0 if the odd has no
         // entry) and share the bet-level BuyPoints.
-        if (bet is own.TeaserBet teasertewBet)
+        if (bet is own.TeaserBet teaser)
         {
-            foreach (var odd in teasertewBet.TeaserOdds)
+            foreach (var odd in teaser.TeaserOdds)
             {
                 picks.Add(GetPick(odd, bet.WagerAmount,
-                    teasertewBet.Points.GetValueOrDefault(odd),
+                    teaser.Points.GetValueOrDefault(odd),
                     0,
-                    teasertewBet.BuyPoints?.Points ?? 0,
-                    (byte)teasertewBet.RiskOrWinType,
+                    teaser.BuyPoints?.Points ?? 0,
+                    (byte)teaser.RiskOrWinType,
                     bet.FreePlay
                 ));
             }

@@ -68,9 +68,9 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
             _parlayBuilder = parlayBuilder;
 
             // Subscribe to the service events, it will manage the main parlay and the states of the bets in it
-            _oddMovementService.OddPushed += BetSlipService_OddPushed;
-            _oddMovementService.OddPulled += BetSlipService_OddPulled;
-            _oddMovementService.OddsCleared += BetSlipService_OddsCleared;
+            _oddMovementService.OddPushed += OddMovementService_OddPushed;
+            _oddMovementService.OddPulled += OddMovementService_OddPulled;
+            _oddMovementService.OddsCleared += OddMovementService_OddsCleared;
             _oddMovementService.OddsChanged += OddMovementService_OddsChanged;
             _oddMovementService.PushedOddsUpdated += OddMovementService_PushedOddsUpdated;
 
@@ -132,30 +132,30 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
                 }
             }
         }
-        private void BetSlipService_OddsCleared(object? sender, EventArgs e)
+        private void OddMovementService_OddsCleared(object? sender, EventArgs e)
         {
             // Clear all the bets when the odds are cleared
             ClearBets();
         }
-        private void BetSlipService_OddPulled(object? sender, Odd e)
+        private void OddMovementService_OddPulled(object? sender, Odd e)
         {
             PullOdd(e);
         }
-        private void PullOdd(Odd e)
+        private void PullOdd(Odd odd)
         {
-            var bet = StraightBets.FirstOrDefault(bet => bet.Odd?.Equals(e) == true);
+            var bet = StraightBets.FirstOrDefault(bet => bet.Odd?.Equals(odd) == true);
             if (bet != null)
             {
                 RemoveBet(bet);
             }
-            if (_parlayBuilder.Remove(e))
+            if (_parlayBuilder.Remove(odd))
             {
                 BuildParlay();
                 BetsChanged?.Invoke(this, EventArgs.Empty);
             }
             _storageSync.RequestSave(this);
         }
-        private void BetSlipService_OddPushed(object? sender, Odd e)
+        private void OddMovementService_OddPushed(object? sender, Odd e)
         {
             PushOdd(e);
         }
@@ -166,16 +166,16 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
                 PushOdd(pushedOdd);
             }
         }
-        private void PushOdd(Odd e)
+        private void PushOdd(Odd odd)
         {
             // Pushing an odd that already has a bet is ignored, so repeated push notifications do
             // not add duplicate bets or parlay legs.
-            if (StraightBets.Any(bet => bet.Odd?.Equals(e) == true))
+            if (StraightBets.Any(bet => bet.Odd?.Equals(odd) == true))
             {
                 return;
             }
-            CreateBet(e);
-            _parlayBuilder.Add(e);
+            CreateBet(odd);
+            _parlayBuilder.Add(odd);
             BuildParlay();
             _storageSync.RequestSave(this);
         }
@@ -285,9 +285,9 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
         /// </summary>
         public void Dispose()
         {
-            _oddMovementService.OddPushed -= BetSlipService_OddPushed;
-            _oddMovementService.OddPulled -= BetSlipService_OddPulled;
-            _oddMovementService.OddsCleared -= BetSlipService_OddsCleared;
+            _oddMovementService.OddPushed -= OddMovementService_OddPushed;
+            _oddMovementService.OddPulled -= OddMovementService_OddPulled;
+            _oddMovementService.OddsCleared -= OddMovementService_OddsCleared;
             _oddMovementService.OddsChanged -= OddMovementService_OddsChanged;
             _oddMovementService.PushedOddsUpdated -= OddMovementService_PushedOddsUpdated;
             _wagerTypesStore.WagerTypesChanged -= WagerTypesStore_WagerTypesChanged;
@@ -325,11 +325,11 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
             }
 
             // Remove the main parlay from the bets to remove if it exists
-            var mainParlayOdd = bets.FirstOrDefault(bet => bet is ParlayBet);
-            if (mainParlayOdd is ParlayBet parlaySlip)
+            var removedParlay = bets.FirstOrDefault(bet => bet is ParlayBet);
+            if (removedParlay is ParlayBet parlaySlip)
             {
-                removedBets.Remove(mainParlayOdd);
-                IEnumerable<Odd?> slipOdds = [mainParlayOdd.Odd, .. parlaySlip.ParlayOdds];
+                removedBets.Remove(removedParlay);
+                IEnumerable<Odd?> slipOdds = [removedParlay.Odd, .. parlaySlip.ParlayOdds];
                 foreach (var parlayOdd in slipOdds)
                 {
                     if (parlayOdd != null)

@@ -24,27 +24,27 @@ public class BettingHistoryService : IBettingHistoryService
         int page = 0,
         int itemsPerPage = 50)
     {
-        var betDTO = new PlayerHistoryBet();
+        var historyBet = new PlayerHistoryBet();
         var playerHistory = new PlayerHistory();
         
         // Get player history from service
-        var bet = await _playerHistoryService.GetAsync(userId, fromDate, toDate, page, itemsPerPage);
-        // A null response leaves betDTO as a fresh PlayerHistoryBet, so the totals and id below
+        var historyDto = await _playerHistoryService.GetAsync(userId, fromDate, toDate, page, itemsPerPage);
+        // A null response leaves historyBet as a fresh PlayerHistoryBet, so the totals and id below
         // come from its defaults and the loops run over its Wagers and Transactions collections.
-        if (bet != null)
+        if (historyDto != null)
         {
-            betDTO = _mapper.Map<PlayerHistoryBet>(bet);
+            historyBet = _mapper.Map<PlayerHistoryBet>(historyDto);
         }
         
         //PlayerHistory
-        playerHistory.TotalRecords = betDTO.TotalRecords;
-        playerHistory.TotalRisk = betDTO.TotalRisk;
-        playerHistory.TotalWin = betDTO.TotalWin;
-        playerHistory.TotalAmount = betDTO.TotalAmount;
-        playerHistory.Id = betDTO.Id;
+        playerHistory.TotalRecords = historyBet.TotalRecords;
+        playerHistory.TotalRisk = historyBet.TotalRisk;
+        playerHistory.TotalWin = historyBet.TotalWin;
+        playerHistory.TotalAmount = historyBet.TotalAmount;
+        playerHistory.Id = historyBet.Id;
         
         //Wagers
-        foreach(var wager in betDTO.Wagers)
+        foreach(var wager in historyBet.Wagers)
         {
             var playerHistoryRow = new PlayerHistoryRows 
             { 
@@ -61,7 +61,7 @@ public class BettingHistoryService : IBettingHistoryService
         }
         
         //Transactions
-        foreach(var transaction in betDTO.Transactions)
+        foreach(var transaction in historyBet.Transactions)
         {
             // Transaction rows leave Ticket, Picks, RiskWin, Result and PlacedTime unset, and they
             // always follow every wager row.

@@ -344,14 +344,14 @@ public class BettingService : IBettingService, IStored
         // parlay odds stripped as well.
         var pendingBets = GetPendingForConfirmation().Select(bet =>
         {
-            var removeOdds = bet with
+            var strippedBet = bet with
             {
                 Odd = bet.Odd == null ? null : bet.Odd.RemoveOddRedundancyReferences()
             };
 
-            if (removeOdds is not ParlayBet parlayBet)
+            if (strippedBet is not ParlayBet parlayBet)
             {
-                return removeOdds;
+                return strippedBet;
             }
 
             return parlayBet with

@@ -78,10 +78,10 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
     {
       get
       {
-        int? nullable = this._wagerTypesStore[CWagerType.IfWinOnly].FirstOrDefault()?.MaxPickNumbers;
+        int? maxPickNumbers = this._wagerTypesStore[CWagerType.IfWinOnly].FirstOrDefault()?.MaxPickNumbers;
         // A missing, zero or negative MaxPickNumbers for the IfWinOnly wager type falls back to 3.
         // Otherwise the store is read a second time for the value.
-        if ((nullable ?? 0) <= 0)
+        if ((maxPickNumbers ?? 0) <= 0)
           return 3;
         return this._wagerTypesStore[CWagerType.IfWinOnly].FirstOrDefault()?.MaxPickNumbers;
       }
@@ -115,8 +115,8 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
 
     private void InitializeIfBet()
     {
-      foreach (Odd e in this._oddMovementService.PushedOdds)
-        this.AddPushedOdd(e);
+      foreach (Odd pushedOdd in this._oddMovementService.PushedOdds)
+        this.AddPushedOdd(pushedOdd);
     }
 
     private void OddMovementService_OddsChanged(object? sender, Odd[] e)
@@ -143,42 +143,42 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
       this.RemoveBet(fromOdd);
     }
 
-    private void AddIfBetFromOdd(Odd e)
+    private void AddIfBetFromOdd(Odd odd)
     {
       // Handicap, limited and same-fixture opposite picks are never offered, and neither are live
       // fixtures. A null fixture or a null IsLive counts as not live.
-      if (NotHandicapLinesParlayCriteria.IsHandicap(e) || this.IsLimited(e) || this.IsSideToSide(e))
+      if (NotHandicapLinesParlayCriteria.IsHandicap(odd) || this.IsLimited(odd) || this.IsSideToSide(odd))
         return;
-      if (e.Market?.Fixture?.IsLive == true)
+      if (odd.Market?.Fixture?.IsLive == true)
         return;
       // Contains uses Equals, so an equal odd is only listed once.
-      if (this.IfBetOdds.Contains(e))
+      if (this.IfBetOdds.Contains(odd))
         return;
-      this.IfBetOdds.Add(e);
+      this.IfBetOdds.Add(odd);
       this.IfBetOddsChanged?.Invoke(this, this.IfBetOdds);
     }
 
     private void OddMovementService_OddPushed(object? sender, Odd e) => this.AddPushedOdd(e);
 
-    private void AddPushedOdd(Odd e)
+    private void AddPushedOdd(Odd odd)
     {
       // The same filters are checked here so that an ineligible pushed odd does not get a bet
       // through CreateBet either.
-      if (NotHandicapLinesParlayCriteria.IsHandicap(e) || this.IsLimited(e) || this.IsSideToSide(e))
+      if (NotHandicapLinesParlayCriteria.IsHandicap(odd) || this.IsLimited(odd) || this.IsSideToSide(odd))
         return;
-      this.AddIfBetFromOdd(e);
-      if (this.Bets.Any(bet => bet.Odd?.Equals(e) == true))
+      this.AddIfBetFromOdd(odd);
+      if (this.Bets.Any(bet => bet.Odd?.Equals(odd) == true))
         return;
       // CreateBet pushes the odd back to the movement service. Because a bet for this odd now
       // exists, a re-raised OddPushed stops at the Any check instead of adding a second bet.
-      this.CreateBet(e);
+      this.CreateBet(odd);
     }
 
-    private void RemoveIfBetFromOdd(Odd e)
+    private void RemoveIfBetFromOdd(Odd odd)
     {
-      if (!this.IfBetOdds.Contains(e))
+      if (!this.IfBetOdds.Contains(odd))
         return;
-      this.IfBetOdds.Remove(e);
+      this.IfBetOdds.Remove(odd);
       this.IfBetOddsChanged?.Invoke(this, this.IfBetOdds);
     }
 
@@ -347,28 +347,28 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
         return false;
       // Limits are looked up by sport and game type, with -1 standing in for a missing game type.
       GameTypeLimits? gameTypeLimits = this._gameTypesStore[odd.DSpId, odd.DGtId ?? -1].FirstOrDefault();
-      bool flag1 = gameTypeLimits?.IfBets == 0M;
+      bool ifBetsBlocked = gameTypeLimits?.IfBets == 0M;
       // An IfBets limit of zero blocks the pick. Having no limits entry at all also counts as
       // limited. Unauthenticated users are never limited.
-      if (flag1)
+      if (ifBetsBlocked)
         return true;
       return this._gameTypesStore?[odd.DSpId, odd.DGtId ?? -1].FirstOrDefault() == null;
     }
 
     public bool CanSideToSide(Odd odd1, Odd odd2)
     {
-      bool main = odd1.Market?.FixtureId == odd2.Market?.FixtureId;
+      bool sameFixture = odd1.Market?.FixtureId == odd2.Market?.FixtureId;
       // A missing market counts as Undefined. Returns false only when both odds share a fixture
       // and the second has the blocked type. Two odds with no fixture id also count as the same
       // fixture.
-      bool flag = this._oppositeMarkets[odd1.Market?.Type ?? MarketType.Undefined] == odd2.Market?.Type;
-      return !(main & flag);
+      bool oppositeMarket = this._oppositeMarkets[odd1.Market?.Type ?? MarketType.Undefined] == odd2.Market?.Type;
+      return !(sameFixture & oppositeMarket);
     }
 
     public bool IsSideToSide(Odd odd)
     {
       // An odd already in the list is never judged against itself or the other odds.
-      if (this.IfBetOdds.Any(_odd => _odd.Equals(odd)))
+      if (this.IfBetOdds.Any(selectedOdd => selectedOdd.Equals(odd)))
         return false;
       foreach (Odd ifBetOdd in this.IfBetOdds)
       {

@@ -70,11 +70,11 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
       int itemsPerPage = 50)
     {
       // Lottery tickets are never cached and are fetched one page at a time on every call.
-      PlayerOpenBestLotto openBestLotto = await this._playerHistoryService.GetPlayerOpenLottos(userId, page, itemsPerPage);
-      openBestLotto.OpenBetsLotto = (from bet in openBestLotto.OpenBetsLotto
+      PlayerOpenBestLotto openBetsLotto = await this._playerHistoryService.GetPlayerOpenLottos(userId, page, itemsPerPage);
+      openBetsLotto.OpenBetsLotto = (from bet in openBetsLotto.OpenBetsLotto
         orderby bet.PlacedDate descending
         select bet).ToList();
-      return openBestLotto;
+      return openBetsLotto;
     }
 
     public void NotifyChange() => this.OpenBetsChanged(this, EventArgs.Empty);

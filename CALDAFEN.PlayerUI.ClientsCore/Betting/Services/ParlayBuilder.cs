@@ -237,15 +237,15 @@ public class ParlayBuilder : IParlayBuilder
         // The leg count is capped at the wager type maximum before looking up the allowed spots.
         // For example, with 5 legs plus 2 spots and a maximum of 6, the lookup uses 6.
         var openSpots = _wagerTypesStore.GetOpenSpotsForLegCount(legsCount > maxParlayLegsValue ? maxParlayLegsValue : legsCount);
-        var capitalizedOpenSpotsEvaluationValue = openSpotsEvaluationValue > openSpots ? openSpots : openSpotsEvaluationValue;
+        var cappedOpenSpotsEvaluationValue = openSpotsEvaluationValue > openSpots ? openSpots : openSpotsEvaluationValue;
 
-        if (_includedOdds.Count == 2 && capitalizedOpenSpotsEvaluationValue == 1)
+        if (_includedOdds.Count == 2 && cappedOpenSpotsEvaluationValue == 1)
         {
             parlay.SetOpenSpots(0);
             return;
         }
 
-        parlay.SetOpenSpots(capitalizedOpenSpotsEvaluationValue);
+        parlay.SetOpenSpots(cappedOpenSpotsEvaluationValue);
     }
 
     public void Clear()

@@ -47,7 +47,7 @@ public class ReverseService : IReverseService, IBetManagementService, IDisposabl
         {
             ReverseBets.Clear();
             // If any item is not an IfBet, the list is left empty instead of partially filled.
-            if (value.All(_ => _ is IfBet))
+            if (value.All(bet => bet is IfBet))
             {
                 ReverseBets.AddRange(value.Cast<IfBet>());
             }
@@ -115,9 +115,9 @@ public class ReverseService : IReverseService, IBetManagementService, IDisposabl
     private void InitializeIfBet()
     {
         // Add the IfBet items
-        foreach (var later in _oddMovementService.PushedOdds)
+        foreach (var pushedOdd in _oddMovementService.PushedOdds)
         {
-            AddPushedOdd(later);
+            AddPushedOdd(pushedOdd);
         }
     }
 
@@ -149,33 +149,33 @@ public class ReverseService : IReverseService, IBetManagementService, IDisposabl
         RemoveIfBetFromOdd(e);
         // Only the first bet matching the pulled odd is removed here; RemoveBet(Odd) removes every
         // match.
-        if (ReverseBets.FirstOrDefault(bet => bet.Odd?.Equals(e) == true) is { } parlayBet)
+        if (ReverseBets.FirstOrDefault(bet => bet.Odd?.Equals(e) == true) is { } reverseBet)
         {
             // RemoveBet pulls the odd again with the flag set to true.
-            RemoveBet(parlayBet);
+            RemoveBet(reverseBet);
         }
     }
 
     /// <summary>
     /// Adds the if ParlayBetType from the odd.
     /// </summary>
-    /// <param name="e">The e.</param>
-    private void AddIfBetFromOdd(Odd e)
+    /// <param name="odd">The odd.</param>
+    private void AddIfBetFromOdd(Odd odd)
     {
         // Handicap lines, odds the account may not reverse, and picks that conflict with a
         // selected game are never added to the selection.
-        if (NotHandicapLinesParlayCriteria.IsHandicap(e) || IsLimited(e) ||
-            IsSideToSide(e))
+        if (NotHandicapLinesParlayCriteria.IsHandicap(odd) || IsLimited(odd) ||
+            IsSideToSide(odd))
         {
             return;
         }
 
-        if (IfBetOdds.Contains(e))
+        if (IfBetOdds.Contains(odd))
         {
             return;
         }
 
-        IfBetOdds.Add(e);
+        IfBetOdds.Add(odd);
         IfBetOddsChanged?.Invoke(this, IfBetOdds);
         // Any change to the selection resets the first bet's amounts. NotifyBetsChanged copies the
         // first bet's amounts to the others, so this resets the shared stake.
@@ -198,40 +198,40 @@ public class ReverseService : IReverseService, IBetManagementService, IDisposabl
     /// <summary>
     /// Adds the pushed odd.
     /// </summary>
-    /// <param name="e">The e.</param>
-    private void AddPushedOdd(Odd e)
+    /// <param name="odd">The odd.</param>
+    private void AddPushedOdd(Odd odd)
     {
         // Live fixtures are excluded only on this path; AddIfBetFromOdd and CreateBet do not check
         // IsLive.
-        if (NotHandicapLinesParlayCriteria.IsHandicap(e) || IsLimited(e) ||
-            IsSideToSide(e) || e.Market?.Fixture?.IsLive == true)
+        if (NotHandicapLinesParlayCriteria.IsHandicap(odd) || IsLimited(odd) ||
+            IsSideToSide(odd) || odd.Market?.Fixture?.IsLive == true)
         {
             return;
         }
 
         // The odd is added to IfBetOdds first, so the duplicate check below runs against bets and
         // not against the selection list.
-        AddIfBetFromOdd(e);
+        AddIfBetFromOdd(odd);
         // A bet already holding this odd is not created again. This keeps one bet per odd when the
         // pushed list is replayed on every PushedOddsUpdated.
-        if (ReverseBets.Any(bet => bet.Odd?.Equals(e) == true))
+        if (ReverseBets.Any(bet => bet.Odd?.Equals(odd) == true))
         {
             return;
         }
 
         // Create a new bet
-        CreateBet(e);
+        CreateBet(odd);
     }
 
     /// <summary>
     /// Removes the if ParlayBetType from odd.
     /// </summary>
-    /// <param name="e">The e.</param>
-    private void RemoveIfBetFromOdd(Odd e)
+    /// <param name="odd">The odd.</param>
+    private void RemoveIfBetFromOdd(Odd odd)
     {
-        if (IfBetOdds.Contains(e))
+        if (IfBetOdds.Contains(odd))
         {
-            IfBetOdds.Remove(e);
+            IfBetOdds.Remove(odd);
             IfBetOddsChanged?.Invoke(this, IfBetOdds);
             if (ReverseBets is not null && ReverseBets.Count > 0)
             {
@@ -429,22 +429,22 @@ public class ReverseService : IReverseService, IBetManagementService, IDisposabl
     /// <param name="odd"></param>
     public void RemoveBet(Odd odd)
     {
-        // Create a list to hold parlays to remove
-        var parlaysToRemove = new List<IfBet>();
-        // Loop through the parlays to find which parlays to remove
-        foreach (var parlayBet in ReverseBets)
+        // Create a list to hold bets to remove
+        var betsToRemove = new List<IfBet>();
+        // Loop through the bets to find which bets to remove
+        foreach (var reverseBet in ReverseBets)
         {
-            if (parlayBet.Odd?.Equals(odd) == true)
+            if (reverseBet.Odd?.Equals(odd) == true)
             {
-                parlaysToRemove.Add(parlayBet);
+                betsToRemove.Add(reverseBet);
             }
         }
 
         // Matches are gathered first because removing from ReverseBets while enumerating it would
         // throw. Odds are not pulled on this path.
-        foreach (var parlayBet in parlaysToRemove)
+        foreach (var reverseBet in betsToRemove)
         {
-            ReverseBets.Remove(parlayBet);
+            ReverseBets.Remove(reverseBet);
         }
 
         NotifyBetsChanged();
@@ -485,13 +485,13 @@ public class ReverseService : IReverseService, IBetManagementService, IDisposabl
         {
             // Reversing is allowed only when the first game-type limit for this sport and game
             // type has a non-default Reverses value; a missing DGtId is looked up as -1.
-            if (_gameTypesStore[odd.DSpId, odd.DGtId.GetValueOrDefault(-1)].FirstOrDefault() is { } i &&
-                i.Reverses != default)
+            if (_gameTypesStore[odd.DSpId, odd.DGtId.GetValueOrDefault(-1)].FirstOrDefault() is { } firstLimits &&
+                firstLimits.Reverses != default)
             {
                 // The limit is read a second time here, so the result is whichever entry the store
                 // returns on this second lookup.
                 return _gameTypesStore?[odd.DSpId, odd.DGtId.GetValueOrDefault(-1)]
-                    .FirstOrDefault() is not { } ameTypeLimits || ameTypeLimits.Reverses == default;
+                    .FirstOrDefault() is not { } gameTypeLimits || gameTypeLimits.Reverses == default;
             }
 
             return true;
@@ -513,7 +513,7 @@ public class ReverseService : IReverseService, IBetManagementService, IDisposabl
     {
         // An odd that is already selected never counts as a conflict with itself, so re-checking a
         // selected odd does not exclude it.
-        if (IfBetOdds.Any(_odd => _odd.Equals(odd)))
+        if (IfBetOdds.Any(selectedOdd => selectedOdd.Equals(odd)))
         {
             return false;
         }

@@ -193,9 +193,9 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
             {
                 // Every kept odd is compared with the candidate, and the first incompatible one is
                 // named in the error as contestant;line;price.
-                var errors = _parlayCriteriaSet.ApplyCriteria(odd, roundRobinOdd);
+                var criteriaResult = _parlayCriteriaSet.ApplyCriteria(odd, roundRobinOdd);
 
-                if (errors.Value == false)
+                if (criteriaResult.Value == false)
                 {
                     return new ValueResult<bool, string>
                     {
@@ -269,7 +269,7 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
             // With 4 odds this adds bets of size 2 and 3, with 2 or fewer odds it adds none.
             for (var i = 2; i < RoundRobinOdds.Count; i++)
             {
-                var roundrobinBet = new RoundRobinBet
+                var roundRobinBet = new RoundRobinBet
                 {
                     Odd = RoundRobinOdds.First(),
                     ParlayOdds = RoundRobinOdds.Skip(1).ToList(),
@@ -279,10 +279,10 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
 
                 // The wager type is looked up after the bet is filled in, because it depends on
                 // its combination data.
-                roundrobinBet.WagerTypeId = _wagerTypesStore.GetWagerTypeIdForBet(roundrobinBet);
+                roundRobinBet.WagerTypeId = _wagerTypesStore.GetWagerTypeIdForBet(roundRobinBet);
 
-                RoundRobinBets.Add(roundrobinBet);
-                Bets.Add(roundrobinBet);
+                RoundRobinBets.Add(roundRobinBet);
+                Bets.Add(roundRobinBet);
             }
 
             BetsChanged?.Invoke(this, EventArgs.Empty);

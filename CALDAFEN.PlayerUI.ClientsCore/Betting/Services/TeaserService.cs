@@ -60,9 +60,9 @@ public class TeaserService : ITeaserService, IBetManagementService, IDisposable
     
     private void InitializeTeaserOdds()
     {
-        foreach (var pickEvent in _oddMovementService.PushedOdds)
+        foreach (var pushedOdd in _oddMovementService.PushedOdds)
         {
-            AddTeaserFromOdd(pickEvent);
+            AddTeaserFromOdd(pushedOdd);
         }
     }
     
@@ -147,19 +147,19 @@ public class TeaserService : ITeaserService, IBetManagementService, IDisposable
     }
     
     
-    private void AddTeaserFromOdd(Odd e)
+    private void AddTeaserFromOdd(Odd odd)
     {
         // An odd is offered only when it has a line, its sport is in the allowed list, it is not
         // already offered, and it is not a handicap line, not limited for the user and not live.
-        if (e.Line is not null && _allowedSportsForTeaser.Contains(e.DSpId) && !TeaserOdds.Contains(e) &&
-            !(NotHandicapLinesParlayCriteria.IsHandicap(e) || IsLimited(e) || e.Market?.Fixture?.IsLive == true))
+        if (odd.Line is not null && _allowedSportsForTeaser.Contains(odd.DSpId) && !TeaserOdds.Contains(odd) &&
+            !(NotHandicapLinesParlayCriteria.IsHandicap(odd) || IsLimited(odd) || odd.Market?.Fixture?.IsLive == true))
         {
-            TeaserOdds.Add(e);
+            TeaserOdds.Add(odd);
 
             // New eligible odds are selected at once as long as there is room under the pick cap.
             if (SelectedTeaserOdds.Count < _maxNumberOfPicks)
             {
-                SelectedTeaserOdds.Add(e);
+                SelectedTeaserOdds.Add(odd);
             }
 
             // Once the picks exceed the option's team count, the option no longer fits and is
@@ -174,12 +174,12 @@ public class TeaserService : ITeaserService, IBetManagementService, IDisposable
         }
     }
     
-    private void RemoveTeaserFromOdd(Odd e)
+    private void RemoveTeaserFromOdd(Odd odd)
     {
-        TeaserOdds.Remove(e);
-        SelectedTeaserOdds.Remove(e);
+        TeaserOdds.Remove(odd);
+        SelectedTeaserOdds.Remove(odd);
         // Listeners get only the removed odd here, not the whole TeaserOdds list.
-        TeaserOddsChanged?.Invoke(this, [e]);
+        TeaserOddsChanged?.Invoke(this, [odd]);
         BuildTeaser();
     }
     

@@ -6,5 +6,5 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services;
 /// <summary>
 /// Uses the base filtering unchanged, with no count limits.
 /// </summary>
-public class ValidRoundRobinBetsProvider(IRoundRobinService straightService, IOddMovementService oddMovementService)
-    : ValidBetsProviderBase<IRoundRobinService>(straightService, oddMovementService);
+public class ValidRoundRobinBetsProvider(IRoundRobinService roundRobinService, IOddMovementService oddMovementService)
+    : ValidBetsProviderBase<IRoundRobinService>(roundRobinService, oddMovementService);

@@ -60,10 +60,10 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services.Calculation
                 // ascending order. The limits below come from the last one, which has the largest
                 // team count. If none match, Last() throws and the catch reports a general error.
                 var wagerTypes = _wagerTypesStore[bet.Odd.DSpId, CWagerType.PARLAY].Where(p => p.NumTeams <= bet.RoundRobinCombinations).OrderBy(p => p.NumTeams).ToList();
-                var o = new List<ParlayOdd>();
+                var parlayOdds = new List<ParlayOdd>();
                 foreach (var wagerType in wagerTypes)
                 {
-                    o.Add(new ParlayOdd()
+                    parlayOdds.Add(new ParlayOdd()
                     {
                         NumberTeams = wagerType.NumTeams,
                         PayOuts = (double)wagerType.PayOuts,
@@ -86,7 +86,7 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services.Calculation
                     ParlayMaxWin = (double)wagerTypes.Last().MaxPayoutLimit!.Value,
                     TotalTeamsInCombinationParlays = bet.RoundRobinCombinations,
                     ParlayFormulaType = (Wagering.BetCalculation.Models.ParlayFormulaType)wagerTypes.Last().ParlayFormula!.Value,
-                    ParlayOdds = o,
+                    ParlayOdds = parlayOdds,
                     UseDecimals = _wagerTypesStore.UseDecimals,
                     RoundType = _wagerTypesStore.RoundType,
                     BasicSports = _userService?.User?.Metadata?.SportBasics.Select(x => new BasicSport
