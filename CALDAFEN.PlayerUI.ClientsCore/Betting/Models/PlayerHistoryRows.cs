@@ -20,5 +20,5 @@ public record PlayerHistoryRows
 
     public string PlacedTime { get; set; }
 
-    public string SeatledTime { get; set; }
+    public string SettledTime { get; set; }
 }

@@ -55,7 +55,7 @@ public class BettingHistoryService : IBettingHistoryService
                 WL = wager.Amount.ToString("F2"),
                 Result = wager.Result,
                 PlacedTime = wager.PlacedDate.ToString(),
-                SeatledTime = wager.SettledDate.ToString()
+                SettledTime = wager.SettledDate.ToString()
             };
             playerHistory.PlayerHistoryRows.Add(playerHistoryRow);
         }
@@ -69,7 +69,7 @@ public class BettingHistoryService : IBettingHistoryService
             { 
                 Description = transaction.Description,
                 WL = transaction.Amount.ToString("F2"),
-                SeatledTime = transaction.Date.ToString()
+                SettledTime = transaction.Date.ToString()
             };
             playerHistory.PlayerHistoryRows.Add(playerHistoryRow);
         }
