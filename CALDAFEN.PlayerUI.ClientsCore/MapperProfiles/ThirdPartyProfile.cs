@@ -4,9 +4,9 @@ using xp = CALDAFEN.PlayerUI.SDK.DTO.Models;
 
 namespace CALDAFEN.PlayerUI.ClientsCore.MapperProfiles;
 
-public class ThirdPartProfile : Profile
+public class ThirdPartyProfile : Profile
 {
-    public ThirdPartProfile()
+    public ThirdPartyProfile()
     {
         // Balances map one way, from service to app.
         CreateMap<xp.PlayerBalance, own.PlayerBalance>();
