@@ -157,7 +157,7 @@ public class ReverseService : IReverseService, IBetManagementService, IDisposabl
     }
 
     /// <summary>
-    /// Adds the if ParlayBetType from the odd.
+    /// Adds the if bet from the odd.
     /// </summary>
     /// <param name="odd">The odd.</param>
     private void AddIfBetFromOdd(Odd odd)
@@ -224,7 +224,7 @@ public class ReverseService : IReverseService, IBetManagementService, IDisposabl
     }
 
     /// <summary>
-    /// Removes the if ParlayBetType from odd.
+    /// Removes the if bet from the odd.
     /// </summary>
     /// <param name="odd">The odd.</param>
     private void RemoveIfBetFromOdd(Odd odd)
