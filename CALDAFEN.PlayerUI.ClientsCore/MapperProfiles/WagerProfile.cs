@@ -4,6 +4,7 @@ using System.Linq;
 using own = CALDAFEN.PlayerUI.ClientsCore.Betting.Models;
 using xp = CALDAFEN.PlayerUI.SDK.DTO.Models;
 using xt = CALDAFEN.PlayerUI.SDK.DTO.Types;
+using CALDAFEN.Wagering.BetCalculation.Models;
 
 namespace CALDAFEN.PlayerUI.ClientsCore.MapperProfiles;
 
@@ -48,7 +49,7 @@ public class WagerProfile : Profile
             // missing value becomes 0.
             var pick = GetPick(bet.Odd, bet.WagerAmount,
                 bet is own.TeaserBet teaserBet ? teaserBet.Points.GetValueOrDefault(bet.Odd) : 0,
-                bet is own.RoundRobinBet roundrobinBet ? roundrobinBet.RoundRobinCombinations : 0,
+                bet is own.RoundRobinBet roundRobinBet ? roundRobinBet.RoundRobinCombinations : 0,
                 bet is own.TeaserBet ? ((own.TeaserBet)bet).BuyPoints?.Points ?? 0
                     : bet is own.RoundRobinBet or own.ParlayBet ? bet.Odd.BuyPointsParlay?.Points ?? 0 : bet.Odd.BuyPoints?.Points ?? 0,
                 (byte)bet.RiskOrWinType,
@@ -58,16 +59,16 @@ public class WagerProfile : Profile
             picks.Add(pick);
         }
 
-        // Parlay legs carry no teaser points and always use RiskOrWinType 1, whatever the bet's
+        // Parlay legs carry no teaser points and always use RiskOrWinType.Risk, whatever the bet's
         // own setting.
         if (bet is own.ParlayBet parlayBet)
         {
             foreach (var odd in parlayBet.ParlayOdds)
             {
                 picks.Add(GetPick(odd, bet.WagerAmount, 0,
-                    bet is own.RoundRobinBet roundrobinBet ? roundrobinBet.RoundRobinCombinations : 0,
+                    bet is own.RoundRobinBet roundRobinBet ? roundRobinBet.RoundRobinCombinations : 0,
                     odd.BuyPointsParlay?.Points ?? 0,
-                    1,
+                    (byte)RiskOrWinType.Risk,
                     bet.FreePlay
                 ));
             }
@@ -75,15 +76,15 @@ public class WagerProfile : Profile
 
         // Teaser legs take their own teased points from the Points dictionary (0 if the odd has no
         // entry) and share the bet-level BuyPoints.
-        if (bet is own.TeaserBet teasertewBet)
+        if (bet is own.TeaserBet teaser)
         {
-            foreach (var odd in teasertewBet.TeaserOdds)
+            foreach (var odd in teaser.TeaserOdds)
             {
                 picks.Add(GetPick(odd, bet.WagerAmount,
-                    teasertewBet.Points.GetValueOrDefault(odd),
+                    teaser.Points.GetValueOrDefault(odd),
                     0,
-                    ((own.TeaserBet)bet).BuyPoints?.Points ?? 0,
-                    (byte)teasertewBet.RiskOrWinType,
+                    teaser.BuyPoints?.Points ?? 0,
+                    (byte)teaser.RiskOrWinType,
                     bet.FreePlay
                 ));
             }
@@ -141,9 +142,9 @@ public class WagerProfile : Profile
     /// or Undefined rather than failing.
     /// </summary>
     private static xp.WagerPick GetPick(Events.Models.Odd odd, decimal wagerAmount, float teaserPoints = 0, int roundRobinCombinations = 0,
-                            float pointsPurchased = 0, byte riskOrWinType = (byte)1, bool freePlay = false)
+                            float pointsPurchased = 0, byte riskOrWinType = (byte)RiskOrWinType.Risk, bool freePlay = false)
     {
-        var wagerPick = new xp.WagerPick
+        return new xp.WagerPick
         {
             EventId = odd.FromRelatedEventId ?? (int)(odd.Market?.Fixture?.Event?.Id ?? 0),
             FixtureId = (int)(odd.Market?.FixtureId ?? 0),
@@ -163,7 +164,5 @@ public class WagerProfile : Profile
             UseFreePlay = freePlay,
             RiskOrWinType = riskOrWinType
         };
-
-        return wagerPick;
     }
 }
