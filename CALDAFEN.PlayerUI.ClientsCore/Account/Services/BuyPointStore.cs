@@ -69,70 +69,70 @@ public class BuyPointStore : IBuyPointStore
             line *= -1;
         }
 
-        double numMax = buyPointsSportProfileInfo.SpreadPointsPurchaseMax;
-        double numMaxTotal = buyPointsSportProfileInfo.TotalPointsPurchaseMax;
-        double num = buyPointsSportProfileInfo.PL_MaxBuyPoints;
+        double maxPoints = buyPointsSportProfileInfo.SpreadPointsPurchaseMax;
+        double totalMaxPoints = buyPointsSportProfileInfo.TotalPointsPurchaseMax;
+        double parlayMaxPoints = buyPointsSportProfileInfo.PL_MaxBuyPoints;
         if (isTotal)
         {
-            numMax = numMaxTotal;
+            maxPoints = totalMaxPoints;
         }
 
         // Parlay-style and teaser wager types are also capped by PL_MaxBuyPoints when that is
         // lower.
-        bool flag = wagerType switch
+        bool isParlayOrTeaser = wagerType switch
         {
             CWagerType.Parlay or CWagerType.Reverse or CWagerType.ParlayTease or CWagerType.StraightTease => true,
             _ => false
         };
-        if (flag)
+        if (isParlayOrTeaser)
         {
-            if (num < numMax)
-                numMax = num;
+            if (parlayMaxPoints < maxPoints)
+                maxPoints = parlayMaxPoints;
         }
 
         // Each step buys another half point on top of the line and price from the step before.
-        float num2 = 0.5f;
+        float totalBuyPoints = 0.5f;
         float newPoints = 0.0f;
         int newOdds = price;
-        var oList = new List<CBuyPoints>();
-        while (numMax >= num2)
+        var options = new List<CBuyPoints>();
+        while (maxPoints >= totalBuyPoints)
         {
-            (bool flag2, float newPoints2, int newOdds2) = GetBuyPoints(buyPointsSportProfileInfo, num2, isTotal,
+            (bool valid, float stepPoints, int stepOdds) = GetBuyPoints(buyPointsSportProfileInfo, totalBuyPoints, isTotal,
                 buyPointsSportProfileInfo.IdSport, line, price, 0.5f, newPoints, newOdds);
-            newPoints = newPoints2;
-            newOdds = newOdds2;
-            if (!flag2)
+            newPoints = stepPoints;
+            newOdds = stepOdds;
+            if (!valid)
             {
                 // First invalid step ends the loop by pushing the counter past the maximum; no
                 // later step is tried.
-                num2 = (float)(numMax + 0.5);
+                totalBuyPoints = (float)(maxPoints + 0.5);
             }
             else
             {
                 // Labels use the HTML half entity: 0.5 shows as "&frac12;", 1.5 as "1&frac12;", 2
                 // as "2".
-                string points = num2.ToString(CultureInfo.InvariantCulture);
-                if (num2 == 0.5f)
+                string points = totalBuyPoints.ToString(CultureInfo.InvariantCulture);
+                if (totalBuyPoints == 0.5f)
                 {
                     points = "&frac12;";
                 }
                 else if (points.Contains('.'))
                 {
-                    points = Math.Floor(num2) + "&frac12;";
+                    points = Math.Floor(totalBuyPoints) + "&frac12;";
                 }
                 
-                oList.Add(new CBuyPoints(num2,
+                options.Add(new CBuyPoints(totalBuyPoints,
                     _lineDescriptionGenerator.GetFullDescriptionForLineAndPrice(newOdds,
                         play, buyPointsSportProfileInfo.IdSport, newPoints), points, newOdds));
 
                 line = newPoints;
                 price = newOdds;
-                num2 += 0.5f;
+                totalBuyPoints += 0.5f;
             }
         }
 
         // The 0-point entry has no line text or price and stands for buying nothing.
-        var buyPointsModel = oList
+        var buyPointsModel = options
             .Select(g => new BuyPoints
                 { Points = g.BuyPoints, LineDesc = g.LineDesc, NewPrice = g.NewPrice }).Append(new BuyPoints
                 { Points = 0.0f });
@@ -145,7 +145,7 @@ public class BuyPointStore : IBuyPointStore
     /// </summary>
     private static (bool Valid, float newPoints, int newOdds) GetBuyPoints(
         PlayerProfileStraightLimit sportStraightLimits, float totalBuyPoints, bool isTotal, string idSport,
-        float points, int Odds, float buyPoints, float newPoints, int newOdds)
+        float points, int odds, float buyPoints, float newPoints, int newOdds)
     {
         var success = true;
         var surchargeTwiceMultiplier = 1;
@@ -260,18 +260,18 @@ public class BuyPointStore : IBuyPointStore
                     }
                 }
 
-                // Figure side of zero for Odds
-                if (Odds <= 0 || Odds - surchargePoints >= 100)
+                // Figure side of zero for odds
+                if (odds <= 0 || odds - surchargePoints >= 100)
                 {
-                    newOdds = Odds - surchargePoints;
+                    newOdds = odds - surchargePoints;
                 }
                 else
                 {
                     // Example: odds +110 with surcharge 20 leaves 10 past +100, so the result is
                     // -110.
-                    surchargePoints -= Odds - 100;
-                    Odds = 100 + surchargePoints;
-                    newOdds = Odds *= -1;
+                    surchargePoints -= odds - 100;
+                    odds = 100 + surchargePoints;
+                    newOdds = odds *= -1;
                 }
             }
         }
