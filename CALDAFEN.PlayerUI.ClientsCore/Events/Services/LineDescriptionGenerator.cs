@@ -141,17 +141,17 @@ public class LineDescriptionGenerator : ILineDescriptionGenerator
 	{
 		if (odd.Price == null || odd.Market == null) return "";
 
-		int odds_play = GetPlayValue(odd.Market.Type, odd.Side);
-		int odds_price = (int)odd.Price;
+		int playValue = GetPlayValue(odd.Market.Type, odd.Side);
+		int price = (int)odd.Price;
 		string sportId = odd.DSpId;
 		char lineStyle = _userService.UserSettings.LineStyle;
 		char mlbLine = _userService.UserSettings.MLBLine;
 
 		// Moneyline plays, "TNT", "PROP" and unknown play values use the moneyline format. Spread
 		// and total plays use the plain price format, which has no 999999 or (-100, 100) filter.
-		return ((odds_play == 4 || odds_play == 5 || odds_play == 6) || (sportId == "TNT" || sportId == "PROP")) ?
-			GetMoneyLineDescription(odds_price, lineStyle, mlbLine, sportId) :
-			((odds_play == 0 || odds_play == 1) ? GetPriceDescription(odds_price, lineStyle) : ((odds_play != 2 && odds_play != 3) ? GetMoneyLineDescription(odds_price, lineStyle, mlbLine, sportId) : GetPriceDescription(odds_price, lineStyle)));
+		return ((playValue == 4 || playValue == 5 || playValue == 6) || (sportId == "TNT" || sportId == "PROP")) ?
+			GetMoneyLineDescription(price, lineStyle, mlbLine, sportId) :
+			((playValue == 0 || playValue == 1) ? GetPriceDescription(price, lineStyle) : ((playValue != 2 && playValue != 3) ? GetMoneyLineDescription(price, lineStyle, mlbLine, sportId) : GetPriceDescription(price, lineStyle)));
 	}
 
 	public string GetLineDescription(float line, string sportId, MarketType marketType, OddSide side)
@@ -223,8 +223,8 @@ public class LineDescriptionGenerator : ILineDescriptionGenerator
 		// -150 gives "-7.50".
 		if (sportId == "MLB" && mlbLine == 'Y')
 		{
-			double num = price / 20.0;
-			return string.Format(invariant, "{0:0.00}", num);
+			double mlbPrice = price / 20.0;
+			return string.Format(invariant, "{0:0.00}", mlbPrice);
 		}
 		return lineStyle switch
 		{
@@ -242,9 +242,9 @@ public class LineDescriptionGenerator : ILineDescriptionGenerator
 		{
 			return string.Empty;
 		}
-		string text = GetLineDescription(line, overUnder);
-		string text2 = GetPriceDescription(price, lineStyle);
-		return text + text2;
+		string lineDescription = GetLineDescription(line, overUnder);
+		string priceDescription = GetPriceDescription(price, lineStyle);
+		return lineDescription + priceDescription;
 	}
 
 	private static string GetLineDescription(float line, byte overUnder)
@@ -256,8 +256,8 @@ public class LineDescriptionGenerator : ILineDescriptionGenerator
 		}
 		// A negative spread line already carries its minus sign from formatting. Zero never
 		// reaches this line.
-		string text = ((overUnder == 1) ? "o" : ((overUnder == 2) ? "u" : ((!(line > 0f)) ? "" : "+")));
-		return $"{text}{line:#0.##}";
+		string prefix = ((overUnder == 1) ? "o" : ((overUnder == 2) ? "u" : ((!(line > 0f)) ? "" : "+")));
+		return $"{prefix}{line:#0.##}";
 	}
 
 	private string GetPriceDescription(int price, char lineStyle)
@@ -298,35 +298,35 @@ public class LineDescriptionGenerator : ILineDescriptionGenerator
 		// Gives the total return per unit stake: +150 gives 2.50 and -200 gives 1.50. A zero price
 		// takes the first branch and divides by zero, giving infinity. The leading space is part
 		// of the output.
-		double num = ((price <= 0) ? (100.0 / (double)System.Math.Abs(price) + 1.0) : ((double)price / 100.0 + 1.0));
-		return string.Format(culture, " {0:0.00}", num);
+		double decimalOdds = ((price <= 0) ? (100.0 / (double)System.Math.Abs(price) + 1.0) : ((double)price / 100.0 + 1.0));
+		return string.Format(culture, " {0:0.00}", decimalOdds);
 	}
 
 	private static string GetHongKongFormattedPrice(int price, System.Globalization.CultureInfo culture)
 	{
-		double num = ((price <= 0) ? (100.0 / (double)System.Math.Abs(price) + 1.0) : ((double)price / 100.0 + 1.0));
+		double hongKongOdds = ((price <= 0) ? (100.0 / (double)System.Math.Abs(price) + 1.0) : ((double)price / 100.0 + 1.0));
 		// Hong Kong odds are decimal odds minus the stake, e.g. -200 gives 0.50.
-		num -= 1.0;
-		return string.Format(culture, " {0:0.00}", num);
+		hongKongOdds -= 1.0;
+		return string.Format(culture, " {0:0.00}", hongKongOdds);
 	}
 
 	private string GetFractionalDescription(int price)
 	{
-		KeyValuePair<int, string> keyValuePair = _oddsConversion.FirstOrDefault((KeyValuePair<int, string> x) => x.Key == price);
-		if (keyValuePair.Value != null)
+		KeyValuePair<int, string> conversion = _oddsConversion.FirstOrDefault((KeyValuePair<int, string> x) => x.Key == price);
+		if (conversion.Value != null)
 		{
-			string[] array = keyValuePair.Value.Split('/');
+			string[] fraction = conversion.Value.Split('/');
 			// Returns HTML markup, so the result is meant for an HTML context, not plain text.
-			return $"&nbsp;<SUP>{array[0]:s}</SUP>/<SUB>{array[1]:s}</SUB>";
+			return $"&nbsp;<SUP>{fraction[0]:s}</SUP>/<SUB>{fraction[1]:s}</SUB>";
 		}
 		// Reduces price/100, e.g. +135 has divisor 5 and gives 27/20, and -130 has divisor 10 and
 		// gives 10/13.
-		int num = FindMinimumCommonDivisor(System.Math.Abs(price), 100);
+		int divisor = FindGreatestCommonDivisor(System.Math.Abs(price), 100);
 		if (price > 0)
 		{
-			return $"&nbsp;<SUP>{price / num:0}</SUP>/<SUB>{100 / num:0}</SUB>";
+			return $"&nbsp;<SUP>{price / divisor:0}</SUP>/<SUB>{100 / divisor:0}</SUB>";
 		}
-		return $"&nbsp;<SUP>{100 / num:0}</SUP>/<SUB>{System.Math.Abs(price / num):0}</SUB>";
+		return $"&nbsp;<SUP>{100 / divisor:0}</SUP>/<SUB>{System.Math.Abs(price / divisor):0}</SUB>";
 	}
 
 	/// <summary>
@@ -335,7 +335,7 @@ public class LineDescriptionGenerator : ILineDescriptionGenerator
 	/// </summary>
 	public static int GetPlayValue(MarketType marketType, OddSide side)
 	{
-		int num = marketType switch
+		int playValue = marketType switch
 		{
 			MarketType.Moneyline => 4,
 			MarketType.Spread => 0,
@@ -343,30 +343,30 @@ public class LineDescriptionGenerator : ILineDescriptionGenerator
 		};
 		if (side == OddSide.Home || side == OddSide.Under)
 		{
-			num++;
+			playValue++;
 		}
-		return num;
+		return playValue;
 	}
 
 	/// <summary>
-	/// This is the Euclidean greatest common divisor, despite the name. The swap keeps a as the
+	/// The Euclidean greatest common divisor. The swap keeps a as the
 	/// larger input, so the first remainder is taken against the smaller one.
 	/// </summary>
-	private static int FindMinimumCommonDivisor(int a, int b)
+	private static int FindGreatestCommonDivisor(int a, int b)
 	{
 		if (b > a)
 		{
-			int num = a;
+			int smaller = a;
 			a = b;
-			b = num;
+			b = smaller;
 		}
 		a = System.Math.Abs(a);
 		b = System.Math.Abs(b);
 		while (b != 0)
 		{
-			int num2 = a % b;
+			int remainder = a % b;
 			a = b;
-			b = num2;
+			b = remainder;
 		}
 		return a;
 	}
