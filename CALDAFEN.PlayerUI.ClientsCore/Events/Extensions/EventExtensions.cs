@@ -274,7 +274,7 @@ public static class EventExtensions
     private static void Merge(this List<Odd> source, List<Odd>? msgOdds)
     {
         if (msgOdds == null) return;
-        var sourceOddsToRemove = new List<Odd>();
+        var mergedOdds = new List<Odd>();
 
         foreach (var msgOdd in msgOdds)
         {
@@ -302,13 +302,13 @@ public static class EventExtensions
             // sends.
             odd.Status = msgOdd.Price != null || msgOdd.Line != null ? msgOdd.Status : OddStatus.Off;
 
-            sourceOddsToRemove.Add(odd);
+            mergedOdds.Add(odd);
         }
 
-        if (sourceOddsToRemove.Count > 0)
+        if (mergedOdds.Count > 0)
         {
             source.Clear();
-            source.AddRange(sourceOddsToRemove);
+            source.AddRange(mergedOdds);
         }
     }
 

@@ -68,10 +68,10 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Models
             // Splits the '|'-delimited string and drops duplicate names. For example, "a|a|b"
             // yields a and b. The match is exact and case-sensitive, with no trimming, so "a| b"
             // keeps the leading space. A trailing delimiter, as in "a|", adds an empty entry.
-            var splitedGroups = Groups?.Split('|').ToHashSet();
+            var splitGroups = Groups?.Split('|').ToHashSet();
             // Null Groups leaves the list empty.
-            if (splitedGroups != null)
-                groups.AddRange(splitedGroups);
+            if (splitGroups != null)
+                groups.AddRange(splitGroups);
             return groups;
         }
         /// <summary>

@@ -408,11 +408,11 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Services
             return GetFixtures(todayFixturesQuery) ?? [];
         }
 
-        private List<Fixture>? GetFixtures(IEnumerable<Fixture>? todayFixturesQuery)
+        private List<Fixture>? GetFixtures(IEnumerable<Fixture>? fixturesQuery)
         {
             // Only fixtures that are On survive this step; main-only is left to the caller's
             // filter. The result is ordered latest Date first.
-            return todayFixturesQuery?.Distinct()
+            return fixturesQuery?.Distinct()
                             .Where(fixture => fixture.Status == Enums.FixtureStatus.On)
                             .Select(fixture =>
                             {
@@ -434,10 +434,10 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Services
 
             // Live fixtures are not filtered by status before this point. The shared step still
             // drops those that are not On.
-            var todayFixturesQuery = Event.Fixtures?
+            var liveFixturesQuery = Event.Fixtures?
                 .Where(fixture => fixture.IsLive);
 
-            return GetFixtures(todayFixturesQuery) ?? [];
+            return GetFixtures(liveFixturesQuery) ?? [];
         }
 
         public bool HaveLiveFixtures()
@@ -467,12 +467,12 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Services
             // There is no lower bound, so fixtures that have already started also pass. For
             // example, with now at 14:10 in the zone, everything up to 15:10 qualifies.
             var nextHourDate = DateTime.Now.ToUniversalTime().ConvertToTimeZone(timeZoneId).AddHours(1);
-            var upcomingFixturesQuery = Event.Fixtures?
+            var nextHourFixturesQuery = Event.Fixtures?
                 .Where(fixture => fixture.Date?.ConvertToTimeZone(timeZoneId) <= nextHourDate)
                 .Where(fixture => onlyMainEvents ? fixture.IsMain : true)
                 .Where(fixture => fixture.Status == Enums.FixtureStatus.On);
 
-            return GetFixtures(upcomingFixturesQuery) ?? [];
+            return GetFixtures(nextHourFixturesQuery) ?? [];
         }
 
         public List<Fixture> GetSecondHalfFixtures()
@@ -619,9 +619,9 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Services
 
             // Uses the same Online-with-odds rule as GetMarketsForFixture, so the two agree on
             // what "populated" means.
-            var markets = Event.Markets.Count(market => market.FixtureId == fixture.Id && market.Odds?.Count > 0 && market.Status == Enums.Status.Online);
+            var populatedMarketsCount = Event.Markets.Count(market => market.FixtureId == fixture.Id && market.Odds?.Count > 0 && market.Status == Enums.Status.Online);
 
-            return markets > 0;
+            return populatedMarketsCount > 0;
         }
 
         private bool IsFixtureAProp(Fixture fixture)

@@ -32,10 +32,10 @@ public class EventManagerSet : IEventManagerSet
         bool result = false;
         item = null;
 
-        var res = Events.FirstOrDefault(e => e.Id == id && e.Enabled);
-        if (res != null)
+        var match = Events.FirstOrDefault(e => e.Id == id && e.Enabled);
+        if (match != null)
         {
-            item = res;
+            item = match;
             result = true;
         }
 
@@ -70,7 +70,7 @@ public class EventManagerSet : IEventManagerSet
     /// <summary>
     /// Each event yields a list of fixtures; the lists are flattened into one in event order.
     /// </summary>
-    public List<Fixture> GetSecondHalfFixtures() => Events.Where(evt => evt.Enabled).Select(evt => evt.GetSecondHalfFixtures()).Where(fixture => fixture is not null).
+    public List<Fixture> GetSecondHalfFixtures() => Events.Where(evt => evt.Enabled).Select(evt => evt.GetSecondHalfFixtures()).Where(fixtures => fixtures is not null).
         Aggregate(new List<Fixture>(), (acc, element) =>
         {
             acc.AddRange(element);
@@ -84,7 +84,7 @@ public class EventManagerSet : IEventManagerSet
 
     public List<Fixture> GetUpcomingFixtures(bool onlyMainFixtures = false)
     {
-        var upcommingFixtures = new List<Fixture>();
+        var upcomingFixtures = new List<Fixture>();
         foreach (var entry in Events)
         {           
             // An event without fixtures is skipped so one empty event does not abort the whole
@@ -92,14 +92,14 @@ public class EventManagerSet : IEventManagerSet
             try
             {
                 var fixtures = entry.GetUpcomingFixtures(onlyMainFixtures);
-                upcommingFixtures.AddRange(fixtures);
+                upcomingFixtures.AddRange(fixtures);
             }
             catch (EventHasNoFixturesException)
             {
                 continue;
             }                
         }
-        return upcommingFixtures;
+        return upcomingFixtures;
     }
 
     public List<IEventManager> GetFutureEvents() => Events.Where(evt => evt.Enabled).Where(evt => evt.IsFuture()).ToList();

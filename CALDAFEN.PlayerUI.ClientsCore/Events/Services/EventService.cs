@@ -156,8 +156,8 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Services
                                 // For a period the event already has, main fixtures and
                                 // BettingSummary fixtures are left out, so they do not duplicate
                                 // the event's own.
-                                fixtures = mappedRelatedEvent.Fixtures?.Where(fixtures => !fixtures.IsMain &&
-                                                                                          fixtures.Type !=
+                                fixtures = mappedRelatedEvent.Fixtures?.Where(fixture => !fixture.IsMain &&
+                                                                                          fixture.Type !=
                                                                                           FixtureType
                                                                                               .BettingSummary).ToList();
                             }
@@ -170,7 +170,7 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Services
                             // Only fixtures with no Groups value take part. The join yields one
                             // row per matching market, so a fixture with three markets appears
                             // three times here.
-                            var fixture_market = fixtures?
+                            var fixtureMarkets = fixtures?
                                 .Where(f => string.IsNullOrEmpty(f.Groups))
                                 .Join(
                                     marketsForChildPeriod, 
@@ -181,16 +181,16 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Services
 
                             // Because of the join a fixture can repeat once per market, so
                             // fixtures are made unique by Id.
-                            var uniqueFixture = fixture_market?.Select(fixture_market => fixture_market.fixture).DistinctBy(fixture => fixture.Id);
+                            var uniqueFixtures = fixtureMarkets?.Select(fixtureMarket => fixtureMarket.fixture).DistinctBy(fixture => fixture.Id);
                             
-                            var uniqueMarkets = fixture_market?.Select(fixture_market =>
+                            var uniqueMarkets = fixtureMarkets?.Select(fixtureMarket =>
                             {
                                 // Each odd is tagged with the id of the related event it came
                                 // from, so a later step can tell merged odds from the event's own.
                                 // The uint id is cast to int.
-                                var marketUpdated = fixture_market.market with
+                                var marketUpdated = fixtureMarket.market with
                                 {
-                                    Odds = fixture_market.market.Odds?.Select(odd => odd with
+                                    Odds = fixtureMarket.market.Odds?.Select(odd => odd with
                                     {
                                         FromRelatedEventId = (int)mappedRelatedEvent.Id,
                                     }).ToList()
@@ -202,7 +202,7 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Services
                             // New collections are built from the old content plus the merged
                             // items, rather than adding to the existing ones. Nothing here checks
                             // these items against fixtures or markets the event already holds.
-                            @event.Fixtures = [..@event.Fixtures, ..uniqueFixture];
+                            @event.Fixtures = [..@event.Fixtures, ..uniqueFixtures];
                             @event.Markets = [..@event.Markets, ..uniqueMarkets];
                         }
                     }

@@ -39,10 +39,10 @@ public class OddMovementService : IOddMovementService, IStored
 		_logger = logger;
 		// Picked odds are refreshed from every pushed event update for as long as this instance
 		// lives.
-		_pushNotificationReceiver.PushNotificationArrived += EventService_EventChanged;
+		_pushNotificationReceiver.PushNotificationArrived += PushNotificationReceiver_PushNotificationArrived;
 	}
 
-	private void EventService_EventChanged(object? sender, Event e)
+	private void PushNotificationReceiver_PushNotificationArrived(object? sender, Event e)
 	{
 		if (e.Markets == null) return;
 
