@@ -11,7 +11,7 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Account.Contracts
         /// of the text.
         /// </summary>
         Task<ValueResult<bool, (int ErrorCode, string ErrorMessage)>> UpdatePasswordPlayer(UpdatePasswordRequest updatePasswordRequest);
-        Task<ValueResult<bool, (int ErrorCode, string ErrorMessage)>> UpdatePlayerSettingsPlayer(PreferencesUpdateRequest updateTimeZoneRequest);
+        Task<ValueResult<bool, (int ErrorCode, string ErrorMessage)>> UpdatePlayerSettingsPlayer(PreferencesUpdateRequest preferencesUpdateRequest);
         Task<DefaultProfileOptions> GetDefaultProfileOptionsAsync();
         /// <summary>
         /// On success the result is a string, otherwise the same code and message pair.

@@ -76,16 +76,12 @@ public class PlayerMetadataService(
         }
     }
 
-    /// <summary>
-    /// The parameter name mentions time zone, but the whole preferences request is mapped to the
-    /// settings DTO.
-    /// </summary>
     public async Task<ValueResult<bool, (int ErrorCode, string ErrorMessage)>> UpdatePlayerSettingsPlayer(
-        PreferencesUpdateRequest updateTimeZoneRequest)
+        PreferencesUpdateRequest preferencesUpdateRequest)
     {
         try
         {
-            var settings = _mapper.Map<SdkDtos.UpdateSettingsRequest>(updateTimeZoneRequest);
+            var settings = _mapper.Map<SdkDtos.UpdateSettingsRequest>(preferencesUpdateRequest);
             var response = await _metadataService.UpdatePlayerSettingsAsync(settings);
 
             return new ValueResult<bool, (int ErrorCode, string ErrorMessage)>
@@ -97,7 +93,7 @@ public class PlayerMetadataService(
         catch (Exception e)
         {
             _logger.LogError("Error while updating the settings for player: {playerId}. Error message: {errorMessage}",
-                updateTimeZoneRequest.PlayerId, e.Message);
+                preferencesUpdateRequest.PlayerId, e.Message);
             throw;
         }
     }

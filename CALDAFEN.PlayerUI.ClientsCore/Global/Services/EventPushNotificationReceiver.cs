@@ -17,7 +17,7 @@ public class EventPushNotificationReceiver(
     IMapper mapper,
     ILogger<PushNotificationReceiverBase<Event, SDK.DTO.Models.Event>> logger,
     ICache<uint, Event> cache,
-    IOddVariationCalculator _variationCalculator,
+    IOddVariationCalculator variationCalculator,
     IEventService eventService
     ) : PushNotificationReceiverBase<Event, SDK.DTO.Models.Event>(hubFactory, mapper, logger) {
     /// <summary>
@@ -25,7 +25,7 @@ public class EventPushNotificationReceiver(
     /// not cached are discarded.
     /// </summary>
     private readonly ICache<uint, Event> _cache = cache;
-    private readonly IOddVariationCalculator _variationCalculator = _variationCalculator;
+    private readonly IOddVariationCalculator _variationCalculator = variationCalculator;
     private readonly IEventService _eventService = eventService;
 
     /// <summary>
@@ -78,11 +78,11 @@ public class EventPushNotificationReceiver(
         }
 
         try {
-            Event newEvtMarkets = await _eventService.ApplyTransformationAsync(cachedWithoutMarkets);
+            Event transformedEvent = await _eventService.ApplyTransformationAsync(cachedWithoutMarkets);
             // The cached instance is merged in place and stored again, so holders of that
             // reference see the update.
-            cachedEvent.Merge(newEvtMarkets);
-            _cache[newEvtMarkets.Id] = cachedEvent;
+            cachedEvent.Merge(transformedEvent);
+            _cache[transformedEvent.Id] = cachedEvent;
             return cachedEvent;
         } catch (Exception ex) {
             _logger.LogError("Error while transforming the event notification. Error message: {errorMessage}", ex.Message);

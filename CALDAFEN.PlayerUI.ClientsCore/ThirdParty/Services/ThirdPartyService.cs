@@ -24,11 +24,11 @@ public class ThirdPartyService : IThirdPartyService
     /// <summary>
     /// Creates a new instance of the <see cref="ThirdPartyService"/>
     /// </summary>
-    /// <param name="thirdPart"></param>
+    /// <param name="thirdParty"></param>
     /// <param name="mapper"></param>
-    public ThirdPartyService(IThridPartyService thirdPart, IMapper mapper)
+    public ThirdPartyService(IThridPartyService thirdParty, IMapper mapper)
     {
-        _thirdParty = thirdPart;
+        _thirdParty = thirdParty;
         _mapper = mapper;
     }
 
