@@ -18,7 +18,7 @@ public partial class PasswordValidator : IPasswordValidator
         // the regexes from throwing.
         if (string.IsNullOrWhiteSpace(password))
         {
-            errorList.Add("PASSWORD_REQUIRED");
+            errorList.Add(PasswordValidatorErrors.PASSWORD_REQUIRED);
             password ??= string.Empty;
         }
 
@@ -26,28 +26,28 @@ public partial class PasswordValidator : IPasswordValidator
         // MAX_PASSWORD_LENGTH:15.
         if (password.Length < _minPasswordLength)
         {
-            errorList.Add($"{"MIN_PASSWORD_LENGTH"}:{_minPasswordLength}");
+            errorList.Add($"{PasswordValidatorErrors.MIN_PASSWORD_LENGTH}:{_minPasswordLength}");
         }
 
         if (password.Length > _maxPasswordLength)
         {
-            errorList.Add($"{"MAX_PASSWORD_LENGTH"}:{_maxPasswordLength}");
+            errorList.Add($"{PasswordValidatorErrors.MAX_PASSWORD_LENGTH}:{_maxPasswordLength}");
         }
 
         if (!AllLowerCaseMatch().IsMatch(password))
         {
-            errorList.Add("LOWERCASE_MISSING");
+            errorList.Add(PasswordValidatorErrors.LOWERCASE_MISSING);
         }
 
         if (!AllDigitsMatch().IsMatch(password))
         {
-            errorList.Add("DIGITS_MISSING");
+            errorList.Add(PasswordValidatorErrors.DIGITS_MISSING);
         }
 
         if (!AllSpecialMatch().IsMatch(password))
         {
             const string specialCharacterString = @"@$!%*?&\";
-            errorList.Add($"SPECIAL_CHARS_MISSING:{specialCharacterString}");
+            errorList.Add($"{PasswordValidatorErrors.SPECIAL_CHARS_MISSING}:{specialCharacterString}");
         }
 
         return new ValueResult<bool, string>

@@ -628,7 +628,7 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Services
         {
             // A fixture is a prop only inside a MatchUp event, and only when its Type is not the
             // zero value. In any other event type, nothing is a prop.
-            return Event.Type == Enums.CompetitionType.MatchUp && fixture.Type != 0;
+            return Event.Type == Enums.CompetitionType.MatchUp && fixture.Type != Enums.FixtureType.Regular;
         }
 
         

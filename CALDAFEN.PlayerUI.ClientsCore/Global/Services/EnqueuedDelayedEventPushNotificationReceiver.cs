@@ -39,7 +39,7 @@ public class EnqueuedDelayedEventPushNotificationReceiver : IPushNotificationRec
 
     public bool IsConnected => _basicPushNotificationReceiver.IsConnected;
 
-    public EnqueuedDelayedEventPushNotificationReceiver([FromKeyedServices("basic-event-receiver")]IPushNotificationReceiver<Event> basicPushNotificationReceiver, ICache<uint, Event> cache, IEventService eventService, IOddVariationCalculator variationCalculator, IOptions<PushNotificationsSettings> settings, ILogger<EnqueuedDelayedEventPushNotificationReceiver> logger) {
+    public EnqueuedDelayedEventPushNotificationReceiver([FromKeyedServices(BasicEventPushNotificationReceiver.ServiceKey)]IPushNotificationReceiver<Event> basicPushNotificationReceiver, ICache<uint, Event> cache, IEventService eventService, IOddVariationCalculator variationCalculator, IOptions<PushNotificationsSettings> settings, ILogger<EnqueuedDelayedEventPushNotificationReceiver> logger) {
         _basicPushNotificationReceiver = basicPushNotificationReceiver;
         _cache = cache;
         _eventService = eventService;
