@@ -540,7 +540,7 @@ public static class EventExtensions
     /// A fixture without an event falls back to sport id 0.
     /// </summary>
     public static ushort? GetSecondHalfPeriodNumber(this Fixture fixture) =>
-    _secondHalfPeriods.TryGetValue(fixture.Event?.SportId ?? (ushort)0, out var number) ? number : null;
+    _secondHalfPeriods.TryGetValue(fixture.Event?.SportId ?? 0, out var number) ? number : null;
 
     public static ushort? GetSecondHalfPeriodNumber(this ushort sportId) =>
     _secondHalfPeriods.TryGetValue(sportId, out var number) ? number : null;

@@ -298,13 +298,13 @@ public class LineDescriptionGenerator : ILineDescriptionGenerator
 		// Gives the total return per unit stake: +150 gives 2.50 and -200 gives 1.50. A zero price
 		// takes the first branch and divides by zero, giving infinity. The leading space is part
 		// of the output.
-		double decimalOdds = ((price <= 0) ? (100.0 / (double)System.Math.Abs(price) + 1.0) : ((double)price / 100.0 + 1.0));
+		double decimalOdds = ((price <= 0) ? (100.0 / System.Math.Abs(price) + 1.0) : (price / 100.0 + 1.0));
 		return string.Format(culture, " {0:0.00}", decimalOdds);
 	}
 
 	private static string GetHongKongFormattedPrice(int price, System.Globalization.CultureInfo culture)
 	{
-		double hongKongOdds = ((price <= 0) ? (100.0 / (double)System.Math.Abs(price) + 1.0) : ((double)price / 100.0 + 1.0));
+		double hongKongOdds = ((price <= 0) ? (100.0 / System.Math.Abs(price) + 1.0) : (price / 100.0 + 1.0));
 		// Hong Kong odds are decimal odds minus the stake, e.g. -200 gives 0.50.
 		hongKongOdds -= 1.0;
 		return string.Format(culture, " {0:0.00}", hongKongOdds);
@@ -312,7 +312,7 @@ public class LineDescriptionGenerator : ILineDescriptionGenerator
 
 	private string GetFractionalDescription(int price)
 	{
-		KeyValuePair<int, string> conversion = _oddsConversion.FirstOrDefault((KeyValuePair<int, string> x) => x.Key == price);
+		KeyValuePair<int, string> conversion = _oddsConversion.FirstOrDefault(x => x.Key == price);
 		if (conversion.Value != null)
 		{
 			string[] fraction = conversion.Value.Split('/');
