@@ -91,7 +91,7 @@ public class CheckTokenHandler(
 
         try
         {
-            var httpResponseMessage = await policy.ExecuteAsync(async (cancelToken) =>
+            return await policy.ExecuteAsync(async (cancelToken) =>
             {
                 // The token is read on every attempt, so a resend after a refresh carries the
                 // renewed token.
@@ -104,8 +104,6 @@ public class CheckTokenHandler(
 
                 return await base.SendAsync(request, cancelToken);
             }, cancellationToken);
-
-            return httpResponseMessage;
         }
         catch (HttpRequestException e)
         {

@@ -52,9 +52,7 @@ public class PlayerHistoryService(
     {
         var sdkOpenBets = await _playerHistory.GetPlayerOpenBets(playerId, cancellationToken);
 
-        var openBets = _mapper.Map<List<OpenBet>>(sdkOpenBets);
-
-        return openBets;
+        return _mapper.Map<List<OpenBet>>(sdkOpenBets);
     }
 
     /// <summary>
@@ -66,8 +64,6 @@ public class PlayerHistoryService(
         var sdkOpenBets = await _playerHistory.GetPlayerOpenLottos(
             playerId, page, itemsPerPage, cancellationToken);
 
-        var openBets = _mapper.Map<PlayerOpenBestLotto>(sdkOpenBets);
-
-        return openBets;
+        return _mapper.Map<PlayerOpenBestLotto>(sdkOpenBets);
     }
 }

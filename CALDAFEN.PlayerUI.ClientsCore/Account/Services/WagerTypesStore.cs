@@ -69,20 +69,17 @@ public class WagerTypesStore:IWagerTypesStore
         if (legCount <= 1)
             return 0;
 
-        var maxOpenSpots = this[CWagerType.Parlay]
+        return this[CWagerType.Parlay]
             .Where(type => type.NumTeams == legCount).Select(parlayType => parlayType.MaxOpenSpots)
             .DefaultIfEmpty()
             .Max();
-
-        return maxOpenSpots;
     }
 
     public bool HasValue() => WagerTypes != null;
 
     public void SetWagerRangeValue(decimal min, decimal max)
     {
-        var (currentMin, currentMax) = (min, max);
-        (MinWager, MaxWager) = (currentMin, currentMax);
+        (MinWager, MaxWager) = (min, max);
     }
 
     public bool UseDecimals { get; private set; } = true;

@@ -114,12 +114,10 @@ public static class FixtureExtensions
 
         // Only the Index 0 odd counts as main for a contestant; on OverUnder the first Over or
         // Under by Index is taken, whatever its Index.
-        Odd? odd = market.Odds?.OrderBy(odd => odd.Index).FirstOrDefault(odd =>
+        return market.Odds?.OrderBy(odd => odd.Index).FirstOrDefault(odd =>
             (odd.Index == 0 && odd.ContestantId == contestantId) ||
             (marketType == MarketType.OverUnder && contestantIndex == 0 && odd.Side == OddSide.Over) ||
             (marketType == MarketType.OverUnder && contestantIndex > 0 && odd.Side == OddSide.Under));
-
-        return odd;
     }
 
 
@@ -127,10 +125,9 @@ public static class FixtureExtensions
     {
         // The first online market in list order counts as main, so the order of Markets decides
         // which market that is.
-        var market = fixture.Markets?.FirstOrDefault(market =>
+        return fixture.Markets?.FirstOrDefault(market =>
             market.Status == Status.Online &&
             market.Type == marketType && market.PeriodNumber == periodNumber);
-        return market;
     }
 
     public static bool IsVsFixture(this Fixture fixture, ushort periodNumber)

@@ -50,12 +50,10 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Services
         {
             // Throws only when Periods is null. If periods exist but none is On, the result is an
             // empty list with no exception.
-            var periods = Event.Periods?
+            return Event.Periods?
                     .Where(p => p.Status == Enums.PeriodStatus.On)
                     .ToList()
                 ?? throw new EventHasNoPeriodsException { Event = Event };
-
-            return periods;
         }
 
         public bool IsSecondHalf() => Event.IsSecondHalf();

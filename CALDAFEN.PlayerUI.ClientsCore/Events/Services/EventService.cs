@@ -188,15 +188,13 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Services
                                 // Each odd is tagged with the id of the related event it came
                                 // from, so a later step can tell merged odds from the event's own.
                                 // The uint id is cast to int.
-                                var marketUpdated = fixtureMarket.market with
+                                return fixtureMarket.market with
                                 {
                                     Odds = fixtureMarket.market.Odds?.Select(odd => odd with
                                     {
                                         FromRelatedEventId = (int)mappedRelatedEvent.Id,
                                     }).ToList()
                                 };
-
-                                return marketUpdated;
                             }).DistinctBy(market => market.Id);
 
                             // New collections are built from the old content plus the merged

@@ -275,9 +275,8 @@ public class LineDescriptionGenerator : ILineDescriptionGenerator
 
 	private static string GetAmericanFormattedPrice(int price, System.Globalization.CultureInfo culture)
 	{
-		double num = price;
 		// Both +100 and -100 read as even money, "EV".
-		if (num == 100.0 || num == -100.0)
+		if (price == 100 || price == -100)
 		{
 			return "EV";
 		}

@@ -174,9 +174,7 @@ public class OddMovementService : IOddMovementService, IStored
 
 			if (market == null) return null;
 
-			Odd? odd = market.Odds?.FirstOrDefault(odd => odd.Equals(currentOdd));
-
-			return odd;
+			return market.Odds?.FirstOrDefault(odd => odd.Equals(currentOdd));
 		}
 		catch (EventNotFoundException)
 		{

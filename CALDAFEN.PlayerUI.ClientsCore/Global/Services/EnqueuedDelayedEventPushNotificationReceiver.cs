@@ -165,11 +165,10 @@ public class EnqueuedDelayedEventPushNotificationReceiver : IPushNotificationRec
 
         foreach (var group in eventsById) {
             // The first item of each group is mutated in place and becomes the result.
-            var mergedEvent = group.OrderBy(e => e.Created).Aggregate((accumulated, current) => {
+            yield return group.OrderBy(e => e.Created).Aggregate((accumulated, current) => {
                 accumulated.Merge(current);
                 return accumulated;
             });
-            yield return mergedEvent;
         }
     }
 

@@ -41,9 +41,7 @@ public class ThirdPartyService : IThirdPartyService
     /// <inheritdoc />
     public async Task<string?> GetLoginLiveBettingAsync(int playerId, CancellationToken cancellationToken = default)
     {
-        var response = await _thirdParty.GetLoginLiveBettingAsync(playerId, cancellationToken);
-
-        return response;
+        return await _thirdParty.GetLoginLiveBettingAsync(playerId, cancellationToken);
     }
 
     /// <summary>
@@ -71,33 +69,25 @@ public class ThirdPartyService : IThirdPartyService
     /// <inheritdoc />
     public async Task<string?> GetLoginLiveCasinoAsync(int playerId, CancellationToken cancellationToken = default)
     {
-        var response = await _thirdParty.GetLoginLiveCasinoAsync(playerId, cancellationToken);
-
-        return response;
+        return await _thirdParty.GetLoginLiveCasinoAsync(playerId, cancellationToken);
     }
 
     /// <inheritdoc />
     public async Task<string?> GetLoginLottoAsync(int playerId, CancellationToken cancellationToken = default)
     {
-        var response = await _thirdParty.GetLoginLottoAsync(playerId, cancellationToken);
-
-        return response;
+        return await _thirdParty.GetLoginLottoAsync(playerId, cancellationToken);
     }
 
     /// <inheritdoc />
     public async Task<string?> GetLoginPropBuilderAsync(int playerId, CancellationToken cancellationToken = default)
     {
-        var response = await _thirdParty.GetLoginPropBuilderAsync(playerId, cancellationToken);
-
-        return response;
+        return await _thirdParty.GetLoginPropBuilderAsync(playerId, cancellationToken);
     }
 
     /// <inheritdoc />
     public async Task<string?> GetLoginRaceBookAsync(int playerId, CancellationToken cancellationToken = default)
     {
-        var response = await _thirdParty.GetLoginRaceBookAsync(playerId, cancellationToken);
-
-        return response;
+        return await _thirdParty.GetLoginRaceBookAsync(playerId, cancellationToken);
     }
 
     /// <inheritdoc />
@@ -117,20 +107,14 @@ public class ThirdPartyService : IThirdPartyService
     public async Task<string?> GetLoginCashierFernandoAsync(int playerId, string siteKey,
         CancellationToken cancellationToken = default)
     {
-        var response =
-            await _thirdParty.GetLoginCashierFernandoAsync(playerId, siteKey, cancellationToken);
-
-        return response;
+        return await _thirdParty.GetLoginCashierFernandoAsync(playerId, siteKey, cancellationToken);
     }
 
     /// <inheritdoc />
     public async Task<bool> LogoutAsync(int playerId,
     CancellationToken cancellationToken = default)
     {
-        var response =
-            await _thirdParty.LogoutAsync(playerId, cancellationToken);
-
-        return response;
+        return await _thirdParty.LogoutAsync(playerId, cancellationToken);
     }
 
 
@@ -138,9 +122,7 @@ public class ThirdPartyService : IThirdPartyService
     public async Task<string?> GetLoginCasinoBSGAsync(int playerId, string clientId,
         CancellationToken cancellationToken = default)
     {
-        var response = await _thirdParty.GetLoginCasinoBSGAsync(playerId, clientId, cancellationToken);
-
-        return response;
+        return await _thirdParty.GetLoginCasinoBSGAsync(playerId, clientId, cancellationToken);
     }
 
     /// <summary>
@@ -149,8 +131,7 @@ public class ThirdPartyService : IThirdPartyService
     /// </summary>
     public async Task<bool> ValidateCaptcha(string token)
     {
-        var response = await _thirdParty.ValidateCaptcha(token);
-        return response;
+        return await _thirdParty.ValidateCaptcha(token);
     }
 
     #endregion
