@@ -50,12 +50,10 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Services
         {
             // Throws only when Periods is null. If periods exist but none is On, the result is an
             // empty list with no exception.
-            var periods = Event.Periods?
+            return Event.Periods?
                     .Where(p => p.Status == Enums.PeriodStatus.On)
                     .ToList()
                 ?? throw new EventHasNoPeriodsException { Event = Event };
-
-            return periods;
         }
 
         public bool IsSecondHalf() => Event.IsSecondHalf();
@@ -408,11 +406,11 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Services
             return GetFixtures(todayFixturesQuery) ?? [];
         }
 
-        private List<Fixture>? GetFixtures(IEnumerable<Fixture>? todayFixturesQuery)
+        private List<Fixture>? GetFixtures(IEnumerable<Fixture>? fixturesQuery)
         {
             // Only fixtures that are On survive this step; main-only is left to the caller's
             // filter. The result is ordered latest Date first.
-            return todayFixturesQuery?.Distinct()
+            return fixturesQuery?.Distinct()
                             .Where(fixture => fixture.Status == Enums.FixtureStatus.On)
                             .Select(fixture =>
                             {
@@ -434,10 +432,10 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Services
 
             // Live fixtures are not filtered by status before this point. The shared step still
             // drops those that are not On.
-            var todayFixturesQuery = Event.Fixtures?
+            var liveFixturesQuery = Event.Fixtures?
                 .Where(fixture => fixture.IsLive);
 
-            return GetFixtures(todayFixturesQuery) ?? [];
+            return GetFixtures(liveFixturesQuery) ?? [];
         }
 
         public bool HaveLiveFixtures()
@@ -467,12 +465,12 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Services
             // There is no lower bound, so fixtures that have already started also pass. For
             // example, with now at 14:10 in the zone, everything up to 15:10 qualifies.
             var nextHourDate = DateTime.Now.ToUniversalTime().ConvertToTimeZone(timeZoneId).AddHours(1);
-            var upcomingFixturesQuery = Event.Fixtures?
+            var nextHourFixturesQuery = Event.Fixtures?
                 .Where(fixture => fixture.Date?.ConvertToTimeZone(timeZoneId) <= nextHourDate)
                 .Where(fixture => onlyMainEvents ? fixture.IsMain : true)
                 .Where(fixture => fixture.Status == Enums.FixtureStatus.On);
 
-            return GetFixtures(upcomingFixturesQuery) ?? [];
+            return GetFixtures(nextHourFixturesQuery) ?? [];
         }
 
         public List<Fixture> GetSecondHalfFixtures()
@@ -619,16 +617,16 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Events.Services
 
             // Uses the same Online-with-odds rule as GetMarketsForFixture, so the two agree on
             // what "populated" means.
-            var markets = Event.Markets.Count(market => market.FixtureId == fixture.Id && market.Odds?.Count > 0 && market.Status == Enums.Status.Online);
+            var populatedMarketsCount = Event.Markets.Count(market => market.FixtureId == fixture.Id && market.Odds?.Count > 0 && market.Status == Enums.Status.Online);
 
-            return markets > 0;
+            return populatedMarketsCount > 0;
         }
 
         private bool IsFixtureAProp(Fixture fixture)
         {
             // A fixture is a prop only inside a MatchUp event, and only when its Type is not the
             // zero value. In any other event type, nothing is a prop.
-            return Event.Type == Enums.CompetitionType.MatchUp && fixture.Type != 0;
+            return Event.Type == Enums.CompetitionType.MatchUp && fixture.Type != Enums.FixtureType.Regular;
         }
 
         

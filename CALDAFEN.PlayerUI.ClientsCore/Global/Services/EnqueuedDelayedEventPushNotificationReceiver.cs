@@ -39,7 +39,7 @@ public class EnqueuedDelayedEventPushNotificationReceiver : IPushNotificationRec
 
     public bool IsConnected => _basicPushNotificationReceiver.IsConnected;
 
-    public EnqueuedDelayedEventPushNotificationReceiver([FromKeyedServices("basic-event-receiver")]IPushNotificationReceiver<Event> basicPushNotificationReceiver, ICache<uint, Event> cache, IEventService eventService, IOddVariationCalculator variationCalculator, IOptions<PushNotificationsSettings> settings, ILogger<EnqueuedDelayedEventPushNotificationReceiver> logger) {
+    public EnqueuedDelayedEventPushNotificationReceiver([FromKeyedServices(BasicEventPushNotificationReceiver.ServiceKey)]IPushNotificationReceiver<Event> basicPushNotificationReceiver, ICache<uint, Event> cache, IEventService eventService, IOddVariationCalculator variationCalculator, IOptions<PushNotificationsSettings> settings, ILogger<EnqueuedDelayedEventPushNotificationReceiver> logger) {
         _basicPushNotificationReceiver = basicPushNotificationReceiver;
         _cache = cache;
         _eventService = eventService;
@@ -165,11 +165,10 @@ public class EnqueuedDelayedEventPushNotificationReceiver : IPushNotificationRec
 
         foreach (var group in eventsById) {
             // The first item of each group is mutated in place and becomes the result.
-            var mergedEvent = group.OrderBy(e => e.Created).Aggregate((accumulated, current) => {
+            yield return group.OrderBy(e => e.Created).Aggregate((accumulated, current) => {
                 accumulated.Merge(current);
                 return accumulated;
             });
-            yield return mergedEvent;
         }
     }
 
