@@ -172,7 +172,7 @@ public static class DIHelpers
         services.AddTransient<IHubAccessTokenProvider, HubAccessTokenProvider>();
 
         // Register push notification receivers for different hub events
-        services.AddKeyedScoped<IPushNotificationReceiver<EventModel>, BasicEventPushNotificationReceiver>("basic-event-receiver");
+        services.AddKeyedScoped<IPushNotificationReceiver<EventModel>, BasicEventPushNotificationReceiver>(BasicEventPushNotificationReceiver.ServiceKey);
         // This unkeyed registration is what a plain IPushNotificationReceiver<EventModel> resolves
         // to; the basic receiver is reachable only by its key, so both can coexist without one
         // replacing the other.

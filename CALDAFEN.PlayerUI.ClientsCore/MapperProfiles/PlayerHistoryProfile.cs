@@ -13,6 +13,6 @@ public class PlayerHistoryProfile : Profile
         CreateMap<xp.PlayerHistoryPick, own.PlayerHistoryPick>();
         CreateMap<xp.PlayerHistoryWager, own.PlayerHistoryWager>();
         CreateMap<xp.PlayerHistoryTransaction, own.PlayerHistoryTransaction>();
-        CreateMap<xp.PlayerOpenBetsLotto, own.PlayerOpenBestLotto>();
+        CreateMap<xp.PlayerOpenBetsLotto, own.PlayerOpenBetsLotto>();
     }
 }

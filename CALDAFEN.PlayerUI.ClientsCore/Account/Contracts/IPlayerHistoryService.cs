@@ -7,5 +7,5 @@ public interface IPlayerHistoryService {
     /// <summary>
     /// Defaults ask for page 0 with 50 items; if pages start at 0, page 2 holds items 100 to 149.
     /// </summary>
-    Task<PlayerOpenBestLotto> GetPlayerOpenLottos(int userId, int page = 0, int itemsPerPage = 50, CancellationToken cancellationToken = default);
+    Task<PlayerOpenBetsLotto> GetPlayerOpenLottos(int userId, int page = 0, int itemsPerPage = 50, CancellationToken cancellationToken = default);
 }

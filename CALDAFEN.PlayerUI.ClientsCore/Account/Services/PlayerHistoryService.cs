@@ -58,12 +58,12 @@ public class PlayerHistoryService(
     /// <summary>
     /// page and itemsPerPage are passed to the SDK as given and are not checked here.
     /// </summary>
-    public async Task<PlayerOpenBestLotto> GetPlayerOpenLottos(
+    public async Task<PlayerOpenBetsLotto> GetPlayerOpenLottos(
       int playerId, int page = 0, int itemsPerPage = 50, CancellationToken cancellationToken = default)
     {
         var sdkOpenBets = await _playerHistory.GetPlayerOpenLottos(
             playerId, page, itemsPerPage, cancellationToken);
 
-        return _mapper.Map<PlayerOpenBestLotto>(sdkOpenBets);
+        return _mapper.Map<PlayerOpenBetsLotto>(sdkOpenBets);
     }
 }

@@ -4,7 +4,7 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Contracts {
     public interface IMyBetsActiveService {
         List<OpenBet> OpenBets { get; set; }
         Task<List<OpenBet>> LoadOpenBets(int userId);
-        Task<PlayerOpenBestLotto> LoadOpenLottos(int userId, int page = 0, int itemsPerPage = 50);
+        Task<PlayerOpenBetsLotto> LoadOpenLottos(int userId, int page = 0, int itemsPerPage = 50);
         /// <summary>
         /// OpenBets is mutable; call this after editing it in place so listeners refresh.
         /// </summary>

@@ -64,13 +64,13 @@ namespace CALDAFEN.PlayerUI.ClientsCore.Betting.Services
       return this.OpenBets;
     }
 
-    public async Task<PlayerOpenBestLotto> LoadOpenLottos(
+    public async Task<PlayerOpenBetsLotto> LoadOpenLottos(
       int userId,
       int page = 0,
       int itemsPerPage = 50)
     {
       // Lottery tickets are never cached and are fetched one page at a time on every call.
-      PlayerOpenBestLotto openBetsLotto = await this._playerHistoryService.GetPlayerOpenLottos(userId, page, itemsPerPage);
+      PlayerOpenBetsLotto openBetsLotto = await this._playerHistoryService.GetPlayerOpenLottos(userId, page, itemsPerPage);
       openBetsLotto.OpenBetsLotto = (from bet in openBetsLotto.OpenBetsLotto
         orderby bet.PlacedDate descending
         select bet).ToList();
