@@ -1,5 +1,5 @@
 // Stand-in for the backend's SignalR hubs (see README): hubs/events, hubs/wagers and hubs/balance,
-// each with the group methods 003's clients invoke. The server pushes "Notify" with one argument.
+// each with the group methods SDK.Core's clients invoke. The server pushes "Notify" with one argument.
 using Microsoft.AspNetCore.SignalR;
 
 namespace BackendStandIn;

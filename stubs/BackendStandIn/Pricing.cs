@@ -1,5 +1,5 @@
 // Stand-in for the backend's pricing (see README): the event routes answer the events priced for the
-// player their playerId names, by that player's line profile through the engine, the same path 003
+// player their playerId names, by that player's line profile through the engine, the same path SDK.Core
 // takes for the raw prices of the pushes. Anonymous callers and unknown players get the raw prices.
 using AutoMapper;
 using CALDAFEN.PlayerUI.SDK.DTO.Models;
@@ -18,7 +18,7 @@ public class Pricing(Store store, IDTLFactory engine)
 
     /// <summary>
     /// The pricer of the player: it gives a priced copy of an event (used under the store's lock),
-    /// or null when the engine refuses the event, which then is not offered, as 003 drops it.
+    /// or null when the engine refuses the event, which then is not offered, as SDK.Core drops it.
     /// </summary>
     public async Task<Func<Event, Event?>> ForAsync(int? playerId)
     {

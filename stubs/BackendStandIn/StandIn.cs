@@ -1,5 +1,5 @@
 // Stand-in for the betting backend and the sign-in service (see README): one ASP.NET Core app that
-// serves the HTTP routes and SignalR hubs 003 calls, on 127.0.0.1 at the port of its settings' Urls.
+// serves the HTTP routes and SignalR hubs SDK.Core calls, on 127.0.0.1 at the port of its settings' Urls.
 // Start: dotnet run --project stubs/BackendStandIn
 using System.Text;
 using System.Text.Json;
@@ -12,7 +12,7 @@ namespace BackendStandIn;
 public static class StandIn
 {
     /// <summary>
-    /// PascalCase names and numeric enums: the one shape every reader in 003 accepts (the wager
+    /// PascalCase names and numeric enums: the one shape every reader in SDK.Core accepts (the wager
     /// answer is read case-sensitively).
     /// </summary>
     public static readonly JsonSerializerOptions Json = new();

@@ -1,4 +1,4 @@
-// Stand-in replacement of the maker's wagering calculation library, written from its callers in 002.
+// Stand-in replacement of the maker's wagering calculation library, written from its callers in ClientsCore.
 using CALDAFEN.Wagering.BetCalculation.Models;
 
 namespace CALDAFEN.Wagering.BetCalculation;

@@ -6,7 +6,7 @@ using CALDAFEN.PlayerUI.SDK.DTO.Types;
 namespace CALDAFEN.PlayerUI.Tests.ClientsCore;
 
 /// <summary>
-/// Account jobs of 002 against the stand-in backend.
+/// Account jobs of ClientsCore against the stand-in backend.
 /// </summary>
 public class AccountJobTests
 {

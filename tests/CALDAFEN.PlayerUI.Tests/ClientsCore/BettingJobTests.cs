@@ -18,8 +18,8 @@ using System.Text.Json;
 namespace CALDAFEN.PlayerUI.Tests.ClientsCore;
 
 /// <summary>
-/// Betslip jobs of 002: odds picked from the stand-in's events, bets built and calculated by
-/// 002's services as the composition joins them. player1's football spreads come at -120.
+/// Betslip jobs of ClientsCore: odds picked from the stand-in's events, bets built and calculated by
+/// ClientsCore's services as the composition joins them. player1's football spreads come at -120.
 /// </summary>
 public class BettingJobTests
 {

@@ -13,7 +13,7 @@ using Microsoft.Extensions.DependencyInjection;
 namespace CALDAFEN.PlayerUI.Tests.ClientsCore;
 
 /// <summary>
-/// The services of 002 joined by the web client's start, against the stand-in backend; only the
+/// The services of ClientsCore joined by the web client's start, against the stand-in backend; only the
 /// token comes from the test (see Fakes.cs).
 /// </summary>
 public sealed class ClientsCoreHost : IAsyncDisposable

@@ -11,7 +11,7 @@ using BackendStandIn;
 namespace CALDAFEN.PlayerUI.Tests.SdkCore;
 
 /// <summary>
-/// Starts the backend stand-in in-process on a free 127.0.0.1 port and joins 003's services to it
+/// Starts the backend stand-in in-process on a free 127.0.0.1 port and joins SDK.Core's services to it
 /// the way a host does: the ten named clients on one root with a bearer token.
 /// </summary>
 public sealed class StandInHost : IAsyncDisposable
