@@ -341,13 +341,23 @@ public class BettingService : IBettingService, IStored
         }
 
         // Odd references are stripped before serialization, and parlay bets have each of their
-        // parlay odds stripped as well.
+        // parlay odds stripped as well, as teaser bets have their teaser odds. A teaser's points,
+        // keyed by odd, are not saved: only the slip reads them, and a placed bet has left it.
         var pendingBets = GetPendingForConfirmation().Select(bet =>
         {
             var strippedBet = bet with
             {
                 Odd = bet.Odd == null ? null : bet.Odd.RemoveOddRedundancyReferences()
             };
+
+            if (strippedBet is TeaserBet teaserBet)
+            {
+                return teaserBet with
+                {
+                    TeaserOdds = [.. teaserBet.TeaserOdds.Select(odd => odd.RemoveOddRedundancyReferences())],
+                    Points = []
+                };
+            }
 
             if (strippedBet is not ParlayBet parlayBet)
             {

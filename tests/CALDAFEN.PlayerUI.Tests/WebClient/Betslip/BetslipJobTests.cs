@@ -1,4 +1,5 @@
 using System.Globalization;
+using System.Text.Json;
 using System.Text.RegularExpressions;
 using Bunit;
 using Microsoft.AspNetCore.Authorization;
@@ -9,6 +10,7 @@ using Microsoft.Extensions.DependencyInjection.Extensions;
 using MudBlazor;
 using CALDAFEN.PlayerUI.ClientsCore.AccountComponents.Components;
 using CALDAFEN.PlayerUI.ClientsCore.Account.Models;
+using CALDAFEN.PlayerUI.ClientsCore.Betting.Contracts;
 using CALDAFEN.PlayerUI.ClientsCore.Betting.Models;
 using CALDAFEN.PlayerUI.ClientsCore.BetslipComponents.Components;
 using CALDAFEN.PlayerUI.ClientsCore.BettingComponents.Components;
@@ -16,6 +18,7 @@ using CALDAFEN.PlayerUI.ClientsCore.Events.Contracts;
 using CALDAFEN.PlayerUI.ClientsCore.Events.Enums;
 using CALDAFEN.PlayerUI.ClientsCore.Global.Contracts;
 using CALDAFEN.PlayerUI.ClientsCore.LayoutComponents.Components;
+using CALDAFEN.PlayerUI.ClientsCore.Settings.Helpers;
 using CALDAFEN.PlayerUI.ClientsCore.Storage.Contracts;
 using CALDAFEN.PlayerUI.ClientsCore.UserState.Components;
 using CALDAFEN.PlayerUI.Tests.SdkCore;
@@ -179,8 +182,16 @@ public sealed class BetslipJobTests : IAsyncLifetime
         Type(_slip.Find(".teaser-slip .risk input"), "110");
 
         Assert.Equal("100", _slip.Find(".teaser-slip .to-win input").GetAttribute("value"));
+        // Saved as placed, before the wager hub reports on it; written as the web client's storage writes.
+        var saving = Task.CompletedTask;
+        Get<IBettingService>().BetsPlaced += (_, _) => saving = Get<IStorageSyncCoordinator>().SavePendingAsync();
         var teaser = Assert.Single(await PlaceAndWaitAsync(1));
         Assert.Equal(("Teaser", 110f, 100f), (teaser.HeaderDescription, teaser.RiskAmount, teaser.WinAmount));
+        await saving;
+        var saved = await Get<ISecureStorageService>().GetValueAsync<object>("pending_bets_1001");
+        var json = JsonSerializer.Serialize(saved, Constants.BasicJsonSerializerOptions);
+        Assert.Equal(1, JsonDocument.Parse(json).RootElement.GetProperty("teaserBets")[0].GetProperty("teaserOdds").GetArrayLength());
+        Assert.Equal(json, JsonSerializer.Serialize(JsonSerializer.Deserialize(json, saved!.GetType(), Constants.BasicJsonSerializerOptions), Constants.BasicJsonSerializerOptions));
     }
 
     [Fact]
